@@ -1,0 +1,10 @@
+namespace GALBENIX {
+    public enum HelmetModel {
+        EVDELIA_HELMET_FIRST_GEN = 0,
+        EVDELIA_HELMET_SECOND_GEN = 1,
+        EVDELIA_HELMET_THIRD_GEN = 2,
+        EVDELIA_HELMET_FOURTH_GEN = 3,
+        EVDELIA_HELMET_NOT_FOUND = 0xFFFE,
+        EVDELIA_HELMET_UNKNOWN = 0xFFFF,
+    }
+}

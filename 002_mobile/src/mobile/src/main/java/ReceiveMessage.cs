@@ -1,0 +1,6 @@
+namespace GALBENIX {
+    public struct ReceiveMessage {
+        public string key;
+        public string value;
+    }
+}

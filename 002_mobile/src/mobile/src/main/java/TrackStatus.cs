@@ -1,0 +1,6 @@
+namespace GALBENIX {
+    public enum TrackStatus {
+        Tracking = 0,
+        Untracking = 1,
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Model.Response
+{
+    public class GetUserInfoResponse: BaseResult
+    {
+        public List<UserInfo> body { get; set; }
+    }
+}

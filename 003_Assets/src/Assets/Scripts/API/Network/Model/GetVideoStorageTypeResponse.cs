@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Model.Response
+{
+    public class GetVideoStorageTypeResponse: BaseResult
+    {
+        public List<string> body { get; set; }
+    }
+}

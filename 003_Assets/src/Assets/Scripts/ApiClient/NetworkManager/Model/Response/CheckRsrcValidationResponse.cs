@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace Model.Response
+{
+    public class CheckRsrcValidationResponse : BaseResult
+    {
+        [JsonProperty("body")] public List<string> body { get; set; }
+    }
+}

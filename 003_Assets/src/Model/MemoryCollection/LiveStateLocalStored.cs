@@ -1,0 +1,10 @@
+using Model.Response.LiveResourceResponse;
+
+namespace UI.Player.State
+{
+    public static class LiveState
+    {
+        public static LiveResource LiveResource;
+    }
+
+}
