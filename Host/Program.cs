@@ -1,0 +1,130 @@
+// The start: registers the scene table, loads the first scene, runs the frame loop
+// and reads typed commands on standard input (see README).
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            MainScenes.Register();
+            OldScenes.Register();
+            EngineHost.LoadFirstScene(args.Length > 0 ? args[0] : "SplashScene");
+
+            var commands = new BlockingCollection<string>();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null) commands.Add(line);
+                commands.CompleteAdding();
+            }) { IsBackground = true }.Start();
+
+            var clock = Stopwatch.StartNew();
+            double waitUntil = 0;
+            while (!EngineHost.QuitRequested)
+            {
+                if (clock.Elapsed.TotalSeconds >= waitUntil)
+                {
+                    if (commands.IsCompleted) break;
+                    if (commands.TryTake(out var line))
+                    {
+                        var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+                        if (parts.Length == 0) continue;
+                        if (parts[0] == "quit") break;
+                        if (parts[0] == "wait") waitUntil = clock.Elapsed.TotalSeconds + float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+                        else Run(parts);
+                    }
+                }
+                EngineHost.Frame();
+                Thread.Sleep(16);
+            }
+            return 0;
+        }
+
+        static void Run(string[] parts)
+        {
+            var path = parts.Length > 1 ? parts[1] : null;
+            switch (parts[0])
+            {
+                case "show":
+                    foreach (var root in EngineHost.Roots.Where(r => r.activeSelf))
+                        Show(root.transform, root.name, path);
+                    break;
+                case "click":
+                    Click(Lookup(path));
+                    break;
+                case "type":
+                    var go = Lookup(path);
+                    if (go == null) break;
+                    var text = parts.Length > 2 ? parts[2] : "";
+                    var field = go.GetComponents<InputField>().FirstOrDefault();
+                    if (field != null) field.SimulateTyping(text);
+                    else Console.WriteLine("no input field at " + path);
+                    break;
+                case "key":
+                    EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), path));
+                    break;
+                default:
+                    Console.WriteLine("commands: show [PATH], click PATH, type PATH TEXT, key NAME, wait SECONDS, quit");
+                    break;
+            }
+        }
+
+        // Prints the active objects under PATH (all, without one) with their texts.
+        static void Show(Transform t, string path, string under)
+        {
+            if (!t.gameObject.activeSelf) return;
+            if (under == null || path == under || path.StartsWith(under + "/"))
+            {
+                var texts = t.GetComponents<Component>().Select(Describe).Where(s => s != null);
+                Console.WriteLine(path + string.Concat(texts.Select(s => "  " + s)));
+            }
+            for (int i = 0; i < t.childCount; i++)
+            {
+                var child = t.GetChild(i);
+                Show(child, path + "/" + child.name, under);
+            }
+        }
+
+        static string Describe(Component c) => c switch
+        {
+            InputField f => "[input \"" + f.text + "\"]",
+            Text x => "\"" + x.text + "\"",
+            TMP_Text x => "\"" + x.text + "\"",
+            Toggle x => x.isOn ? "[on]" : "[off]",
+            Button x => x.interactable ? "[button]" : "[button, disabled]",
+            _ => null
+        };
+
+        // Finds an object by its path from its scene root, without making anything up.
+        static GameObject Lookup(string path)
+        {
+            var names = (path ?? "").Split('/');
+            var t = EngineHost.Roots.FirstOrDefault(r => r.name == names[0])?.transform;
+            for (int i = 1; t != null && i < names.Length; i++)
+            {
+                Transform next = null;
+                for (int c = 0; c < t.childCount && next == null; c++)
+                    if (t.GetChild(c).name == names[i]) next = t.GetChild(c);
+                t = next;
+            }
+            if (t == null) Console.WriteLine("no object at " + path);
+            return t?.gameObject;
+        }
+
+        // A click, as the event system would deliver it (pointer down, up, click; Button and Toggle act on the click).
+        static void Click(GameObject go)
+        {
+            if (go != null && go.activeInHierarchy) EventSystem.SimulateClick(go);
+        }
+    }
+}
