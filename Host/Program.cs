@@ -41,7 +41,7 @@ namespace Host
                         if (parts.Length == 0) continue;
                         if (parts[0] == "quit") break;
                         if (parts[0] == "wait") waitUntil = clock.Elapsed.TotalSeconds + float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
-                        else Run(parts);
+                        else Execute(line);
                     }
                 }
                 EngineHost.Frame();
@@ -50,8 +50,10 @@ namespace Host
             return 0;
         }
 
-        static void Run(string[] parts)
+        // Runs one of the commands show, click, type and key (tests call it too).
+        public static void Execute(string line)
         {
+            var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             var path = parts.Length > 1 ? parts[1] : null;
             switch (parts[0])
             {
@@ -106,7 +108,7 @@ namespace Host
         };
 
         // Finds an object by its path from its scene root, without making anything up.
-        static GameObject Lookup(string path)
+        public static GameObject Lookup(string path)
         {
             var names = (path ?? "").Split('/');
             var t = EngineHost.Roots.FirstOrDefault(r => r.name == names[0])?.transform;

@@ -1,3 +1,9 @@
+// Replacement back end, OLD program (stand-in for its servers).
+// Its endpoints (shared spec endpoints.md §1): CMS/BMS/BI/OTA under /cmsClient, /bmsClient, /biClient,
+// /otaClient and the VSP under /EDS, /VSP. Contents, categories, products, users and app versions come from data.json;
+// what users do (favourites, likes, history, orders, profile, password, reports, sessions) is kept in memory.
+// Every route takes GET or POST with its parameters in the query, a JSON body or a form. Data paths "/file/..."
+// are answered as addresses on this server (the request's own scheme://host:port).
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -8,11 +14,6 @@ using Microsoft.AspNetCore.WebUtilities;
 
 namespace Server;
 
-// The OLD program's endpoints (shared spec endpoints.md §1): CMS/BMS/BI/OTA under /cmsClient, /bmsClient, /biClient,
-// /otaClient and the VSP under /EDS, /VSP. Contents, categories, products, users and app versions come from data.json;
-// what users do (favourites, likes, history, orders, profile, password, reports, sessions) is kept in memory.
-// Every route takes GET or POST with its parameters in the query, a JSON body or a form. Data paths "/file/..."
-// are answered as addresses on this server (the request's own scheme://host:port).
 public class OldApi
 {
     record Req(HttpContext Ctx, JsonObject P)
@@ -54,9 +55,9 @@ public class OldApi
             var c = n.AsObject();
             Add(c);
             // episodes hang under a level ("levels") or straight under the series; they take the series' poster and play data
-            var groups = c["levels"] is JsonArray lv ? lv.Select(l => (Str(l["contentNumber"]), l["episodes"].AsArray()))
-                : c["episodes"] is JsonArray e ? new[] { (Str(c["contentNumber"]), e) } : Array.Empty<(string, JsonArray)>();
-            foreach (var (level, eps) in groups)
+            var groups = c["levels"] is JsonArray lv ? lv.Select(l => (Str(l["contentNumber"]), Str(l["levelName"]) + " ", l["episodes"].AsArray()))
+                : c["episodes"] is JsonArray e ? new[] { (Str(c["contentNumber"]), "", e) } : Array.Empty<(string, string, JsonArray)>();
+            foreach (var (level, levelName, eps) in groups)
                 for (int i = 0; i < eps.Count; i++)
                 {
                     var ep = eps[i].AsObject();
@@ -65,7 +66,7 @@ public class OldApi
                     ep["category"] ??= 2;
                     ep["series"] = level;
                     ep["currentNumber"] ??= (i + 1).ToString();
-                    ep["contentName"] ??= $"{Str(c["contentName"])} 第{i + 1}集";
+                    ep["contentName"] ??= $"{Str(c["contentName"])} {levelName}第{i + 1}集";
                     Add(ep);
                 }
         }

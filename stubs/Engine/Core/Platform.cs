@@ -134,7 +134,7 @@ namespace UnityEngine
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isPlaying => true;
-        public static string version => "1.0";
+        public static string version => "1.0.0";
         // Without a replacement server (GAME_SERVER) there is no network.
         public static NetworkReachability internetReachability =>
             string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER")) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -223,8 +223,19 @@ namespace UnityEngine
             {
                 var p = base.CreateProperty(m, ms);
                 p.Readable = p.Writable = true;
+                // Unity writes a null string as "" and a null array or list as [].
+                if (p.PropertyType == typeof(string) || typeof(System.Collections.IList).IsAssignableFrom(p.PropertyType))
+                    p.ValueProvider = new NullAsEmpty(p.ValueProvider, p.PropertyType);
                 return p;
             }
+        }
+        class NullAsEmpty : Newtonsoft.Json.Serialization.IValueProvider
+        {
+            readonly Newtonsoft.Json.Serialization.IValueProvider inner; readonly Type type;
+            public NullAsEmpty(Newtonsoft.Json.Serialization.IValueProvider inner, Type type) { this.inner = inner; this.type = type; }
+            public object GetValue(object target) => inner.GetValue(target) ??
+                (type == typeof(string) ? "" : type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
+            public void SetValue(object target, object value) => inner.SetValue(target, value);
         }
         static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings { ContractResolver = new FieldsResolver() };
         public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, s_Settings);

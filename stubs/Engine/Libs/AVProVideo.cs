@@ -180,21 +180,20 @@ namespace RenderHeads.Media.AVProVideo
 
         void Update()
         {
-            if (_player.playing)
-            {
-                _player.timeMs += Time.deltaTime * 1000f * _player.rate;
-                if (_player.durationMs > 0 && _player.timeMs >= _player.durationMs)
-                {
-                    if (m_Loop) _player.timeMs = 0;
-                    else
-                    {
-                        _player.timeMs = _player.durationMs;
-                        _player.playing = false;
-                        _player.finished = true;
-                        Queue(MediaPlayerEvent.EventType.FinishedPlaying);
-                    }
-                }
-            }
+            Flush();
+            if (!_player.playing) return;
+            _player.timeMs += Time.deltaTime * 1000f * _player.rate;
+            if (_player.durationMs <= 0 || _player.timeMs < _player.durationMs) return;
+            if (m_Loop) { _player.timeMs = 0; return; }
+            _player.timeMs = _player.durationMs;
+            _player.playing = false;
+            _player.finished = true;
+            Queue(MediaPlayerEvent.EventType.FinishedPlaying);
+            Flush();
+        }
+
+        void Flush()
+        {
             while (_pending.Count > 0)
             {
                 var type = _pending.Dequeue();

@@ -16,7 +16,8 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) : this(className, false) { Log("<init>", args); }
 
         void Log(string member, object[] args) =>
-            Debug.Log($"[Android] {_className}.{member}({string.Join(", ", (args ?? new object[0]).Select(a => a ?? "null"))})");
+            Debug.Log($"[Android] {_className}.{member}({string.Join(", ", args.Select(a => a ?? "null"))})");
+        void LogField(string field, string rest = "") => Debug.Log($"[Android] {_className}.{field}{rest}");
 
         static T Default<T>() => typeof(T) == typeof(string) ? (T)(object)"" : default;
 
@@ -24,9 +25,9 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) { Log(methodName, args); return Default<T>(); }
         public void CallStatic(string methodName, params object[] args) => Log(methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) { Log(methodName, args); return Default<T>(); }
-        public T Get<T>(string fieldName) { Log(fieldName, null); return Default<T>(); }
-        public T GetStatic<T>(string fieldName) { Log(fieldName, null); return Default<T>(); }
-        public void Set<T>(string fieldName, T val) => Log(fieldName, new object[] { val });
+        public T Get<T>(string fieldName) { LogField(fieldName); return Default<T>(); }
+        public T GetStatic<T>(string fieldName) { LogField(fieldName); return Default<T>(); }
+        public void Set<T>(string fieldName, T val) => LogField(fieldName, " = " + val);
         public void Dispose() { }
     }
 

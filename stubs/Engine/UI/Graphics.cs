@@ -12,6 +12,7 @@ namespace UnityEngine.UI
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public RectTransform rectTransform => transform as RectTransform;
         public virtual Texture mainTexture => null;
+        public virtual Material material { get; set; }
         public virtual bool Raycast(Vector2 sp, Camera eventCamera) => IsActive();
     }
 
@@ -34,14 +35,14 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public Type type { get; set; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Math.Clamp(value, 0f, 1f); }
-        public override Texture mainTexture => sprite != null ? sprite.texture : null;
+        public override Texture mainTexture => sprite != null ? sprite.texture : Texture2D.whiteTexture;
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
         public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public override Texture mainTexture => texture;
+        public override Texture mainTexture => texture != null ? texture : Texture2D.whiteTexture;
     }
 
     public class GraphicRaycaster : BaseRaycaster

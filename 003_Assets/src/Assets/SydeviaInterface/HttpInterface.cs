@@ -2456,7 +2456,7 @@ namespace PriteTo.StanderMobile.Interface
             otaJsondata["version"] = Application.version;
             otaJsondata["mac"] = Global.s_mac;
             otaJsondata["deviceModel"] = "Android";  //type of device
-            otaJsondata["deviceIp"] = Network.player.ipAddress;
+            otaJsondata["deviceIp"] = CustomUtilites.GetLocalIP();
 
             otaJsondata["userId"] = Global.s_currentCvrUserID;
 

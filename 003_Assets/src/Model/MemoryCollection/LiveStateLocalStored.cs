@@ -1,4 +1,4 @@
-using Model.Response.LiveResourceResponse;
+using static Model.Response.LiveResourceResponse;
 
 namespace UI.Player.State
 {

@@ -304,7 +304,7 @@ public class EVDELIADfx : MonoBehaviour
             return null;
         }
         ItemInfo itemInfo = null;
-        Text text = go.GetComponent<Text>();
+        Text text = go.GetComponents<Text>().FirstOrDefault();
         if (text != null)
         {
             itemInfo = new TextItemInfo();
@@ -313,7 +313,7 @@ public class EVDELIADfx : MonoBehaviour
             ((TextItemInfo)itemInfo).fontSize = text.fontSize;
         }
 
-        Image image = go.GetComponent<Image>();
+        Image image = go.GetComponents<Image>().FirstOrDefault();
         if (image != null)
         {
             itemInfo = new ImageItemInfo();

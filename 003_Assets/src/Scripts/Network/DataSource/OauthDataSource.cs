@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Model;
 using Model.Response;
-using Model.Response.GetTokenResponse;
+using static Model.Response.GetTokenResponse;
 using Network;
 using Plugin;
 using UI.Base;
@@ -57,7 +57,7 @@ namespace network.DataSource
                     {
                         callback(data);
                     }
-                }, null, "获取游客token错误，请重试！", errorCallBack);
+                }, null, "获取游客token错误，请重试！", errorCallBack, checkFlag: false);
         }
 
         public static IEnumerator PwdLogin(string phone, string pwd, string errorHint,
@@ -168,7 +168,7 @@ namespace network.DataSource
                     {
                         callback(data);
                     }
-                }, null, "刷新token错误，请重试！", errorCallBack);
+                }, null, "刷新token错误，请重试！", errorCallBack, checkFlag: false);
         }
 
         public static IEnumerator Exit()

@@ -1,5 +1,5 @@
 using Model;
-using Model.ModelSwitchData;
+using static Model.ModelSwitchData;
 using Model.Response;
 using System.Collections.Generic;
 

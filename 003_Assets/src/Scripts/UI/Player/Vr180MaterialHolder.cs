@@ -1,4 +1,4 @@
-using Model.ModelSwitchData;
+using static Model.ModelSwitchData;
 using System;
 using UnityEngine;
 

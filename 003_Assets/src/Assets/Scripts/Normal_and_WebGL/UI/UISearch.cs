@@ -51,7 +51,7 @@ public class UISearch : MonoBehaviour
         MonoSingleton<SDKGlobalManager>.Instance.BackSingleClickEvent += BackButtonClick;
         MonoSingleton<SDKGlobalManager>.Instance.TouchpadSwipeUpEvent += TouchpadSwipeUp;
         MonoSingleton<SDKGlobalManager>.Instance.TouchpadSwipeDownEvent += TouchpadSwipeDown;
-        BiReportInterface.ReportPageInfo(PageTypeEnum.Search, 0, 0, "搜索");
+        BiReportInterface.ReportPageInfo(PageTypeEnum.Search, 0, 0, "搜索", null);
         PointEvents pointEvents = inputField.GetComponent<PointEvents>();
         if (pointEvents == null)
         {
@@ -306,7 +306,7 @@ public class UISearch : MonoBehaviour
             }
             pageNumberText.text = (page + 1).ToString() + "/" + maxPageNumber.ToString();
         }
-        BiReportInterface.ReportPageInfo(PageTypeEnum.Search, 0, page, "搜索");
+        BiReportInterface.ReportPageInfo(PageTypeEnum.Search, 0, page, "搜索", null);
     }
 
     // 触摸板滑动

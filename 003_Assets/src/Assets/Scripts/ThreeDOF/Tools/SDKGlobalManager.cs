@@ -193,7 +193,7 @@ public class SDKGlobalManager : MonoSingleton<SDKGlobalManager> {
         if (!issend)
         {
             issend = true;
-            FindMainCamera();
+            if (FindMainCamera != null) FindMainCamera();
         }
 
         if (!sdkDefaultModel.ToString().Contains("GVR"))
@@ -323,7 +323,7 @@ public class SDKGlobalManager : MonoSingleton<SDKGlobalManager> {
 
 
 
-            if (m_evdeliaController.IsButtonPressed(ButtonType.BUTTON_SIDE)|| m_evdeliaController.IsButtonPressed(ButtonType.BUTTON_TRIGGER))
+            if (m_evdeliaController.IsButtonPressed(ButtonType.ButtonTrigger))
             {
                 isPress = true;
             }
@@ -331,20 +331,20 @@ public class SDKGlobalManager : MonoSingleton<SDKGlobalManager> {
                 isPress = false;
             }
 
-            if (m_evdeliaController.IsButtonDown(ButtonType.BUTTON_SIDE) || m_evdeliaController.IsButtonDown(ButtonType.BUTTON_TRIGGER)) {
+            if (m_evdeliaController.IsButtonDown(ButtonType.ButtonTrigger)) {
                 isButtonDown = true;
             }
             else {
                 isButtonDown = false;
             }
-            if (m_evdeliaController.IsButtonUp(ButtonType.BUTTON_SIDE) || m_evdeliaController.IsButtonUp(ButtonType.BUTTON_TRIGGER))
+            if (m_evdeliaController.IsButtonUp(ButtonType.ButtonTrigger))
             {
                 isButtonUp = true;
             }
             else {
                 isButtonUp = false;
             }
-            if (m_evdeliaController.IsButtonDown(ButtonType.BUTTON_MENU)) {
+            if (m_evdeliaController.IsButtonDown(ButtonType.ButtonBack)) {
                 isclick = true;
                 timecount = 0.3f;
                 clickcount++;
@@ -548,12 +548,12 @@ public class SDKGlobalManager : MonoSingleton<SDKGlobalManager> {
         {
             if (islock)
             {
-                IHelmet helmet = EvdeliaApi.GetHelmetHandle();
+                IHelmetHandle helmet = EvdeliaApi.GetHelmetHandle();
                 helmet.ResetCenter();
                 StartCoroutine(ReSetPos(islock));
             }
             else {
-                IHelmet helmet = EvdeliaApi.GetHelmetHandle();
+                IHelmetHandle helmet = EvdeliaApi.GetHelmetHandle();
                 helmet.SetPoseLock(islock);
                 helmet.SetPositionLock(islock);
             }
@@ -565,7 +565,7 @@ public class SDKGlobalManager : MonoSingleton<SDKGlobalManager> {
     }
     IEnumerator ReSetPos(bool islock) {
         yield return null;
-        IHelmet helmet = EvdeliaApi.GetHelmetHandle();
+        IHelmetHandle helmet = EvdeliaApi.GetHelmetHandle();
         helmet.SetPoseLock(islock);
         helmet.SetPositionLock(islock);
     }

@@ -12,8 +12,17 @@ public class AppUpdateSceneUIMgr : MonoBehaviour
     public GameObject updateUI;
 
     AppUpdateMgr appUpdateMgr;
-    void Start()
+    void Awake() // the program's start (nothing in the repo calls it): modules, headset SDK, device info
     {
+        ModulesMgr.RegisterModules(); MonoSingleton<SDKGlobalManager>.Instance.Init(GetComponent<SydeviaBuildConfig>()); DontDestroyOnLoad(SDKGlobalManager.Instance.player);
+        BiReportInterface.GetAppSystemInfo(); Global.s_mac = BiReportInterface.s_appSystemInfo.mac; BiReportInterface.GetDevicesFlowNumber(); BiReportInterface.GetStartBusinessFlowNumber();
+    }
+    IEnumerator Start()
+    {
+        // the update check needs the EPG config and categories loaded and the server's update info
+        yield return new WaitUntil(() => MonoSingleton<HttpInterfaceDataManager>.Instance.EPGCatagoryDataNoteList.Count > 0 && HttpInterface.Instance.CurrentEPGStatus == EPGStatus.Waiting);
+        HttpInterface.Instance.CurrentEPGStatus = EPGStatus.GetAppUpdateinfo;
+        yield return new WaitUntil(() => HttpInterface.Instance.CurrentEPGStatus == EPGStatus.Waiting);
         DontDestroyOnLoad(gameObject);
         MonoSingleton<AsySceneLoadManager>.Instance.MainSceneload = SceneManager.LoadSceneAsync("EVDELIAMainUi");
         appUpdateMgr = transform.GetComponent<AppUpdateMgr>();

@@ -168,7 +168,7 @@ namespace UI.Main.Home
                     uiItem.Btn?.onClick.AddListener(OnItemClick);
                     
                     if(uiItem.Flag)
-                        uiItem.Flag.SetData(null);
+                        uiItem.Flag.setFlagByTopicItem(null);
                 }
             }
 

@@ -1,5 +1,5 @@
 using ExtraFoundation.Components;
-using Model.ModelSwitchData;
+using static Model.ModelSwitchData;
 using UI.Base;
 using UI.Player.Page.Views;
 using UnityEngine;

@@ -263,14 +263,14 @@ namespace UI.Main.Home
                                                                  BaseScene.BackEvent();
                                                                  UiElementManager.StopLoading();
                                                              }), false, true));
-                                          }),
+                                          })),
                                           new ErrorCallBack((errorHint) =>
                                           {
                                               UiElementManager.Toast(errorHint);
                                               BaseScene.BackEvent();
                                               UiElementManager.StopLoading();
                                           })
-                                 ));
+                                 );
             yield return enumerator;
         }
 
@@ -280,11 +280,11 @@ namespace UI.Main.Home
             //判断文件是否存在
             if (FileTool.IsFileExists(PageState.downloadPath))
             {
-                PageState.state = DownloadTask.TaskStatus.Preparing;
+                PageState.state = DownloadTask.TaskStatus.Succeed;
             }
             else
             {
-                PageState.state = DownloadTask.TaskStatus.Error;
+                PageState.state = DownloadTask.TaskStatus.Preparing;
             }
             _manager.RemoveTask(PageState.appDetail.id);
             UpdateUi();

@@ -55,7 +55,7 @@ public static class AccountDataSource
                     error = data.header.result_message;
                 }
                 callback(data.header.result_code ?? 0 , error);
-            }, null, hint: "获取失败", errorCallback: (hint)=>callback(1, hint), true, NETWORK_SHOW_TOAST_WHEN_ERROR: true, NETWORK_SHOW_LOADING:true);
+            }, null, errorHint: "获取失败", errorCallBack: (hint)=>callback(1, hint), true);
     }
     
     public static IEnumerator VerifySmsCode(string phone, string code, string type, Callback callback)
@@ -71,7 +71,7 @@ public static class AccountDataSource
         yield return NetworkHelper.SendHttpPostJsonRequest<GetSmsResponse>(VERIFY_SMS_CODE_URL, form, (data) => 
             {
                 callback(data.header.result_code ?? 0, data.header.result_message);
-            }, null, hint: "验证失败", errorCallback: (hint)=>callback(1, hint), true);
+            }, null, errorHint: "验证失败", errorCallBack: (hint)=>callback(1, hint), true);
     }
 
     static string ChangePhoneUrl = "https://portal.media-hub.example/customer-consumer/v2/users/reset_phone";

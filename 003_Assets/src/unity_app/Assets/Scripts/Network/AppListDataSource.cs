@@ -46,7 +46,7 @@ public static class AppListDataSource
     public static IEnumerator GetAppDetail(string id, CallBack<GetAppInfoResponse> callback, ErrorCallBack errBack, bool showLoading = false)
     {
         yield return NetworkHelper.SendHttpGetRequest<GetAppInfoResponse>($"https://portal.media-hub.example/customer-consumer/v1/m/apps/{id}",
-            callback, "获取app详情错误", errBack, showLoading, NETWORK_SHOW_TOAST_WHEN_ERROR:true);
+            callback, "获取app详情错误", errBack, showLoading);
     }
 
     public static IEnumerator GetAppPluginDetail(string pluginId, CallBack<GetPluginInfoResponse> callback)

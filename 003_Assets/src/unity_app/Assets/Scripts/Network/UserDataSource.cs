@@ -25,8 +25,7 @@ public static class UserDataSource
             },
             "获取游客token错误，请重试！",
             errorCallBack, 
-            NETWORK_SHOW_LOADING:true,
-            NETWORK_SHOW_TOAST_WHEN_ERROR: false);
+            showLoadingFlag:true);
     }
 
     public static IEnumerator RefreshUserToken(string refreshToken, CallBack<LoginResponse.LoginData> callback, ErrorCallBack errorCallBack)
@@ -43,15 +42,14 @@ public static class UserDataSource
             },
             "刷新token错误，请重试！",
             errorCallBack, 
-            NETWORK_SHOW_LOADING:true,
-            NETWORK_SHOW_TOAST_WHEN_ERROR: false);
+            showLoadingFlag:true);
     }
     
     public static IEnumerator GetUserInfo(CallBack<GetUserInfoResponse> callback, string errorHint, ErrorCallBack errorCallBack,
         bool checkFlag = true)
     {
         yield return NetworkHelper.SendHttpGetRequest<GetUserInfoResponse>(UrlConstants.GetUserInfoUrl,
-            callback, errorHint, errorCallBack, NETWORK_SHOW_TOAST_WHEN_ERROR:true, checkFlag:checkFlag);
+            callback, errorHint, errorCallBack, checkFlag:checkFlag);
     }
 
     public static IEnumerator Collect(string id, int type, CallBack callBack, bool showLoading = true)
@@ -74,7 +72,7 @@ public static class UserDataSource
             {
                 UiElementManager.Toast("收藏成功");
                 callBack();
-            }, "操作失败", UiElementManager.Toast, showLoading, NETWORK_SHOW_TOAST_WHEN_ERROR:true);
+            }, "操作失败", UiElementManager.Toast, showLoading);
     }
 
     public static IEnumerator CancelCollect(string id, int type, CallBack callBack, bool showLoading = true)
@@ -97,7 +95,7 @@ public static class UserDataSource
             {
                 UiElementManager.Toast("取消收藏成功");
                 callBack();
-            }, "操作失败", UiElementManager.Toast, showLoading, NETWORK_SHOW_TOAST_WHEN_ERROR:true);
+            }, "操作失败", UiElementManager.Toast, showLoading);
     }
 
     public static IEnumerator GetUserHistoryVideoWithPageSize(int pageNum, int pageSizeU,
@@ -108,8 +106,7 @@ public static class UserDataSource
             callback,
             ("获取历史记录错误，请重试！"),
             errorCallBack,
-            NETWORK_SHOW_LOADING: true,
-            NETWORK_SHOW_TOAST_WHEN_ERROR: true);
+            showLoadingFlag: true);
     }
 
     public static IEnumerator GetUserCollectionVideoWithPageSize(int pageNum, int pageSizeU,
@@ -120,8 +117,7 @@ public static class UserDataSource
             callback,
             ("获取我的收藏错误，请重试！"),
             errorCallBack,
-            NETWORK_SHOW_LOADING:true,
-            NETWORK_SHOW_TOAST_WHEN_ERROR: true);
+            showLoadingFlag:true);
     }
 
     public static IEnumerator GetUserOwnVideoWithPageSize(int? pageNum, int? pageSizeU, CallBack<VideoItemData.BodyBean> callback, ErrorCallBack errorCallBack)
@@ -193,8 +189,8 @@ public static class UserDataSource
                     errBack("用户信息修改失败，请重试");
                 }
             },
-            hint: "用户信息修改失败，请重试",
-            errorCallback: errBack, NETWORK_SHOW_TOAST_WHEN_ERROR: true);
+            null, errorHint: "用户信息修改失败，请重试",
+            errorCallBack: errBack);
     }
 
     public static IEnumerator GetUserAvatarList(CallBack<List<string>> callback, ErrorCallBack errBack)
@@ -219,7 +215,7 @@ public static class UserDataSource
                 {
                     errBack("获取用户头像列表失败，请重试");
                 }
-            },"获取用户头像列表失败，请重试", errBack, NETWORK_SHOW_TOAST_WHEN_ERROR: true);
+            },"获取用户头像列表失败，请重试", errBack);
     }
 
     public static  IEnumerator DeleteAccount(string smsCode, CallBack callBack)
@@ -228,7 +224,7 @@ public static class UserDataSource
             (response) =>
             {
                 callBack();
-            },"注销用户失败，请重试", NETWORK_SHOW_TOAST_WHEN_ERROR: true);
+            },"注销用户失败，请重试");
     }
     
     

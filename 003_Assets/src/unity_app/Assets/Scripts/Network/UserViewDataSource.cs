@@ -29,8 +29,7 @@ namespace Network
                 },
                 ("获取浏览历史错误，请重试！"),
                 errorCallBack,
-                NETWORK_SHOW_LOADING: true,
-                NETWORK_SHOW_TOAST_WHEN_ERROR: true);
+                showLoadingFlag: true);
         }
 
         public static IEnumerator PostUserViews(string relatedId, DataType relatedType)
@@ -55,8 +54,7 @@ namespace Network
                 {
                     Debug.Log($"PostUserView Failed.");
                 }
-                , NETWORK_SHOW_LOADING: false,
-                NETWORK_SHOW_TOAST_WHEN_ERROR: true);
+                , showLoadingFlag: false);
         }
     }
 }

@@ -46,6 +46,8 @@ namespace Model.Response
 
             public string live_resource_id { get; set; }
 
+            public string type { get; set; }
+
             public string mobile_cover_id { get; set; }
 
             public string vertical_cover_id { get; set; }

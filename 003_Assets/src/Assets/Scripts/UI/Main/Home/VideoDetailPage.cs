@@ -9,8 +9,6 @@ using System.Collections.Generic;
 using Unity.VRTemplate;
 using UI.Base;
 
-using UI.Login;
-using UI.Login.Model;
 
 using UI.Dialog.Articles;
 

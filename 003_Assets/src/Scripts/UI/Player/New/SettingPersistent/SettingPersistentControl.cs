@@ -16,8 +16,8 @@ namespace UI.Player.New.SettingPersistent
 
         private void Init()
         {
-            var vrMode = VideoInfo.vrModel != VideoInfo.VrModelEnum.None;
-            var isTradition = VideoInfo.videoType != VideoInfo.VideoTypeEnum.Live;
+            var vrMode = VideoInfo.vrModel != Model.ModelSwitchData.VrModelEnum.Normal;
+            var isTradition = !VideoInfo.liveFlag;
 
             if (vrMode)
             {

@@ -90,7 +90,7 @@ namespace UI.Main.Home.Personal
                     {
                         UiElementManager.Toast("修改密码成功,请重新登录!");
                         NetworkHelper.DisposeAllRequest();
-                        TokenManager.QuitLogin(showMsg: false);
+                        TokenManager.QuitLogin(false);
                     }
                     else
                     {

@@ -84,7 +84,7 @@ namespace UI.Main.Home.Personal
                 TokenManager.GetUserInfo().phone = _phoneInput.text;
                 UiElementManager.Toast("手机号已修改,请重新登录!");
                 NetworkHelper.DisposeAllRequest();
-                TokenManager.QuitLogin(showMsg: false);
+                TokenManager.QuitLogin(false);
             });
             StartCoroutine(coroutine);
         }

@@ -58,13 +58,13 @@ namespace UI.Main.Home
             _listView.SetOnItemClickCallBack(delegate(Model.Response.GetSearchListResponse.SearchItem s1)
             {
                 VrResourcesUtils.OnResourceItemClick(
-                    videoListType: 1,
-                    categoryId: s1.related_type,
-                    itemId: s1.related_id,
-                    data: s1.packages,
-                    name: s1.name,
-                    self: this,
-                    showInnerAd: true); //请求内容详情
+                    type: 1,
+                    categoryType: s1.related_type,
+                    id: s1.related_id,
+                    packages: s1.packages,
+                    resourcesName: s1.name,
+                    page: this,
+                    showPageFlag: true); //请求内容详情
             });
             _listView.SetUpdatePageStringCallBack(delegate(int page, int totalPage)
             {

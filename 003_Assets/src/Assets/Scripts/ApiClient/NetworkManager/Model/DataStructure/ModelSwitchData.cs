@@ -17,6 +17,7 @@ namespace Model
             Normal = 0, //普通
             Vr360 = 1,  // VR360
             Vr180 = 2,  //VR180
+            CloseVrModel = Normal, //VR 关闭（普通模式）
         }
 
         public string Title { get; set; }

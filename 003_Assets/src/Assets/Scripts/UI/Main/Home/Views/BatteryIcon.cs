@@ -1,5 +1,5 @@
 using System;
-using Sdk.SdkHolder;
+using static Sdk.SdkHolder;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;

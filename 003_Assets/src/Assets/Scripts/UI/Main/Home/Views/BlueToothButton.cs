@@ -1,5 +1,5 @@
 using Plugin;
-using Sdk.SdkHolder;
+using static Sdk.SdkHolder;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using Plugin;
 using Sdk;
-using Sdk.SdkHolder;
+using static Sdk.SdkHolder;
 using UnityEngine;
 using UnityEngine.UI;
 

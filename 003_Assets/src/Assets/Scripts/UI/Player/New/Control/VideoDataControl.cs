@@ -104,7 +104,7 @@ namespace UI.Player.New.Control
             _mediaPlayer.StartCoroutine(task);
         }
 
-        public void SwitchVideoEpisode(GetVideoDetailResult.EpisodeInfo episode, float firstSeekTime)
+        public void SwitchVideoEpisode(GetVideoDetailResult.EpisodeInfo episode, float firstSeekTime = -1f)
         {
              if (episode == null)
             {

@@ -123,11 +123,11 @@ public class VarietySitcomManager : MonoBehaviour
             {
                 if (videoDetail.category == 2)
                 {
-                    MonoSingleton<VSPInterface>.Instance.PlayAuthenticateReady(videoDetail.vodId, videoDetail.mediaId);
+                    MonoSingleton<VSPInterface>.Instance.PlayAuthenticateReady(videoDetail.vodId, videoDetail.mediaId, 0);
                 }
                 else if (videoDetail.category == 4)
                 {
-                    MonoSingleton<VSPInterface>.Instance.LiveAuthenticateReady(videoDetail.channelId, videoDetail.mediaId);
+                    MonoSingleton<VSPInterface>.Instance.LiveAuthenticateReady(videoDetail.channelId, videoDetail.mediaId, 0);
                 }
             }
 

@@ -1,7 +1,7 @@
 using System;
 using CurvedUI;
 using Download;
-using Download.DownloadTask;
+using static Download.DownloadTask;
 using Network;
 using Plugin;
 using Model.UI;

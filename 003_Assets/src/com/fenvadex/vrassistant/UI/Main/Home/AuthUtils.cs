@@ -33,7 +33,7 @@ namespace UI.Main.Home
         }
 
         public static string getNoVipInfo(string title, List<GetTopicContentsListResponse.Package> packages,
-            bool isApk)
+            bool isApk = false)
         {
             int titleLength = $"“{title}”是权益内容，请开通权益后{(isApk ? "体验" : "观看")}".Length;
             string pStr = "";

@@ -275,13 +275,13 @@ namespace UI.Main.Home
             _listView.SetOnItemClickCallBack(delegate(GetTopicContentsListResponse.TopicItem s1)
             {
                 VrResourcesUtils.OnResourceItemClick(
-                    videoListType: 1,
+                    type: 1,
                     categoryId: categoryId,
-                    itemId: s1.content_id,
-                    data: s1,
-                    topicStyle: PageState.IsVerticalMode ? 1 : 0,
-                    showInnerAd: true,
-                    self: this);//请求内容详情
+                    id: s1.content_id,
+                    s1: s1,
+                    isVertical: PageState.IsVerticalMode ? 1 : 0,
+                    showPageFlag: true,
+                    page: this);//请求内容详情
             });
 
             //请求页码回调

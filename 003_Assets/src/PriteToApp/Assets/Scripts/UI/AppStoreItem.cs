@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// One app market button of the update screen.
+public class AppStoreItem : MonoBehaviour
+{
+    public string apppackname;
+}

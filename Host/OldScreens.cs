@@ -1,0 +1,246 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    // The OLD program's screens as its scenes hold them: the panels of EVDELIAMainUi (search, history/favourites,
+    // leaderboard, user centre, video detail, special subject, notice), the play scenes' menus and the image viewer.
+    // Fields the engine fills by itself (a child named after the field) are used as they come; this sets the arrays,
+    // the links between panels, the inspector's button wiring and which panels start hidden.
+    public static class OldScreens
+    {
+        public static void Main(UIMainCenter main)
+        {
+            // The top buttons that open search, history/favourites and the leaderboard.
+            Child(main.m_additionalMenuCanvasObj.transform, "TopButtons").AddComponent<UITopButton>();
+            Search(main.uilist[1]);
+            Collect(main.uilist[2].GetComponent<Collect>());
+            TopList(main.uilist[3].GetComponent<TopList>());
+            UserCenter(main, main.uilist[4].GetComponent<UIUserCenter>());
+            Detail(main, main.uilist[5].GetComponent<UIVedioDetail>());
+            More(main.uilist[6].GetComponent<UIMorePanel>());
+
+            // Home: "see more" and the notice live in the menu detail beside the channels.
+            var menu = main.m_uiMainMenuDetail;
+            More(menu.m_morePanelObj.AddComponent<UIMorePanel>());
+            var first = menu.m_menuUIObj[0].GetComponent<UIFirstPage>();
+            Use(ref first.noticeDetailUI, menu.m_noticeDetialObj.AddComponent<UINotice>());
+
+            // The error popup of the start: it closes itself after 5 s, its button opens the VR app market.
+            var error = Child(main.m_additionalMenuCanvasObj.transform, "ErrorPopup").AddComponent<UI_closeerror>();
+            Click(Child(error.transform, "OpenMarket"), error.CloseError);
+        }
+
+        public static void Play(PlayUIManager ui) { }
+
+        public static void Image(GameObject root) { }
+
+        // Search: its content first, the VR keyboard second (UISearch finds the keyboard as child 1).
+        static void Search(GameObject panel)
+        {
+            var search = panel.GetComponent<UISearch>();
+            var content = Regroup(panel.transform, "Panel");
+            Child(panel.transform, "Keyboard", false).AddComponent<MyKeyBoardMgr>();
+            search.inputField.gameObject.AddComponent<InputFieldManager>();
+            for (int i = 0; i < 6; i++) Child(search.vidoelistContent, "Item" + i).AddComponent<UICatagoryBtn>().GetComponent<Button>();
+        }
+
+        static void Collect(Collect c)
+        {
+            c.PageGameObject = new[] { Child(c.transform, "Page1"), Child(c.transform, "Page2", false) };
+            c.middleBotton = Posters(c.PageGameObject[0].transform, "Item", 6);
+            c.middleBotton2 = Posters(c.PageGameObject[1].transform, "Item", 9);
+            c.m_bottomBtn = Buttons(c.transform, "PageButton", 2);
+            var tabs = Toggles(c.m_leftToggleGroup, "播放历史", "我的收藏");
+            tabs[0].isOn = true;
+            tabs[0].onValueChanged.AddListener(on => { if (on) c.getvideoHistory(); });
+            tabs[1].onValueChanged.AddListener(on => { if (on) c.getCollection(); });
+        }
+
+        static void TopList(TopList t)
+        {
+            t.PageGameObject = new[] { Child(t.transform, "Page1"), Child(t.transform, "Page2", false) };
+            t.middleBotton = Posters(t.PageGameObject[0].transform, "Item", 6);
+            t.middleBotton2 = Posters(t.PageGameObject[1].transform, "Item", 9);
+            t.NumberText = Enumerable.Range(0, 9).Select(i => Child(t.middleBotton2[i].transform, "Number").AddComponent<TextMeshProUGUI>()).ToArray();
+            t.m_bottomBtn = Buttons(t.transform, "PageButton", 2);
+            Toggles(t.m_leftToggleGroup, "最近上新", "好评榜")[0].isOn = true;
+        }
+
+        static void UserCenter(UIMainCenter main, UIUserCenter uc)
+        {
+            Use(ref main.login.m_uiUserCenter, uc);
+            Use(ref uc.m_uiLoginObj, uc.m_uiLogin.gameObject);
+            Use(ref uc.m_uiPersonalCenterObj, uc.m_uiPersonalCenter.gameObject);
+            uc.m_uiPersonalCenterObj.SetActive(false);
+            Login(uc.m_uiLogin);
+
+            var request = Child(uc.transform, "RequestLogin").AddComponent<UIRequestLogin>();
+            Use(ref request.m_loginObj, uc.m_uiLoginObj);
+            Use(ref request.m_userCenterObj, uc.m_uiPersonalCenterObj);
+
+            // Personal centre: my information, my packages, about.
+            var pc = uc.m_uiPersonalCenter;
+            var personal = Child(pc.transform, "Personal").AddComponent<UIPersonal>();
+            pc.m_leftSwitchObj = new[] { personal.gameObject, pc.m_uiPackage.gameObject, pc.m_uiAppAbout.gameObject };
+            Toggles(pc.m_leftToggleGrp, "我的信息", "我的套餐", "关于");
+            pc.m_uiAppAbout.appiconarr = new[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+
+            var info = personal.m_uiUserInfo;
+            var security = personal.m_uiAccountSecurity;
+            var pswEdit = personal.m_uiAccountPswEdit;
+            personal.m_personalTopSwitchObj = new[] { info.gameObject, security.gameObject };
+            var top = Toggles(personal.m_personalTopToggleGrp, "个人信息", "账户安全");
+            var edit = info.m_uiUserInfoEditObj.AddComponent<UIUesrInfoEdit>();
+            info.m_uiUserInfoEditObj.SetActive(false);
+            Use(ref edit.m_uiUserInfoObj, info.gameObject);
+            Use(ref edit.m_leftUserNameTxt, pc.m_userNameTxt);
+            edit.m_bottomBtn = Buttons(edit.transform, "Button", 2);
+            edit.m_inputField = new[] { Field(edit.m_userNameTxt, edit.transform, "NickName") };
+            Toggles(edit.m_sexToggleGroup, "男", "女", "不方便透露");
+            Use(ref info.m_topToggleGroup, personal.m_personalTopToggleGrp);
+            Use(ref info.m_leftToggleGroup, pc.m_leftToggleGrp);
+            Use(ref security.m_editPswObj, pswEdit.gameObject);
+            Use(ref security.m_closeBtnObj, uc.m_closeBtn.gameObject);
+            Use(ref info.m_closeBtnObj, uc.m_closeBtn.gameObject);
+
+            Use(ref pswEdit.m_accountSecurityObj, security.gameObject);
+            Use(ref pswEdit.m_topToggleGroup, personal.m_personalTopToggleGrp);
+            Use(ref pswEdit.m_leftToggleGroup, pc.m_leftToggleGrp);
+            pswEdit.m_inputField = new[]
+            {
+                Field(pswEdit.m_userNameTxt, Child(pswEdit.transform, "UserNameGRP").transform, "InputField"),
+                Field(pswEdit.m_oldPwdTxt, Child(pswEdit.transform, "OldPasswordGRP").transform, "InputField"),
+                Field(Child(pswEdit.transform, "New").AddComponent<Text>(), Child(pswEdit.transform, "NewPassword").transform, "InputField"),
+                Field(Child(pswEdit.transform, "Vertify").AddComponent<Text>(), Child(pswEdit.transform, "VertifyNewPassword").transform, "InputField"),
+            };
+            pswEdit.m_newPswTxt = new[] { pswEdit.m_inputField[2].GetComponentInChildren<Text>(), pswEdit.m_inputField[3].GetComponentInChildren<Text>() };
+            pswEdit.m_tipsTxt = Texts(pswEdit.transform, "Tips", 3);
+            pswEdit.gameObject.SetActive(false);
+
+            // My packages: my orders and the golden VIP products.
+            var package = pc.m_uiPackage;
+            Toggles(package.m_topToggleGrp, "我的套餐", "黄金会员");
+            package.m_uiGoldenVIPGrp.m_switchArrowBtn = Buttons(package.m_uiGoldenVIPGrp.transform, "Arrow", 2);
+        }
+
+        // Login, register, find password, and the 4G one-key login; the password fields are named as the keyboard expects.
+        static void Login(UILogin l)
+        {
+            var quick = l.m_4GquickObj.AddComponent<QuickLogin4G>();
+            Use(ref quick.intputLoginUI, l.m_loginObj);
+            l.m_4GquickObj.SetActive(false);
+            var login = l.m_loginObj.transform;
+            var register = l.m_registerObj.transform;
+            var find = l.m_findPwdObj.transform;
+            l.m_inputField = new[]
+            {
+                Field(l.m_loginUserNameTxt, login, "UserName"), Field(l.m_loginPwdTxt, login, "Password"),
+                Field(l.m_rgtUserNameTxt, register, "UserName"), Field(l.m_rgtVerifyCodeTxt, register, "VerifyCode"),
+                Field(l.m_rgtPasswordTxt, register, "PasswordCode"), Field(l.m_rgtComfirmPwdTxt, register, "VerificationPasswordCode"),
+                Field(l.m_findUserNameTxt, find, "UserName"), Field(l.m_findVerifyCodeTxt, find, "VerifyCode"),
+                Field(l.m_findPasswordTxt, find, "PasswordCode"), Field(l.m_findComfirmPwdTxt, find, "VerificationPasswordCode"),
+            };
+            Field(l.m_loginVrfyTxt, login, "VerifyCode");
+            foreach (var c in new Component[] { l.m_loginRememberPwdTgl, l.m_loginSureBtn, l.m_loginRegisteBtn, l.m_loginForgetPwdBtn, l.m_loginGetVrfgBtn, l.m_loginAgreeToggle, l.m_switch4GLoginBtn })
+                c.transform.SetParent(login, false);
+            foreach (var c in new Component[] { l.m_rgtSureBtn, l.m_rgtGetVrfCodeBtn, l.m_rgtGetVrfCdBtnTxt, l.m_rgtAgreeToggle })
+                c.transform.SetParent(register, false);
+            foreach (var c in new Component[] { l.m_findGetVrfCdBtnTxt, l.m_findGetVrfyCodeBtn, l.m_findResetBtn })
+                c.transform.SetParent(find, false);
+            l.m_loginTipsTxt = Texts(login, "Tips", 3);
+            l.m_rgtTipsTxt = Texts(register, "Tips", 5);
+            l.m_findTipsTxt = Texts(find, "Tips", 4);
+            l.m_infoButton = Buttons(l.m_loginRegisterVerifyUIObj.transform, "Agreement", 2);
+            l.m_infoDisplay = Enumerable.Range(0, 2).Select(i =>
+            {
+                var d = Child(l.transform, i == 0 ? "UserAgreement" : "PrivacyPolicy", false).AddComponent<UIInformationDisplay>();
+                Use(ref d.m_parentExitButtonObj, l.m_loginRegisterVerifyUIObj);
+                return d;
+            }).ToArray();
+        }
+
+        // Video detail: the collect and like buttons hold their icons; the bottom row shows "you may like".
+        static void Detail(UIMainCenter main, UIVedioDetail d)
+        {
+            Use(ref d.login, main.login);
+            Click(Adopt(d.ImageCollect, d.transform, "Collect"), d.OncollectButtonClick);
+            Click(Adopt(d.ImageLikes, d.transform, "Like"), d.OnlikeButtonClick);
+            d.playButton.AddComponent<Button>();
+            d.exitButton.AddComponent<Button>();
+            d.downButton = Posters(d.transform, "YouLike", 4).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+        }
+
+        // Special subject / "see more": three pages of four posters.
+        static void More(UIMorePanel m)
+        {
+            m.m_middleBotton = Posters(m.frontPanel.transform, "Item", 4).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+            m.leftButton = Posters(m.leftPanel.transform, "Item", 4).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+            m.rightButton = Posters(m.rightPanel.transform, "Item", 4).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+        }
+
+        // ---- helpers ----
+
+        // Puts a scene object into a field in place of the blank one the engine made for it.
+        static void Use<T>(ref T field, T value) where T : Object
+        {
+            var blank = field is Component c ? c.gameObject : field as GameObject;
+            if (blank != null && blank != (value is Component v ? v.gameObject : value as GameObject)) Object.DestroyImmediate(blank);
+            field = value;
+        }
+
+        static GameObject Child(Transform parent, string name, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            go.SetActive(active);
+            return go;
+        }
+
+        // Moves all present children of a panel under a new first child.
+        static Transform Regroup(Transform panel, string name)
+        {
+            var group = Child(panel, name).transform;
+            while (panel.childCount > 1) panel.GetChild(0).SetParent(group, false);
+            return group;
+        }
+
+        // Puts an element under a new object of its own (a button around an icon, an input field around its text).
+        static GameObject Adopt(Component c, Transform parent, string name)
+        {
+            var holder = Child(parent, name);
+            c.transform.SetParent(holder.transform, false);
+            return holder;
+        }
+
+        static InputField Field(Text text, Transform parent, string name) => Adopt(text, parent, name).AddComponent<InputField>();
+
+        static void Click(GameObject go, UnityEngine.Events.UnityAction action) => go.AddComponent<Button>().onClick.AddListener(action);
+
+        static Button[] Buttons(Transform parent, string name, int n) =>
+            Enumerable.Range(0, n).Select(i => Child(parent, name + i).AddComponent<Button>()).ToArray();
+
+        static TextMeshProUGUI[] Texts(Transform parent, string name, int n) =>
+            Enumerable.Range(0, n).Select(i => Child(parent, name + i, false).AddComponent<TextMeshProUGUI>()).ToArray();
+
+        // Poster buttons: a Button with its UICatagoryBtn (and the play-icon the history page swaps).
+        static Button[] Posters(Transform parent, string name, int n) => Enumerable.Range(0, n).Select(i =>
+        {
+            var go = Child(parent, name + i);
+            go.AddComponent<UICatagoryBtn>();
+            go.transform.Find("Background/Icon_Play").gameObject.AddComponent<Image>();
+            return go.AddComponent<Button>();
+        }).ToArray();
+
+        // Tab toggles of a group, each with its label.
+        static Toggle[] Toggles(ToggleGroup group, params string[] labels) => labels.Select(label =>
+        {
+            var t = Child(group.transform, label).AddComponent<Toggle>();
+            Child(t.transform, "Label").AddComponent<TextMeshProUGUI>().text = label;
+            t.group = group;
+            return t;
+        }).ToArray();
+    }
+}
