@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 namespace Host
 {
     // The MAIN program's scenes, as the scenes would hold them.
-    public static class MainScenes
+    public static partial class MainScenes
     {
         public static void Register()
         {
@@ -30,6 +30,7 @@ namespace Host
                 // The home page's top bar: network, battery, Bluetooth and controller status.
                 var top = root.transform.Find("Canvas/MainPage/HomePage/Top");
                 top.Find("Wifi").gameObject.AddComponent<UI.Main.Home.Views.WifiSettingButton>();
+                top.Find("Battery/Slider").gameObject.AddComponent<UnityEngine.UI.Slider>().maxValue = 100; // a percentage
                 top.Find("Battery").gameObject.AddComponent<UI.Main.Home.Views.BatteryIcon>();
                 top.Find("BlueTooth").gameObject.AddComponent<UI.Main.Home.Views.BlueToothButton>();
                 top.Find("Controller").gameObject.AddComponent<UI.Main.Home.Views.ControllerButton>();
@@ -44,18 +45,20 @@ namespace Host
                 }
                 var mainPage = root.transform.Find("Canvas/MainPage");
                 for (var i = 0; i < mainPage.childCount; i++) mainPage.GetChild(i).gameObject.SetActive(false);
+                BrowseScreens.Build(root);
+                AccountScreens(root);
                 root.AddComponent<UI.Main.MainScene>();
             });
 
             EngineHost.RegisterScene("PlayerScene", () =>
             {
-                var root = new GameObject("PlayerScene");
-                new GameObject("EventSystem").AddComponent<EventSystem>();
                 new GameObject("TokenManager").AddComponent<Network.TokenManager>();
-                root.AddComponent<PageManager>();
-                root.AddComponent<UI.Player.Page.PlayerScene>();
+                PlayerSceneTable.Build();
             });
         }
+
+        // What the login, personal and account prefabs hold (Host/AccountScreens.cs).
+        static partial void AccountScreens(GameObject root);
 
         private static GameObject Pages(GameObject root, string path, string defaultPage)
         {

@@ -1,4 +1,6 @@
+using System.Linq;
 using GALBENIX;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -73,7 +75,7 @@ namespace Host
             Use(ref first.noticeDetailUI, detail.m_noticeDetialObj.AddComponent<UINotice>());
             detail.m_menuUIObj = new[]
             {
-                first.gameObject, Channel<UIGeneralView>(channels, "Category01"), Channel<UISecondClassR>(channels, "Category02"),
+                first.gameObject, Channel<UIGeneralView>(channels, "Category01", "Vedio/"), Channel<UISecondClassR>(channels, "Category02"),
                 Channel<UISecondScene>(channels, "Category03"), Channel<UILocal>(channels, "Category04"),
                 Channel<UIIMAX>(channels, "Category05"), Channel<UIWisdfomTravel>(channels, "Category06")
             };
@@ -122,11 +124,41 @@ namespace Host
         static GameObject Panel<T>(UIMainCenter main, string name) where T : Component =>
             Child(main.transform, name).AddComponent<T>().gameObject;
 
-        static GameObject Channel<T>(Transform parent, string name) where T : Component
+        // A channel view: its posters (all-view, columns, you-like), paging buttons, titles, the list of its second-level
+        // columns (under "LeftScroll View/Viewport/Content") and the toggles of the third-level columns (VR直播: of the contents).
+        // The views are alike but share no base class: their arrays are set by field name, as the scene's serializer would.
+        static GameObject Channel<T>(Transform parent, string name, string list = "") where T : Component
         {
             var go = Child(parent, name);
             go.SetActive(false);
-            go.AddComponent<T>();
+            var view = go.AddComponent<T>();
+            var t = go.transform;
+            void Set(string field, System.Func<object> make)
+            {
+                var f = typeof(T).GetField(field);
+                if (f == null) return;
+                if (f.GetValue(view) is Object made) Object.DestroyImmediate(made is Component c ? c.gameObject : made);
+                f.SetValue(view, make());
+            }
+            Button[] Pair(string a, string b) => new[] { Child(t, a).AddComponent<Button>(), Child(t, b).AddComponent<Button>() };
+            Set("leftBotton", () => Buttons(t, "AllView", 3));
+            Set("middleBotton", () => Buttons(t, "Content", 8));
+            Set("rightBotton", () => Buttons(t, "YouLike", 3));
+            Set("m_catagoryTitleTxt", () => new[] { "Title", "AllViewTitle", "YouLikeTitle" }.Select(n => Child(t, n).AddComponent<TextMeshProUGUI>()).ToArray());
+            Set("m_middleCatagoryBtn", () => Pair("PagePrev", "PageNext"));
+            Set("m_leftToggleBtn", () => Pair("PagePrev", "PageNext"));
+            Set("m_topToggleBtn", () => Pair("ColumnsPrev", "ColumnsNext"));
+            var content = t.Find(list + "LeftScroll View/Viewport/Content").gameObject;
+            Set("m_leftScrollViewContentObj", () => content);
+            Set("m_rightScrollViewContentObj", () => content);
+            var group = (ToggleGroup)(typeof(T).GetField("m_topToggleGroup") ?? typeof(T).GetField("m_leftToggleGroup")).GetValue(view);
+            for (int i = 0; i < 6; i++)
+            {
+                var toggle = Child(group.transform, "Column" + i).AddComponent<Toggle>();
+                toggle.group = group;
+                Child(toggle.transform, "Label").AddComponent<TextMeshProUGUI>();
+                if (typeof(T) == typeof(UISecondScene)) Child(toggle.transform, "Label (1)").AddComponent<TextMeshProUGUI>();
+            }
             return go;
         }
 

@@ -22,20 +22,125 @@ namespace Host
             Detail(main, main.uilist[5].GetComponent<UIVedioDetail>());
             More(main.uilist[6].GetComponent<UIMorePanel>());
 
-            // Home: "see more" and the notice live in the menu detail beside the channels.
+            // Home: "see more" lives in the menu detail beside the channels; the panorama beside the VR channel (O6).
             var menu = main.m_uiMainMenuDetail;
             More(menu.m_morePanelObj.AddComponent<UIMorePanel>());
-            var first = menu.m_menuUIObj[0].GetComponent<UIFirstPage>();
-            Use(ref first.noticeDetailUI, menu.m_noticeDetialObj.AddComponent<UINotice>());
+            Panorama(menu.m_menuUIObj[1].GetComponent<UIGeneralView>(), menu.m_menuPanelObj.transform);
 
             // The error popup of the start: it closes itself after 5 s, its button opens the VR app market.
             var error = Child(main.m_additionalMenuCanvasObj.transform, "ErrorPopup").AddComponent<UI_closeerror>();
             Click(Child(error.transform, "OpenMarket"), error.CloseError);
         }
 
-        public static void Play(PlayUIManager ui) { }
+        // The play scene's controller UI lives in a root of its own ("ControllerUI/Canvas", which PlayUIManager parents to
+        // the headset's player): 0 VOD menu, 1 live menu, 2 the in-player detail with the title, 3 the video list it opens.
+        public static void Play(PlayUIManager ui)
+        {
+            var video = ui.GetComponent<VideoPlayerManager>();
+            var c = ui.controllerUI.transform;
+            c.SetParent(Child(new GameObject("ControllerUI").transform, "Canvas").transform, false);
+            var detail = video.playSceneVideoDetail;
+            detail.transform.SetParent(c, false);
+            var list = Child(c, "VideoListPanel").transform;
+            Adopt(ui.NextPlayTipText, c, "NextPlayTip");
+            Adopt(ui.HDScreenPanel, new GameObject("HDScreen").transform, "Panel").name = "Panel";
+            Use(ref ui.BGManager, GameObject.Find("BGManager").transform);
 
-        public static void Image(GameObject root) { }
+            // The VOD menu: play/pause, seek bar with its times, light, lock, settings (brightness, screen size), speed, back.
+            var vod = ui.m_playMenuUIObj[0].AddComponent<PlayMenuUI>();
+            ui.m_playMenuUIObj[1].AddComponent<PlayMenuUI>();
+            var bar = Child(vod.transform, "ProgressScrollbar").AddComponent<ProgressScrollbar>();
+            bar.GetComponent<RectTransform>().sizeDelta = new Vector2(389, 12);
+            Use(ref bar.playUIManager, ui);
+            Use(ref bar.mediaPlayer, video.mediaPlayer);
+            Use(ref ui.progressScrollbar, bar);
+            foreach (var t in new Component[] { ui.t_presenttime, ui.t_totaltime }) t.transform.SetParent(vod.transform, false);
+            var speeds = Child(vod.m_speedPanelObj.transform, "SpeedBtns").transform;
+            foreach (var rate in new[] { 1f, 1.25f, 1.5f, 2f })
+                Child(speeds, rate.ToString("0.0#")).AddComponent<Toggle>().onValueChanged.AddListener(on => { if (on) vod.SetPlaySpeed(rate); });
+            var settings = vod.m_settings_Panel.transform;
+            var screenLight = Child(settings, "ScreenBrightness").AddComponent<ScreenBrigthnesScrollbar>();
+            var size = Child(settings, "ScreenSize").AddComponent<ScreenSizeScrollbar>();
+            var light = Child(settings, "Brightness").AddComponent<BrightnessScrollbar>();
+            foreach (var s in new Scrollbar[] { screenLight, size, light })
+            {
+                Child(s.transform, "Handle").AddComponent<Image>();
+                Child(s.transform, "DragArea").AddComponent<ScrollbarDragHandler>();
+            }
+            new GameObject("CanSettingPointlight").AddComponent<Light>().range = 50;
+            var brightness = settings.gameObject.AddComponent<UpdateScreenBrightness>();
+            Use(ref brightness.screenBrigthnesScrollbar1, screenLight);
+            Use(ref brightness.screenBrigthnesScrollbar2, screenLight);
+            brightness.materials.Add(new Material(Shader.Find("Unlit/Texture")));
+
+            // The screen models by video type (SettingPlayModel shows the one the video needs) and the subtitles.
+            var model = ui.GetComponent<SettingPlayModel>();
+            model.modellist = Enumerable.Range(0, 14).Select(i => Child(ui.HDScreenPanel, "Model" + i, false)).ToArray();
+            Child(c, "Subtitle").AddComponent<SubtitleManager>();
+
+            // In-player detail: info or episodes; collect and like.
+            Use(ref detail.videoPlayerManager, video);
+            Click(detail.shoucangBtn, detail.OncollectButtonClick);
+            Click(detail.dianzanBtn, detail.OnlikeButtonClick);
+            detail.shoucang.transform.SetParent(detail.shoucangBtn.transform, false);
+            detail.dianzan.transform.SetParent(detail.dianzanBtn.transform, false);
+            var tabs = Child(detail.transform, "Tabs").AddComponent<ToggleGroup>();
+            foreach (var t in new[] { detail.detailToggle, detail.sitcomToggle })
+            {
+                t.transform.SetParent(tabs.transform, false);
+                t.group = tabs;
+                Child(t.transform, "Background");
+                Child(t.transform, "Label").AddComponent<TextMeshProUGUI>();
+            }
+            detail.detailScrollbar.transform.SetParent(Child(detail.m_detailUI.transform, "Scroll View").transform, false);
+            var episodes = detail.varietySitcomManager;
+            foreach (var g in new[] { detail.m_videoSitcomUI, detail.m_varietySitcomUI }) g.transform.SetParent(detail.m_sitcomUI.transform, false);
+            episodes.transform.SetParent(detail.m_varietySitcomUI.transform, false);
+            Use(ref episodes.voidePlayManager, video);
+            Use(ref episodes.playUIManager, ui);
+            Use(ref episodes.mediaPlayer, video.mediaPlayer);
+            episodes.scrollbar.transform.SetParent(Child(episodes.transform, "Scroll View").transform, false);
+            episodes.episodesCountParent.SetParent(episodes.tabButtons.transform, false);
+            for (int i = 0; i < 3; i++)
+                Child(episodes.episodesCountParent, "Season" + i).AddComponent<Toggle>().transform.Find("Background/Text").gameObject.AddComponent<TextMeshProUGUI>();
+            Use(ref episodes.itemObj, Resources.Load<GameObject>("Prefabs/VarietySitcomItem"));
+            Use(ref detail.videoSerialManager, detail.m_videoSitcomUI.AddComponent<VideoSerialManager>());
+
+            // The video list panel: related videos by column ("VideoList") or a special subject, the "you may like" row, a recommended video.
+            var show = list.gameObject.AddComponent<PlaySceneVideoShow>();
+            show.m_vedioListObj.name = "VideoList";
+            show.middleBotton = Posters(show.m_vedioListObj.transform, "Item", 8).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+            Use(ref show.m_playUIManager, ui);
+            Use(ref show.playSceneVideoDetail, detail);
+            More(show.m_uiMorePanelObj.AddComponent<UIMorePanel>());
+            show.catagroytoggleContent.gameObject.AddComponent<ToggleGroup>();
+            var toggles = Child(show.m_vedioListObj.transform, "CatagoryScroll").transform;
+            show.catagroytoggleContent.SetParent(Child(toggles, "Viewport").transform, false);
+            Child(toggles, "Scrollbar").AddComponent<Scrollbar>();
+            show.pageNumberText.transform.SetParent(show.m_vedioListObj.transform, false);
+            var left = Child(list, "LeftVideoList").AddComponent<PlaySceneLeftVideoList>();
+            Posters(left.videoListGroup.transform, "Item", 8);
+            Use(ref left.playSceneVideoDetail, detail);
+            Child(list, "Recommend").AddComponent<RecommendVODDetail>();
+
+            // Pay-per-view / coupon ordering: three panels with their texts and buttons.
+            var coupon = ui.m_uiOrderPlayCoupon;
+            foreach (var t in new Component[] { coupon.m_trySeeTipsTxt, coupon.m_trySeeBtnTxt, coupon.m_trySeeTipsBtn })
+                t.transform.SetParent(coupon.m_trySeeTipsObj.transform, false);
+            foreach (var t in new Component[] { coupon.m_orderTipsTxt, coupon.m_orderTispBtn, coupon.m_orderTipsBtnTxt })
+                t.transform.SetParent(coupon.m_orderPlayCouponTipsObj.transform, false);
+            foreach (var t in new Component[] { coupon.m_orderPanelNickNameTxt, coupon.m_orderPanelVideoNameTxt, coupon.m_orderPanelExpTxt, coupon.m_orderPanelPriceTxt, coupon.m_orderPanelSureBtn, coupon.m_orderPanelCancleBtn })
+                t.transform.SetParent(coupon.m_orderPlayCouponPanelObj.transform, false);
+        }
+
+        // Panorama viewer: the back button and the row of the panorama's pictures.
+        public static void Image(GameObject root)
+        {
+            var ui = root.GetComponent<ImagePlayUIManager>();
+            ui.backbtn.transform.SetParent(ui.controllerUI.transform, false);
+            var list = Child(ui.controllerUI.transform, "ImageList").transform;
+            for (int i = 0; i < 6; i++) Child(Child(list, "Image" + i).AddComponent<UICatagoryToggle>().transform, "Toggle").AddComponent<Toggle>();
+        }
 
         // Search: its content first, the VR keyboard second (UISearch finds the keyboard as child 1).
         static void Search(GameObject panel)
@@ -77,7 +182,7 @@ namespace Host
             uc.m_uiPersonalCenterObj.SetActive(false);
             Login(uc.m_uiLogin);
 
-            var request = Child(uc.transform, "RequestLogin").AddComponent<UIRequestLogin>();
+            var request = Child(uc.transform, "RequestLogin", false).AddComponent<UIRequestLogin>(); // no code shows this prompt
             Use(ref request.m_loginObj, uc.m_uiLoginObj);
             Use(ref request.m_userCenterObj, uc.m_uiPersonalCenterObj);
 
@@ -123,7 +228,10 @@ namespace Host
             // My packages: my orders and the golden VIP products.
             var package = pc.m_uiPackage;
             Toggles(package.m_topToggleGrp, "我的套餐", "黄金会员");
-            package.m_uiGoldenVIPGrp.m_switchArrowBtn = Buttons(package.m_uiGoldenVIPGrp.transform, "Arrow", 2);
+            var vip = package.m_uiGoldenVIPGrp;
+            vip.m_switchArrowBtn = Buttons(vip.transform, "Arrow", 2);
+            foreach (var c in new Component[] { vip.m_rightInfoNameTxt, vip.m_rightInfoDetailTxt, vip.m_rightInfoOrderBtn, vip.m_rightInfoCancleBtn })
+                c.transform.SetParent(vip.m_rightInfoPanelObj.transform, false);
         }
 
         // Login, register, find password, and the 4G one-key login; the password fields are named as the keyboard expects.
@@ -171,6 +279,37 @@ namespace Host
             d.playButton.AddComponent<Button>();
             d.exitButton.AddComponent<Button>();
             d.downButton = Posters(d.transform, "YouLike", 4).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+        }
+
+        // Panorama: the VR channel's panorama cover opens the first-level columns, each the second-level page of its pictures.
+        static void Panorama(UIGeneralView channel, Transform parent)
+        {
+            var first = Child(parent, "Panorama", false).AddComponent<PanoramaFristCatagory>();
+            Use(ref first.videoUI, channel.gameObject);
+            Click(channel.m_panoramaItem, () => { channel.gameObject.SetActive(false); first.gameObject.SetActive(true); });
+            for (int i = 0; i < 4; i++)
+            {
+                var item = Child(first.catagorycontent.transform, "Column" + i).AddComponent<Button>();
+                item.transform.Find("Background/Title Text Hover").gameObject.AddComponent<TextMeshProUGUI>();
+                item.transform.Find("Background/Image_Video").gameObject.AddComponent<RawImage>();
+            }
+            foreach (var c in new Component[] { first.catagorycontent.transform, first.previousCatagoryBtn.transform, first.nextCatagoryBtn.transform, first.pageNumberText })
+                c.transform.SetParent(first.fristcatagoryUI.transform, false);
+            var second = first.SecondcatagoryUI.AddComponent<UIPanoramSndCatagory>();
+            Use(ref second.m_firstCatagoryObj, first.fristcatagoryUI);
+            second.middleBotton = Posters(second.transform, "Content", 6).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+            second.m_middleCatagoryBtn = Buttons(second.transform, "Page", 2);
+            second.m_topToggleBtn = Buttons(second.transform, "Columns", 2);
+            second.m_catagoryTitleTxt = new[] { Child(second.transform, "Title").AddComponent<Text>() };
+            var content = second.transform.Find("LeftScroll View/Viewport/Content");
+            content.gameObject.AddComponent<ToggleGroup>();
+            Use(ref second.m_leftScrollViewContentObj, content.gameObject);
+            for (int i = 0; i < 6; i++)
+            {
+                var t = Child(second.m_topToggleGroup.transform, "Column" + i).AddComponent<Toggle>();
+                Child(t.transform, "Label").AddComponent<TextMeshProUGUI>();
+                t.group = second.m_topToggleGroup;
+            }
         }
 
         // Special subject / "see more": three pages of four posters.

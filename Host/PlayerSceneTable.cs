@@ -39,13 +39,24 @@ namespace Host
             Put(menu, "normalPlayer", normalPlayer);
             Put(menu, "playerSceneControl", control);
             Put(menu, "mediaPlayer", mediaPlayer);
+
+            // The lists' item prefabs (assets, not children of the lists, which take all their children for items).
+            foreach (var list in new[] { "Recommend/RecommendH/List", "Recommend/RecommendV/List" })
+                Put(menuObject.transform.Find(list).gameObject.AddComponent<UI.Player.New.View.RecommendVideoList>(), "videoItemPre",
+                    Resources.Load<GameObject>("Prefabs/RecommendVideoItem"));
+            foreach (var list in new[] { "VideoDetail/EpisodeGrid", "VideoDetail/EpisodeList" })
+                Put(menuObject.transform.Find(list).gameObject.AddComponent<UI.Player.New.View.EpisodeList>(), "videoItemPre",
+                    Resources.Load<GameObject>("Prefabs/EpisodeItem"));
+            Put(menuObject.transform.Find("ResolutionPanel/Menu").gameObject.AddComponent<ResolutionPanel>(), "menuPre",
+                Resources.Load<GameObject>("Prefabs/ResolutionItem"));
         }
 
         // Points a serialized field at the scene object it refers to, dropping the child the engine made up for it.
-        static void Put(Component c, string field, Component value)
+        static void Put(Component c, string field, Object value)
         {
             var f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (f.GetValue(c) is Component made) Object.DestroyImmediate(made.gameObject);
+            if (f.GetValue(c) is GameObject madeObject) Object.DestroyImmediate(madeObject);
             f.SetValue(c, value);
         }
     }

@@ -91,10 +91,17 @@ namespace Host
                 Console.WriteLine(path + string.Concat(texts.Select(s => "  " + s)));
             }
             for (int i = 0; i < t.childCount; i++)
-            {
-                var child = t.GetChild(i);
-                Show(child, path + "/" + child.name, under);
-            }
+                Show(t.GetChild(i), path + "/" + PathName(t, i), under);
+        }
+
+        // A child's name in a path: "name#k" for the k-th of several siblings of one name (list items of one prefab).
+        static string PathName(Transform parent, int index)
+        {
+            var name = parent.GetChild(index).name;
+            int k = 0, count = 0;
+            for (int c = 0; c < parent.childCount; c++)
+                if (parent.GetChild(c).name == name) { count++; if (c <= index) k++; }
+            return count > 1 ? name + "#" + k : name;
         }
 
         static string Describe(Component c) => c switch
@@ -116,7 +123,7 @@ namespace Host
             {
                 Transform next = null;
                 for (int c = 0; c < t.childCount && next == null; c++)
-                    if (t.GetChild(c).name == names[i]) next = t.GetChild(c);
+                    if (PathName(t, c) == names[i] || t.GetChild(c).name == names[i]) next = t.GetChild(c);
                 t = next;
             }
             if (t == null) Console.WriteLine("no object at " + path);

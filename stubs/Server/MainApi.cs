@@ -21,10 +21,14 @@ public class MainApi
         [1010] = "用户名或密码错误", [1011] = "验证码错误", [1013] = "用户不存在"
     };
 
+    static readonly byte[] Png = Convert.FromBase64String(
+        "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
+
     record Session(string User, DateTime Until, string Refresh);
 
     public static MainApi Current { get; private set; } // the last server built (tests read Reports through it)
     public readonly List<JsonObject> Reports = new();
+    public JsonNode LatestVersion { get => _d["app_version"]; set => _d["app_version"] = value; } // data.json's, which tests change
 
     readonly JsonNode _d;
     readonly SemaphoreSlim _gate = new(1, 1);
@@ -209,6 +213,7 @@ public class MainApi
         app.MapGet(V1 + "/m/apps/{id}", (HttpContext c, string id) => Detail(c, "3", id));
         app.MapGet(V1 + "/m/plug_in_components/{id}", (string id) =>
             _d["plugins"].AsArray().FirstOrDefault(p => (string)p["id"] == id) is { } p ? Ok(p.DeepClone()) : Err(1002));
+        app.MapGet(V1 + "/files/{**id}", () => Results.File(Png, "image/png")); // covers, icons, avatars: one small picture
         app.MapGet(V1 + "/machine_versions/latest", () =>
             Env(1000, _d["app_version"] is { } v ? new JsonArray(v.DeepClone()) : null)); // body null = up to date
 

@@ -120,7 +120,7 @@ public class OldApi
         {
             sms[r.S("mobile")] = Random.Shared.Next(100000, 1000000).ToString();
             Console.WriteLine($"[old] SMS code for {r.S("mobile")}: {sms[r.S("mobile")]}");
-            return Ok();
+            return Ok(new JsonObject { ["code"] = sms[r.S("mobile")] });  // the client checks the typed code against this
         });
         On(app, "/bmsClient/api/forgotPass", r =>
         {
@@ -177,6 +177,7 @@ public class OldApi
         });
 
         app.MapGet("/file/img/{**name}", () => Results.File(Png, "image/png"));
+        app.MapGet("/ip", (HttpContext c) => c.Connection.RemoteIpAddress?.MapToIPv4().ToString());  // the caller's outside address
     }
 
     void On(WebApplication app, string path, Func<Req, JsonObject> f) =>
@@ -222,7 +223,7 @@ public class OldApi
     static string Now => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
     static bool PwOk(string pw) => Regex.IsMatch(pw, "^(?=.*[A-Za-z])(?=.*[^A-Za-z]).{8,16}$");
     static string Md5(string s) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(s)));
-    static string Url(JsonObject c) => "/file/media/" + Str(c["contentNumber"]).ToLowerInvariant() + ".mp4";
+    static string Url(JsonObject c) => "/file/media/" + Str(c["contentNumber"]).ToLowerInvariant() + ".mp4?duration=" + Str(c["duration"]);  // the player reads the length from duration=
     static int Column(JsonObject c) => (int?)c["columns"]?.AsArray().FirstOrDefault() ?? 0;
     static bool InColumn(JsonObject c, int col) => c["columns"]?.AsArray().Any(x => (int)x == col) == true;
 

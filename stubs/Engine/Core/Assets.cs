@@ -27,7 +27,7 @@ namespace UnityEngine
         {
             this.width = width; this.height = height; format = textureFormat;
         }
-        public static Texture2D whiteTexture => new Texture2D(4, 4);
+        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "UnityWhite" };
         public static Texture2D blackTexture => new Texture2D(4, 4);
         // No decoding: the size is read from a PNG or JPEG header.
         public bool LoadImage(byte[] data) => LoadImage(data, false);

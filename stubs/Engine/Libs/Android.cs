@@ -1,8 +1,11 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy, AndroidJavaRunnable).
-// The phone's Java side is not here: each call is logged as "[Android] Class.method(args)" and returns the type's
-// default (empty string for string, null for objects and arrays, 0/false); no AndroidJavaProxy callback ever fires.
+// The phone's Java plug-ins are not here: each call is logged as "[Android] Class.method(args)" and returns the type's
+// default (empty string for string, null for objects and arrays, 0/false), unless the plain stand-in of the phone's
+// Java side in PhoneJavaSide.cs answers it (JavaSide); Java calling back into an AndroidJavaProxy goes through Invoke.
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -11,6 +14,9 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         readonly string _className;
+
+        // The phone's Java side where it answers: class name -> (method, args) -> result (null: the default).
+        public static readonly Dictionary<string, Func<string, object[], object>> JavaSide = new Dictionary<string, Func<string, object[], object>>();
 
         protected AndroidJavaObject(string className, bool isClass) { _className = className; }
         public AndroidJavaObject(string className, params object[] args) : this(className, false) { Log("<init>", args); }
@@ -21,10 +27,16 @@ namespace UnityEngine
 
         static T Default<T>() => typeof(T) == typeof(string) ? (T)(object)"" : default;
 
-        public void Call(string methodName, params object[] args) => Log(methodName, args);
-        public T Call<T>(string methodName, params object[] args) { Log(methodName, args); return Default<T>(); }
-        public void CallStatic(string methodName, params object[] args) => Log(methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) { Log(methodName, args); return Default<T>(); }
+        T Answer<T>(string method, object[] args)
+        {
+            Log(method, args);
+            return JavaSide.TryGetValue(_className, out var java) && java(method, args) is T t ? t : Default<T>();
+        }
+
+        public void Call(string methodName, params object[] args) => Answer<object>(methodName, args);
+        public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
+        public void CallStatic(string methodName, params object[] args) => Answer<object>(methodName, args);
+        public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
         public T Get<T>(string fieldName) { LogField(fieldName); return Default<T>(); }
         public T GetStatic<T>(string fieldName) { LogField(fieldName); return Default<T>(); }
         public void Set<T>(string fieldName, T val) => LogField(fieldName, " = " + val);
@@ -40,5 +52,12 @@ namespace UnityEngine
     {
         public readonly string javaInterface;
         public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+
+        // Java calling the proxy: the C# method of that name.
+        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
+        {
+            GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
+            return null;
+        }
     }
 }

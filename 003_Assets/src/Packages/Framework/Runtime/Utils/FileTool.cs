@@ -25,9 +25,10 @@ namespace Utils.File
         // The shared storage of the device; here the program's data folder.
         public static string GetExternalStorage() => Application.persistentDataPath;
 
-        // A text the program ships in its StreamingAssets.
+        // A text the program ships in its StreamingAssets, read a frame later (on the phone it comes out of the APK).
         public static IEnumerator LoadTextFromAssets(string fileName, Action<string> onLoaded)
         {
+            yield return null;
             var path = Path.Combine(Application.streamingAssetsPath, fileName);
             if (!IsFileExists(path))
             {

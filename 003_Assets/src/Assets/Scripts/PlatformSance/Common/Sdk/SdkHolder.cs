@@ -15,7 +15,7 @@ namespace Sdk
                 {
                     var go = new GameObject("MobileSdk");
                     Object.DontDestroyOnLoad(go);
-                    go.AddComponent<Mobile.MobileSdkImp>();
+                    go.AddComponent<Mobile.MobileSdkImp>().camera.gameObject.AddComponent<Mobile.RotateCamera>(); // the phone's look-around
                 }
                 return _sdk;
             }

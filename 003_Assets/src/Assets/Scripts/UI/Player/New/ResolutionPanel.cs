@@ -40,7 +40,7 @@ namespace UI.Player.New
                 var item = list[i];
                 if (string.Equals(defaultData.Title, item.Title))
                 {
-                    OnItemSelected(i);
+                    OnItemSelected(i, false);
                     break;
                 }
             }

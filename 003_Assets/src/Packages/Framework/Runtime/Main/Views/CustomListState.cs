@@ -5,7 +5,7 @@ namespace UI.Main.Views
     // The saved state of a list: its data, page, page count and selected item.
     public class CustomListState<T>
     {
-        public int Page;
+        public int Page = 1;
         public int TotalPage;
         public int SelectedPosition = -1;
         public List<T> DataList;

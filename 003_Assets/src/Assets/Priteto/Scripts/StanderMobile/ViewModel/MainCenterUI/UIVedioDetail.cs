@@ -190,7 +190,7 @@ public class UIVedioDetail : MonoBehaviour
         HttpInterface.OnPlayAuthenticateDlgt += this.CVRPlayAuthenticateCallback;
 
         //BI
-        BiReportInterface.ReportPageInfo(PageTypeEnum.Detail, ContentsData.columnId, 0, "视频详情", string.Empty, ContentsDetailData.vodId);
+        BiReportInterface.ReportPageInfo(PageTypeEnum.Detail, ContentsData.columnId, 0, "视频详情", string.Empty, ContentsDetailData?.vodId);
     }
 
     private void OnCollectionAndLikedCallback()
