@@ -18,7 +18,7 @@ namespace Host
             Search(main.uilist[1]);
             Collect(main.uilist[2].GetComponent<Collect>());
             TopList(main.uilist[3].GetComponent<TopList>());
-            UserCenter(main, main.uilist[4].GetComponent<UIUserCenter>());
+            UserCenter(main.uilist[4].GetComponent<UIUserCenter>());
             Detail(main, main.uilist[5].GetComponent<UIVedioDetail>());
             More(main.uilist[6].GetComponent<UIMorePanel>());
 
@@ -43,12 +43,17 @@ namespace Host
             detail.transform.SetParent(c, false);
             var list = Child(c, "VideoListPanel").transform;
             Adopt(ui.NextPlayTipText, c, "NextPlayTip");
-            Adopt(ui.HDScreenPanel, new GameObject("HDScreen").transform, "Panel").name = "Panel";
-            Use(ref ui.BGManager, GameObject.Find("BGManager").transform);
+            ui.HDScreenPanel.SetParent(new GameObject("HDScreen").transform, false); // the screen: "HDScreen/Panel"
+            ui.HDScreenPanel.name = "Panel";
+            ui.HDScreenPanel.parent.gameObject.AddComponent<HDScreenManagerByVRMode>();
+            Use(ref ui.BGManager, null); // the background is the scene's "BGManager" root, not a child of this one
+            ui.BGManager = GameObject.Find("BGManager").transform;
+            ui.BGManager.gameObject.AddComponent<SeatSelectionManager>(); // the cinema's seats: pointing at one and pressing sits there
 
             // The VOD menu: play/pause, seek bar with its times, light, lock, settings (brightness, screen size), speed, back.
             var vod = ui.m_playMenuUIObj[0].AddComponent<PlayMenuUI>();
             ui.m_playMenuUIObj[1].AddComponent<PlayMenuUI>();
+            foreach (var m in ui.m_playMenuUIObj) m.SetActive(false); // shown by PlayUIManager once it knows VOD or live
             var bar = Child(vod.transform, "ProgressScrollbar").AddComponent<ProgressScrollbar>();
             bar.GetComponent<RectTransform>().sizeDelta = new Vector2(389, 12);
             Use(ref bar.playUIManager, ui);
@@ -109,7 +114,7 @@ namespace Host
             // The video list panel: related videos by column ("VideoList") or a special subject, the "you may like" row, a recommended video.
             var show = list.gameObject.AddComponent<PlaySceneVideoShow>();
             show.m_vedioListObj.name = "VideoList";
-            show.middleBotton = Posters(show.m_vedioListObj.transform, "Item", 8).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+            show.middleBotton = Cards(show.m_vedioListObj.transform, "Item", 8);
             Use(ref show.m_playUIManager, ui);
             Use(ref show.playSceneVideoDetail, detail);
             More(show.m_uiMorePanelObj.AddComponent<UIMorePanel>());
@@ -139,14 +144,15 @@ namespace Host
             var ui = root.GetComponent<ImagePlayUIManager>();
             ui.backbtn.transform.SetParent(ui.controllerUI.transform, false);
             var list = Child(ui.controllerUI.transform, "ImageList").transform;
-            for (int i = 0; i < 6; i++) Child(Child(list, "Image" + i).AddComponent<UICatagoryToggle>().transform, "Toggle").AddComponent<Toggle>();
+            var group = list.gameObject.AddComponent<ToggleGroup>();
+            for (int i = 0; i < 6; i++) Child(Child(list, "Image" + i).AddComponent<UICatagoryToggle>().transform, "Toggle").AddComponent<Toggle>().group = group;
         }
 
         // Search: its content first, the VR keyboard second (UISearch finds the keyboard as child 1).
         static void Search(GameObject panel)
         {
             var search = panel.GetComponent<UISearch>();
-            var content = Regroup(panel.transform, "Panel");
+            Regroup(panel.transform, "Panel");
             Child(panel.transform, "Keyboard", false).AddComponent<MyKeyBoardMgr>();
             search.inputField.gameObject.AddComponent<InputFieldManager>();
             for (int i = 0; i < 6; i++) Child(search.vidoelistContent, "Item" + i).AddComponent<UICatagoryBtn>().GetComponent<Button>();
@@ -174,9 +180,8 @@ namespace Host
             Toggles(t.m_leftToggleGroup, "最近上新", "好评榜")[0].isOn = true;
         }
 
-        static void UserCenter(UIMainCenter main, UIUserCenter uc)
+        static void UserCenter(UIUserCenter uc)
         {
-            Use(ref main.login.m_uiUserCenter, uc);
             Use(ref uc.m_uiLoginObj, uc.m_uiLogin.gameObject);
             Use(ref uc.m_uiPersonalCenterObj, uc.m_uiPersonalCenter.gameObject);
             uc.m_uiPersonalCenterObj.SetActive(false);
@@ -197,9 +202,10 @@ namespace Host
             var security = personal.m_uiAccountSecurity;
             var pswEdit = personal.m_uiAccountPswEdit;
             personal.m_personalTopSwitchObj = new[] { info.gameObject, security.gameObject };
-            var top = Toggles(personal.m_personalTopToggleGrp, "个人信息", "账户安全");
+            Toggles(personal.m_personalTopToggleGrp, "个人信息", "账户安全");
             var edit = info.m_uiUserInfoEditObj.AddComponent<UIUesrInfoEdit>();
-            info.m_uiUserInfoEditObj.SetActive(false);
+            edit.transform.SetParent(personal.transform, false); // shown in place of the info
+            edit.gameObject.SetActive(false);
             Use(ref edit.m_uiUserInfoObj, info.gameObject);
             Use(ref edit.m_leftUserNameTxt, pc.m_userNameTxt);
             edit.m_bottomBtn = Buttons(edit.transform, "Button", 2);
@@ -214,14 +220,14 @@ namespace Host
             Use(ref pswEdit.m_accountSecurityObj, security.gameObject);
             Use(ref pswEdit.m_topToggleGroup, personal.m_personalTopToggleGrp);
             Use(ref pswEdit.m_leftToggleGroup, pc.m_leftToggleGrp);
+            pswEdit.m_newPswTxt = new[] { Child(pswEdit.transform, "New").AddComponent<Text>(), Child(pswEdit.transform, "Vertify").AddComponent<Text>() };
             pswEdit.m_inputField = new[]
             {
                 Field(pswEdit.m_userNameTxt, Child(pswEdit.transform, "UserNameGRP").transform, "InputField"),
                 Field(pswEdit.m_oldPwdTxt, Child(pswEdit.transform, "OldPasswordGRP").transform, "InputField"),
-                Field(Child(pswEdit.transform, "New").AddComponent<Text>(), Child(pswEdit.transform, "NewPassword").transform, "InputField"),
-                Field(Child(pswEdit.transform, "Vertify").AddComponent<Text>(), Child(pswEdit.transform, "VertifyNewPassword").transform, "InputField"),
+                Field(pswEdit.m_newPswTxt[0], Child(pswEdit.transform, "NewPassword").transform, "InputField"),
+                Field(pswEdit.m_newPswTxt[1], Child(pswEdit.transform, "VertifyNewPassword").transform, "InputField"),
             };
-            pswEdit.m_newPswTxt = new[] { pswEdit.m_inputField[2].GetComponentInChildren<Text>(), pswEdit.m_inputField[3].GetComponentInChildren<Text>() };
             pswEdit.m_tipsTxt = Texts(pswEdit.transform, "Tips", 3);
             pswEdit.gameObject.SetActive(false);
 
@@ -278,7 +284,7 @@ namespace Host
             Click(Adopt(d.ImageLikes, d.transform, "Like"), d.OnlikeButtonClick);
             d.playButton.AddComponent<Button>();
             d.exitButton.AddComponent<Button>();
-            d.downButton = Posters(d.transform, "YouLike", 4).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+            d.downButton = Cards(d.transform, "YouLike", 4);
         }
 
         // Panorama: the VR channel's panorama cover opens the first-level columns, each the second-level page of its pictures.
@@ -297,27 +303,22 @@ namespace Host
                 c.transform.SetParent(first.fristcatagoryUI.transform, false);
             var second = first.SecondcatagoryUI.AddComponent<UIPanoramSndCatagory>();
             Use(ref second.m_firstCatagoryObj, first.fristcatagoryUI);
-            second.middleBotton = Posters(second.transform, "Content", 6).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+            second.middleBotton = Cards(second.transform, "Content", 6);
             second.m_middleCatagoryBtn = Buttons(second.transform, "Page", 2);
             second.m_topToggleBtn = Buttons(second.transform, "Columns", 2);
             second.m_catagoryTitleTxt = new[] { Child(second.transform, "Title").AddComponent<Text>() };
             var content = second.transform.Find("LeftScroll View/Viewport/Content");
             content.gameObject.AddComponent<ToggleGroup>();
             Use(ref second.m_leftScrollViewContentObj, content.gameObject);
-            for (int i = 0; i < 6; i++)
-            {
-                var t = Child(second.m_topToggleGroup.transform, "Column" + i).AddComponent<Toggle>();
-                Child(t.transform, "Label").AddComponent<TextMeshProUGUI>();
-                t.group = second.m_topToggleGroup;
-            }
+            Toggles(second.m_topToggleGroup, Enumerable.Range(0, 6).Select(i => "Column" + i).ToArray());
         }
 
         // Special subject / "see more": three pages of four posters.
         static void More(UIMorePanel m)
         {
-            m.m_middleBotton = Posters(m.frontPanel.transform, "Item", 4).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
-            m.leftButton = Posters(m.leftPanel.transform, "Item", 4).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
-            m.rightButton = Posters(m.rightPanel.transform, "Item", 4).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
+            m.m_middleBotton = Cards(m.frontPanel.transform, "Item", 4);
+            m.leftButton = Cards(m.leftPanel.transform, "Item", 4);
+            m.rightButton = Cards(m.rightPanel.transform, "Item", 4);
         }
 
         // ---- helpers ----
@@ -354,7 +355,12 @@ namespace Host
             return holder;
         }
 
-        static InputField Field(Text text, Transform parent, string name) => Adopt(text, parent, name).AddComponent<InputField>();
+        static InputField Field(Text text, Transform parent, string name)
+        {
+            var field = Adopt(text, parent, name).AddComponent<InputField>();
+            field.textComponent = text;
+            return field;
+        }
 
         static void Click(GameObject go, UnityEngine.Events.UnityAction action) => go.AddComponent<Button>().onClick.AddListener(action);
 
@@ -372,6 +378,8 @@ namespace Host
             go.transform.Find("Background/Icon_Play").gameObject.AddComponent<Image>();
             return go.AddComponent<Button>();
         }).ToArray();
+
+        static UICatagoryBtn[] Cards(Transform parent, string name, int n) => Posters(parent, name, n).Select(b => b.GetComponent<UICatagoryBtn>()).ToArray();
 
         // Tab toggles of a group, each with its label.
         static Toggle[] Toggles(ToggleGroup group, params string[] labels) => labels.Select(label =>

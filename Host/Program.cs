@@ -55,14 +55,27 @@ namespace Host
         {
             var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             var path = parts.Length > 1 ? parts[1] : null;
+            var rest = parts.Length > 1 ? line.Trim().Substring(parts[0].Length).Trim() : null; // names may hold spaces
+            try
+            {
+                Run(parts, path, rest);
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogException(e); // as Unity does: the frame loop goes on
+            }
+        }
+
+        static void Run(string[] parts, string path, string rest)
+        {
             switch (parts[0])
             {
                 case "show":
                     foreach (var root in EngineHost.Roots.Where(r => r.activeSelf))
-                        Show(root.transform, root.name, path);
+                        Show(root.transform, root.name, rest);
                     break;
                 case "click":
-                    Click(Lookup(path));
+                    Click(Lookup(rest));
                     break;
                 case "type":
                     var go = Lookup(path);
@@ -111,6 +124,8 @@ namespace Host
             TMP_Text x => "\"" + x.text + "\"",
             Toggle x => x.isOn ? "[on]" : "[off]",
             Button x => x.interactable ? "[button]" : "[button, disabled]",
+            Scrollbar x => "[scroll " + x.value.ToString("0.##") + "]",
+            Slider x => "[slider " + x.value.ToString("0.##") + "]",
             _ => null
         };
 

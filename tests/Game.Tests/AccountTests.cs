@@ -23,8 +23,9 @@ namespace Game.Tests
 
         static AccountTests()
         {
-            var console = Console.Out;
-            Console.SetOut(new Tee(console, ServerLog));
+            // The Tee writes to the raw stdout, not to the old Console.Out: writing to the terminal locks the new Console.Out,
+            // so a thread holding the old one (the server's logger) and one holding the new one would wait for each other.
+            Console.SetOut(new Tee(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true }, ServerLog));
         }
 
         class Tee : TextWriter
@@ -321,11 +322,10 @@ namespace Game.Tests
         static void Start()
         {
             TestKit.Fresh();
-            if (TokenManager.IsLogin()) TokenManager.QuitLogin();
             PlayerPrefs.SetInt("firstTimeLaunchPrefKey", 1);
             Host.MainScenes.Register();
             EngineHost.LoadFirstScene("MainScene");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "未登录"));
+            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "未登录" && Find("MainScene/Canvas/Loading") == null)); // the phone answered the SIM check
         }
 
         // The name the home page shows when the program starts anew: the host in its own process, same data folder and server.

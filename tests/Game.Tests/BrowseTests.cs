@@ -21,7 +21,6 @@ namespace Game.Tests
         public BrowseTests()
         {
             TestKit.Fresh();
-            TokenManager.ClearToken(); // a new process holds no token
             _version = global::Server.MainApi.Current.LatestVersion;
             global::Server.MainApi.Current.LatestVersion = null; // up to date: no update prompt over the home page
         }
@@ -29,7 +28,6 @@ namespace Game.Tests
         public void Dispose()
         {
             global::Server.MainApi.Current.LatestVersion = _version;
-            TokenManager.ClearToken(); // no sign-in left for the next test
         }
 
         // The main scene, the privacy terms agreed, the recommend page filled.

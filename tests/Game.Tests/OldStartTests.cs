@@ -35,7 +35,7 @@ namespace Game.Tests
             JsonNode.Parse(new HttpClient().GetStringAsync(TestKit.ServerUrl + "/biClient/reports?type=" + type).Result)["data"];
 
         [Fact]
-        public void StartChecksForUpdatesThenShowsTheChannels()
+        public void StartChecksForAnUpdateThenShowsTheMainMenu()
         {
             Start();
             Assert.Equal("1.0.0", Global.AppUpdateinfo.newVersion); // the server's version: no update
@@ -63,6 +63,7 @@ namespace Game.Tests
         public void TheStartIsReportedWithTheDeviceAndHeartbeatsFollow()
         {
             int vspBefore = (int?)Reports("VSP/OnLineHeartbeat")["counts"]["VSP/OnLineHeartbeat"] ?? 0;
+            BiReportInterface.s_hasGetExtenalIp = false; // as in a new process
             Start();
             string flow = BiReportInterface.s_clientStartBusinessFlowNumber;
             JsonNode Mine(string type) => Reports(type)["reports"].AsArray().LastOrDefault(r => (string)r["body"]["businessFlowNumber"] == flow)?["body"];
@@ -73,6 +74,8 @@ namespace Game.Tests
             Assert.Equal("com.pritetogd.cmccvrgvr", (string)start["appPackage"]);
             Assert.Equal("1.0.0", (string)start["appVersion"]);
             Assert.Equal(SystemInfo.systemMemorySize.ToString(), (string)start["clientMemory"]);
+            Assert.True(TestKit.RunUntil(() => BiReportInterface.s_hasGetExtenalIp)); // asked of the address service by the menu,
+            Assert.Equal("127.0.0.1", BiReportInterface.s_appSystemInfo.extranetIp);  // for the reports that follow
         }
 
         // The update check's verdict: only a newer version of this package that the user has not set aside is offered.
@@ -99,7 +102,7 @@ namespace Game.Tests
         public void PhpShellHandsEveryRequestBackToItsCaller()
         {
             TestKit.Fresh();
-            string server = "http://203.0.113.10:8888"; // the code's address, redirected to the replacement server
+            string server = TestKit.ServerUrl;
             var done = new System.Collections.Generic.Dictionary<string, UnityWebRequest>();
             JsonData Query(string key, object value) { var d = new JsonData(); d[key] = new JsonData(value); return d; }
             PhpShell.Instance.Get(server + "/cmsClient/content/searchByColumn", r => done["search"] = r, Query("keyword", "太空"));
@@ -123,19 +126,19 @@ namespace Game.Tests
             Assert.Same(poster, again); // from the cache, at once
         }
 
-        // The saved login (PlayerPrefs) that the start signs in with again, and its expiry.
+        // The saved login (PlayerPrefs) that the start signs in with again for 90 days (HttpInterfaceDataManager.OnGetCatagory).
         [Fact]
         public void TheSavedLoginLastsItsDaysThenIsDropped()
         {
             TestKit.Fresh();
             Global.SaveLoginState("13800000001", "Test1234", "0");
-            Assert.False(Global.CheckSaveLoginState(7));
+            Assert.False(Global.CheckSaveLoginState(90));
             Assert.Equal("13800000001", Global.UserNameInSave);
             Assert.Equal("Test1234", Global.UserPwdInSave);
-            PlayerPrefs.SetString(PlayerPrefsKeys.SavePwdTime, System.DateTime.Now.AddDays(-8).ToString("yyyy/MM/dd HH:mm:ss"));
-            Assert.True(Global.CheckSaveLoginState(7));
+            PlayerPrefs.SetString(PlayerPrefsKeys.SavePwdTime, System.DateTime.Now.AddDays(-91).ToString("yyyy/MM/dd HH:mm:ss"));
+            Assert.True(Global.CheckSaveLoginState(90));
             Assert.Equal("", Global.UserNameInSave);
-            Assert.True(Global.CheckSaveLoginState(7)); // nothing saved: nothing to sign in with
+            Assert.True(Global.CheckSaveLoginState(90)); // nothing saved: nothing to sign in with
         }
 
         // MonoSingleton: the scene's own object when it holds one, else one made once and kept across scene loads.

@@ -34,16 +34,10 @@ namespace Game.Tests
         {
             TestKit.Fresh();
             global::Server.MainApi.Current.LatestVersion = null; // up to date: no update offer over the home page
-            TokenManager.ClearToken();
-            TokenManager.SaveUserInfo(null);
             PlayerPrefs.SetInt("firstTimeLaunchPrefKey", 1); // the agreement was accepted at the first start
-            // A new process: no device SDK made yet, no play records read yet (both are kept in statics).
-            Sdk.SdkHolder.Sdk = null;
-            typeof(DatabaseService).GetField("_database", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             Host.MainScenes.Register();
             EngineHost.LoadFirstScene("MainScene");
             Assert.True(TestKit.RunUntil(() => BaseScene.CurrentScene is UI.Main.MainScene));
-            BaseScene.ResetPage(); // a new process holds no pages saved by an earlier test
             var home = Home();
             if (!login) return home;
             LoginResponse.LoginData token = null;

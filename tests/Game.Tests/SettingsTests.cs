@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Download;
 using Model;
 using Model.Response;
@@ -22,7 +23,7 @@ namespace Game.Tests
     public class SettingsTests : IDisposable
     {
         static readonly TextWriter StdErr = Console.Error;
-        static bool _startOfferChecked;
+        static readonly FieldInfo UpdateChecked = typeof(AppUpdatePage).GetField("_checkUpdateFlag", BindingFlags.NonPublic | BindingFlags.Static);
         const string Pages = "MainScene/Canvas/MainPage/";
         const string Setting = Pages + "SettingPage/";
         const string Update = Pages + "AppUpdate/";
@@ -32,16 +33,19 @@ namespace Game.Tests
         static StringWriter StartMain(bool online = true)
         {
             TestKit.Fresh(online);
-            TokenManager.ClearToken();
+            TokenManager.ClearToken(); // a new process holds no token
             PlayerPrefs.SetInt("firstTimeLaunchPrefKey", 1);
             var log = new StringWriter();
             Console.SetError(log);
             Restart();
             // the guest token the home page asked for (a test ending while it is fetched would leave TokenManager waiting)
             Assert.True(!online || TestKit.RunUntil(() => TokenManager.GetToken() != null));
-            // Once a run, the home page's own check offers data.json's newer version: the user closes it.
-            if (online && !_startOfferChecked && (_startOfferChecked = true) && TestKit.RunUntil(() => Showing(Update + "Check"), 3))
-                Click(Update + "Check/ButtonPanel/Cancel", Pages + "HomePage");
+            // The home page checks for an update once a run and offers data.json's newer version: the user closes it.
+            if (online && !(bool)UpdateChecked.GetValue(null))
+            {
+                Assert.True(TestKit.RunUntil(() => (bool)UpdateChecked.GetValue(null)));
+                if (Showing(Update + "Check")) Click(Update + "Check/ButtonPanel/Cancel", Pages + "HomePage");
+            }
             return log;
         }
 
@@ -123,9 +127,15 @@ namespace Game.Tests
             Assert.Equal("版本号:" + Application.version, Text(Setting + "AboutPage/TextVersion"));
             Assert.False(Host.Program.Lookup(Setting + "Left/AboutTab/Button").GetComponent<Button>().interactable);
             Assert.False(Showing(Setting + "Left/DownloadManagingTab"));
-            Click(Setting + "Left/CacheClearTab/Button", Setting + "CachePage");
+            Click(Setting + "Left/PrivacySettings/Button", Setting + "PrivacyPage");
             Assert.False(Showing(Setting + "AboutPage"));
             Assert.True(Host.Program.Lookup(Setting + "Left/AboutTab/Button").GetComponent<Button>().interactable);
+            Assert.Equal("隐私政策", Text(Setting + "PrivacyPage/listText2"));
+            Click(Setting + "PrivacyPage/listButton2", Pages + "PrivacyPolicyPopup");
+            Assert.Equal("隐私政策", Text(Pages + "PrivacyPolicyPopup/title"));
+            Assert.True(TestKit.RunUntil(() => Text(Pages + "PrivacyPolicyPopup/contentText").Length > 0));
+            Host.Program.Execute("key Escape");
+            Assert.True(TestKit.RunUntil(() => Showing(Setting + "PrivacyPage")));
             Click(Setting + "Back", Pages + "HomePage");
             Assert.False(Showing(Pages + "SettingPage"));
         }
@@ -269,7 +279,7 @@ namespace Game.Tests
             Host.Program.Execute("click MainScene/Canvas/Dialog/Button");
             TestKit.Run(0.1f);
             Assert.False(File.Exists(file));
-            Assert.False(File.Exists(DownloadedFileManager.GetConfigPath(file)));
+            Assert.False(File.Exists(file + ".config")); // its record
             Assert.Equal("0<size=30>.00</size><size=30 color=#ccffffff>KB</size>", Text(Setting + "DownloadManager/Background/SizePanel/Number1"));
         }
 
@@ -279,7 +289,6 @@ namespace Game.Tests
             StartMain();
             var file = Downloaded("missing.apk");
             UiElementManager.StartTask(DownloadManager.Instance.StartDownload("missing", "https://content.example/nas/update/missing.apk", file));
-            TestKit.Run(0);
             Assert.Equal(DownloadTask.TaskStatus.Downloading, DownloadManager.Instance.GetTaskStatus("missing"));
             Assert.Null(DownloadManager.Instance.StartDownload("missing", "https://content.example/nas/update/missing.apk", file));
             Assert.True(TestKit.RunUntil(() => DownloadManager.Instance.GetTaskStatus("missing") == DownloadTask.TaskStatus.Error));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using UI.Base;
@@ -30,6 +29,7 @@ namespace Game.Tests
             Assert.DoesNotContain(EngineHost.Roots, r => r.name == "SplashScene");
             Assert.Equal("未登录", Text(Top + "User/UserName"));
             Assert.True(TestKit.RunUntil(() => Regex.IsMatch(Text(Top + "Time"), @"^\d{1,2}:\d\d$"))); // the clock
+            Assert.True(TestKit.RunUntil(() => !Children(Canvas, "Loading").Any())); // the phone answered the one-key login check
             Assert.True(TestKit.RunUntil(() => android.Has("utils.SsoUtils.init("))); // the UI manager, 2 s after the start
         }
 
@@ -76,8 +76,6 @@ namespace Game.Tests
         public void M5_OfflineMenuAlertsAndTheMenuComesBackWithTheNetwork()
         {
             Start();
-            // a new process knows no network state yet
-            typeof(UI.Main.Home.Views.WifiSettingButton).GetField("_wifiState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
             Assert.True(TestKit.RunUntil(() => Shows(Home + "NoNetRcmdPage")));
             Assert.True(Shows(Home + "NoNetBottom") && !Shows(Home + "Bottom"));
             Do("click " + Home + "NoNetBottom/menuItemPre(Clone)/Button"); // 视频, needs the network
@@ -109,6 +107,20 @@ namespace Game.Tests
             receiver.onBatteryChanged("80,0");
             Assert.Equal("80%", Text(Top + "Battery/Text"));
             Assert.Equal(80f, Find(Top + "Battery/Slider").GetComponent<Slider>().value);
+
+            var bluetooth = Find(Top + "BlueTooth").GetComponent<UI.Main.Home.Views.BlueToothButton>();
+            bluetooth.enableIcon = new Texture2D(1, 1) { name = "bluetooth_on" }; // as the prefab holds it
+            const string plugin = "com.selmelin.hy.vr.plugin.PluginManager";
+            var phone = AndroidJavaObject.JavaSide[plugin];
+            AndroidJavaObject.JavaSide[plugin] = (method, args) => method == "getBluetoothState" ? 1 : phone(method, args); // Bluetooth on
+            try
+            {
+                Assert.True(TestKit.RunUntil(() => Find(Top + "BlueTooth/RawImage").GetComponent<RawImage>().texture == bluetooth.enableIcon));
+            }
+            finally
+            {
+                AndroidJavaObject.JavaSide[plugin] = phone;
+            }
 
             Do("click " + Top + "Setting"); // the home page hides: its receivers stop
             Assert.True(TestKit.RunUntil(() => android.Has("PluginManager.unRegisterBluetooth()") && android.Has("PluginManager.unRegisterWifi()")));

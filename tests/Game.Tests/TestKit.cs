@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
@@ -12,6 +15,17 @@ namespace Game.Tests
     public static class TestKit
     {
         static WebApplication server;
+
+        // The MAIN program's statics (token and user, device SDK, play records, saved pages, network state, player
+        // state...) with the values a new process gives them, taken before the tests run it; collections empty then
+        // are emptied again.
+        static readonly string[] MainNamespaces = { "UI", "Login", "Account", "Network", "network", "Model", "Plugin", "Mobile", "Sdk", "Utils", "Game", "App", "Ime" };
+        static readonly List<(FieldInfo field, object value, bool empty)> MainStatics = typeof(DatabaseService).Assembly.GetTypes()
+            .Where(t => !t.ContainsGenericParameters && (t == typeof(DatabaseService) || MainNamespaces.Contains(t.Namespace?.Split('.')[0])))
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.Name.Contains('<'))
+            .Select(f => f.GetValue(null) is var v ? (f, v, v is ICollection { Count: 0 } && v is not Array) : default)
+            .ToList();
 
         // The replacement server on a free 127.0.0.1 port, once per run; every web request goes to it.
         public static string ServerUrl
@@ -27,10 +41,17 @@ namespace Game.Tests
             }
         }
 
-        // A new start: nothing in the engine, an empty data folder, online (GAME_SERVER set) or not.
+        // A new start: nothing in the engine, the MAIN program's statics as a new process has them, an empty data
+        // folder, online (GAME_SERVER set) or not.
         public static void Fresh(bool online = true)
         {
             EngineHost.Reset();
+            foreach (var (field, value, empty) in MainStatics)
+            {
+                if (!field.IsInitOnly) field.SetValue(null, value);
+                if (empty && value is IList list) list.Clear();
+                if (empty && value is IDictionary map) map.Clear();
+            }
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-test").FullName);
             Environment.SetEnvironmentVariable("GAME_SERVER", online ? ServerUrl : null);
         }

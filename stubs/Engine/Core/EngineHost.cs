@@ -102,7 +102,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var r in s_Roots.ToArray()) DestroyNow(r);
+            while (s_Roots.Count > 0) foreach (var r in s_Roots.ToArray()) DestroyNow(r);
             s_Roots.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Timers.Clear(); s_DestroyQueue.Clear();
             s_EndOfFrame.Clear(); s_Scenes.Clear(); s_Filling.Clear();
             while (s_Posted.TryDequeue(out _)) { }

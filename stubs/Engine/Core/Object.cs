@@ -149,7 +149,7 @@ namespace UnityEngine
         {
             var all = GetComponentsInChildren<T>(true);
             foreach (var c in all)
-                if (includeInactive || ((Component)(object)c).gameObject.activeInHierarchy) return c;
+                if (includeInactive || ((Component)(object)c).gameObject == this || ((Component)(object)c).gameObject.activeInHierarchy) return c;
             return all.Length == 0 && Makeable(typeof(T)) ? (T)(object)AddComponent(typeof(T)) : default;
         }
         public T GetComponentInParent<T>()

@@ -139,6 +139,7 @@ namespace UnityEngine.UI
         public class OnChangeEvent : UnityEvent<string> { }
 
         private string m_Text = "";
+        public Text textComponent;
         public ContentType contentType { get; set; }
         public LineType lineType { get; set; }
         public OnValidateInput onValidateInput { get; set; }
@@ -152,6 +153,7 @@ namespace UnityEngine.UI
                 value ??= "";
                 if (m_Text == value) return;
                 m_Text = value;
+                if (textComponent != null) textComponent.text = contentType == ContentType.Password ? new string('*', value.Length) : value;
                 onValueChanged.Invoke(m_Text);
             }
         }

@@ -1065,6 +1065,8 @@ namespace PriteTo.StanderMobile.Interface
         /// <param name="newPwd"></param>
         public void ResetPassword(string phoneNum, string verifyCode, string newPwd)
         {
+            if (IsPosting) return;
+
             JsonData resultData = new JsonData();
             resultData["userId"] = phoneNum;
             resultData["code"] = verifyCode;

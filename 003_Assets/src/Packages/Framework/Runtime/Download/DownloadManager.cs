@@ -48,10 +48,10 @@ namespace Download
         private readonly bool _showToast;
         private UnityWebRequest _request;
 
-        public TaskStatus Status { get; private set; } = TaskStatus.Preparing;
-        public float Progress { get; private set; }
+        internal TaskStatus Status { get; private set; } = TaskStatus.Preparing;
+        internal float Progress { get; private set; }
 
-        public DownloadTask(string url, string savePath, DownloadedFileData fileData, bool showToast)
+        internal DownloadTask(string url, string savePath, DownloadedFileData fileData, bool showToast)
         {
             _url = url;
             _savePath = savePath;
@@ -59,7 +59,7 @@ namespace Download
             _showToast = showToast;
         }
 
-        public IEnumerator Run()
+        internal IEnumerator Run()
         {
             Status = TaskStatus.Downloading;
             var tempPath = _savePath + ".download";

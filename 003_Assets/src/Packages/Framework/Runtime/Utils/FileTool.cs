@@ -46,7 +46,7 @@ namespace Utils.File
 
         public static string DefaultDownloadPath => Application.persistentDataPath + "/download/";
 
-        public static string GetConfigPath(string path) => path + ConfigSuffix;
+        internal static string GetConfigPath(string path) => path + ConfigSuffix;
 
         public static void DeleteDownloadFile(string path)
         {
