@@ -16,12 +16,11 @@ namespace Game.Tests
     {
         static WebApplication server;
 
-        // The MAIN program's statics (token and user, device SDK, play records, saved pages, network state, player
-        // state...) with the values a new process gives them, taken before the tests run it; collections empty then
-        // are emptied again.
-        static readonly string[] MainNamespaces = { "UI", "Login", "Account", "Network", "network", "Model", "Plugin", "Mobile", "Sdk", "Utils", "Game", "App", "Ime" };
+        // The programs' statics (MAIN: token and user, device SDK, play records, saved pages, network state, player
+        // state...; OLD: Global's user and play state, report flow numbers, HttpInterface/VSPInterface callbacks...)
+        // with the values a new process gives them, taken before the tests run them; collections empty then are emptied again.
         static readonly List<(FieldInfo field, object value, bool empty)> MainStatics = typeof(DatabaseService).Assembly.GetTypes()
-            .Where(t => !t.ContainsGenericParameters && (t == typeof(DatabaseService) || MainNamespaces.Contains(t.Namespace?.Split('.')[0])))
+            .Where(t => !t.ContainsGenericParameters)
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             .Where(f => !f.IsLiteral && !f.Name.Contains('<'))
             .Select(f => f.GetValue(null) is var v ? (f, v, v is ICollection { Count: 0 } && v is not Array) : default)
@@ -41,7 +40,7 @@ namespace Game.Tests
             }
         }
 
-        // A new start: nothing in the engine, the MAIN program's statics as a new process has them, an empty data
+        // A new start: nothing in the engine, the programs' statics as a new process has them, an empty data
         // folder, online (GAME_SERVER set) or not.
         public static void Fresh(bool online = true)
         {

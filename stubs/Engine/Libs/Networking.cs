@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.Networking (UnityWebRequest and its handlers) and UnityEngine.WWW.
 // Real HTTP through one shared HttpClient. Where the environment variable GAME_SERVER is set
-// (e.g. http://127.0.0.1:5080) every request goes to it, keeping path and query, so no host the code names is called.
+// (e.g. http://127.0.0.1:5080) every request goes to it, keeping path and query, so no host the code names is called;
+// where it is not set the device has no network and every request fails as a network error.
 // The body is read on a background task; the request completes on the frame thread (EngineHost.Post).
 // Network failure: isNetworkError, error text, responseCode 0. HTTP >= 400: isHttpError, error "HTTP/1.1 <code> <reason>",
 // body still readable. Texture requests give a blank Texture2D.
@@ -91,12 +92,12 @@ namespace UnityEngine.Networking
         public void SetRequestHeader(string name, string value) => _headers[name] = value;
         public string GetRequestHeader(string name) => _headers.TryGetValue(name, out var v) ? v : "";
 
-        // Where GAME_SERVER is set, scheme, host and port of any URL are replaced by it.
+        // Scheme, host and port of any URL are replaced by GAME_SERVER; without it the device has no network.
         static string Target(string url)
         {
             url = url.Trim();
             var server = Environment.GetEnvironmentVariable("GAME_SERVER");
-            if (string.IsNullOrEmpty(server)) return url;
+            if (string.IsNullOrEmpty(server)) throw new HttpRequestException("no network");
             var rest = Regex.Match(url, @"^(?:[A-Za-z][A-Za-z0-9+.-]*://)?[^/?#]*(.*)$", RegexOptions.Singleline).Groups[1].Value;
             return server.TrimEnd('/') + (rest.StartsWith("/") ? rest : "/" + rest);
         }
