@@ -75,10 +75,10 @@ namespace Host
                         Show(root.transform, root.name, rest);
                     break;
                 case "click":
-                    Click(Lookup(rest));
+                    Click(Lookup(rest) ?? Missing(rest));
                     break;
                 case "type":
-                    var go = Lookup(path);
+                    var go = Lookup(path) ?? Missing(path);
                     if (go == null) break;
                     var text = parts.Length > 2 ? parts[2] : "";
                     var field = go.GetComponents<InputField>().FirstOrDefault();
@@ -141,8 +141,13 @@ namespace Host
                     if (PathName(t, c) == names[i] || t.GetChild(c).name == names[i]) next = t.GetChild(c);
                 t = next;
             }
-            if (t == null) Console.WriteLine("no object at " + path);
             return t?.gameObject;
+        }
+
+        static GameObject Missing(string path)
+        {
+            Console.WriteLine("no object at " + path);
+            return null;
         }
 
         // A click, as the event system would deliver it (pointer down, up, click; Button and Toggle act on the click).

@@ -60,14 +60,7 @@ namespace Game.Tests
             });
 
         // The object at a path from its scene root, or null (GameObject.Find would make a missing one up).
-        static GameObject At(string path)
-        {
-            var names = path.Split('/');
-            var t = EngineHost.Roots.FirstOrDefault(r => r.name == names[0])?.transform;
-            foreach (var name in names.Skip(1))
-                t = t == null ? null : Enumerable.Range(0, t.childCount).Select(t.GetChild).FirstOrDefault(c => c.name == name);
-            return t?.gameObject;
-        }
+        static GameObject At(string path) => Host.Program.Lookup(path);
 
         static T Get<T>(string path) where T : Component => At(path)?.GetComponents<T>().FirstOrDefault();
 

@@ -61,14 +61,7 @@ namespace Game.Tests
         }
 
         // Whether the object at the path is shown (without making anything up).
-        static bool Showing(string path)
-        {
-            var names = path.Split('/');
-            var t = EngineHost.Roots.FirstOrDefault(r => r.name == names[0])?.transform;
-            for (int i = 1; t != null && i < names.Length; i++)
-                t = Enumerable.Range(0, t.childCount).Select(t.GetChild).FirstOrDefault(c => c.name == names[i]);
-            return t != null && t.gameObject.activeInHierarchy;
-        }
+        static bool Showing(string path) => Host.Program.Lookup(path) is { activeInHierarchy: true };
 
         static string Text(string path) => Host.Program.Lookup(path).GetComponent<Text>().text;
 
