@@ -35,6 +35,7 @@ public class MainApi
     readonly Dictionary<string, Session> _tokens = new();
     readonly Dictionary<string, string> _refresh = new(); // refresh token -> user id
     readonly Dictionary<string, string> _codes = new(); // phone -> SMS code last issued
+    readonly Dictionary<string, string> _umc = new(); // one-key login token -> phone number
     readonly Dictionary<string, List<(string Type, string Id)>> _favs = new();
     readonly Dictionary<string, List<JsonObject>> _views = new();
     int _seq = 2000;
@@ -47,7 +48,7 @@ public class MainApi
         app.Use(async (HttpContext c, RequestDelegate next) =>
         {
             var p = c.Request.Path.Value ?? "";
-            if (!p.StartsWith("/customer-consumer") && !p.StartsWith("/auth-consumer") && !p.StartsWith("/nas/"))
+            if (!p.StartsWith("/customer-consumer") && !p.StartsWith("/auth-consumer") && !p.StartsWith("/nas/") && !p.StartsWith("/umc/"))
             {
                 await next(c);
                 return;
@@ -89,9 +90,21 @@ public class MainApi
                     var phone = Dec(f["phone"]);
                     if (!UseCode(phone, Dec(f["verify_code"]))) return FlatFail(1011);
                     return Flat(Issue((string)(FindUser(phone) ?? Register(phone))["id"]));
-                default: // login_type=tyrz (China Mobile one-key login) has no counterpart here
+                case "vr_login" when f["login_type"] == "tyrz": // one-key login: a token the carrier handed out for the phone's number, used once
+                    if (!_umc.Remove(f["tyrz_token"].ToString(), out var number)) return FlatFail(1004);
+                    return Flat(Issue((string)(FindUser(number) ?? Register(number))["id"]));
+                default:
                     return FlatFail(1004);
             }
+        });
+        // The carrier's token service (China Mobile's one-key login, asked by the phone for its SIM number).
+        app.MapPost("/umc/token", async (HttpContext c) =>
+        {
+            var phone = (await c.Request.ReadFormAsync())["phone"].ToString();
+            if (phone.Length != 11) return Results.BadRequest();
+            var token = RandomNumberGenerator.GetHexString(32, true);
+            _umc[token] = phone;
+            return Results.Json(new { token });
         });
         app.MapDelete("/auth-consumer/oauth/exit", async (HttpContext c) =>
         {

@@ -1,6 +1,6 @@
 // Replacement back end, OLD program (stand-in for its servers).
 // Its endpoints (shared spec endpoints.md §1): CMS/BMS/BI/OTA under /cmsClient, /bmsClient, /biClient,
-// /otaClient and the VSP under /EDS, /VSP. Contents, categories, products, users and app versions come from data.json;
+// /otaClient, the VSP under /EDS, /VSP and the carrier's billing (ECOP) under /eaop. Contents, categories, products, users and app versions come from data.json;
 // what users do (favourites, likes, history, orders, profile, password, reports, sessions) is kept in memory.
 // Every route takes GET or POST with its parameters in the query, a JSON body or a form. Data paths "/file/..."
 // are answered as addresses on this server (the request's own scheme://host:port).
@@ -175,6 +175,9 @@ public class OldApi
             sessions.Remove(Cookie(r));
             return Vsp(new());
         });
+
+        // ECOP (the carrier's billing, RestfulInterface; the phone posts it): every order and query is answered unpaid
+        On(app, "/eaop/rest/BSS/{**api}", r => new JsonObject { ["respcode"] = "1005", ["respdesc"] = "订单未支付", ["resptype"] = "1", ["result"] = new JsonObject() });
 
         app.MapGet("/file/img/{**name}", () => Results.File(Png, "image/png"));
         app.MapGet("/ip", (HttpContext c) => c.Connection.RemoteIpAddress?.MapToIPv4().ToString());  // the caller's outside address
@@ -378,7 +381,8 @@ public class OldApi
     {
         if (!byNumber.TryGetValue(r.S("contentNumber"), out var c)) return Env("1001", "内容不存在");
         if ((int?)c["charge"] != 1) return Ok();
-        return Env("1007", "未订购", new JsonArray(d["products"].AsArray().Select(p => (JsonNode)Stamp(With(Pick(p.AsObject(), "id", "productId", "productType",
+        var only = (c["products"] as JsonArray)?.Select(x => (int)x).ToList();  // the products that unlock it, where the content names them
+        return Env("1007", "未订购", new JsonArray(d["products"].AsArray().Where(p => only?.Contains((int)p["productId"]) != false).Select(p => (JsonNode)Stamp(With(Pick(p.AsObject(), "id", "productId", "productType",
             "originalPrice", "discountPrice", "discountStartTime", "discountEndTime", "periodType", "productPolicyId", "productPolicyName", "thirdProductCode", "memberType"),
             ("contentId", Str(c["id"])), ("contentName", Str(c["contentName"])), ("posterHomePath", Str(c["poster"])), ("category", c["category"].DeepClone()),
             ("categoryName", Str(p["typeName"])), ("productName", Str(p["name"])), ("productStatus", 1)))).ToArray()));

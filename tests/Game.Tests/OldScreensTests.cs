@@ -469,6 +469,27 @@ namespace Game.Tests
             Assert.True(At("VedioDetail").activeSelf);
         }
 
+        // O13: a paid film played by its own address: try-see, then the coupon order panel, ordered unpaid.
+        [Fact]
+        public void PaidFilmOffersTrySeeAndItsCouponIsNotPaid()
+        {
+            Start();
+            LogIn();
+            Click("m_additionalMenuCanvasObj/m_menuButtonObj/Category05");
+            Assert.True(TestKit.RunUntil(() => Text("m_mainMenuCanvasObj/homeUI/m_uiMainMenuDetail/m_menuPanelObj/Category05/Content2/Name") == "星际救援"));
+            Click("m_mainMenuCanvasObj/homeUI/m_uiMainMenuDetail/m_menuPanelObj/Category05/Content2/m_playButtonObj");
+            Assert.True(TestKit.RunUntil(() => Text("VedioDetail/vedioNameTxt") == "星际救援" && Idle()));
+            Click("VedioDetail/playButton");
+            const string coupon = "VideoPlayerManager/m_uiOrderPlayCoupon/";
+            string Tmp(string path) => Host.Program.Lookup(coupon + path)?.GetComponent<TextMeshProUGUI>().text;
+            Assert.True(TestKit.RunUntil(() => Tmp("m_trySeeTipsObj/m_trySeeTipsTxt")?.StartsWith("可试看6分钟") == true, 15));
+            Host.Program.Execute("click " + coupon + "m_trySeeTipsObj/m_trySeeTipsBtn");
+            EngineHost.Frame();
+            Assert.Equal(new[] { "小明", "星际救援", "￥5" }, new[] { "NickName", "VideoName", "Price" }.Select(k => Tmp("m_orderPlayCouponPanelObj/m_orderPanel" + k + "Txt")));
+            Host.Program.Execute("click " + coupon + "m_orderPlayCouponPanelObj/m_orderPanelSureBtn");
+            Assert.True(TestKit.RunUntil(() => MessageBox.Instance.CheckBoxObj("订购失败！")));
+        }
+
         // O17: the error popup's button opens the VR app market through the phone, and the popup goes.
         [Fact]
         public void ErrorPopupOpensTheAppMarket()

@@ -29,8 +29,8 @@ namespace Game.Tests
 
         public void Dispose() => global::Server.MainApi.Current.LatestVersion = _version;
 
-        // The program started again at its main scene, with the user logged in as the login page does it.
-        static BasePage Start(bool login = true)
+        // The program started again at its main scene, with the user (小明 unless named) logged in as the login page does it.
+        static BasePage Start(bool login = true, string phone = "13800000001", string password = "Test1234")
         {
             TestKit.Fresh();
             global::Server.MainApi.Current.LatestVersion = null; // up to date: no update offer over the home page
@@ -41,7 +41,7 @@ namespace Game.Tests
             var home = Home();
             if (!login) return home;
             LoginResponse.LoginData token = null;
-            home.StartCoroutine(OauthDataSource.PwdLogin("13800000001", "Test1234", "", d => token = d, h => { }));
+            home.StartCoroutine(OauthDataSource.PwdLogin(phone, password, "", d => token = d, h => { }));
             Assert.True(TestKit.RunUntil(() => token != null));
             TokenManager.SetToken(token);
             UserInfo user = null;
@@ -92,14 +92,16 @@ namespace Game.Tests
             return list;
         }
 
-        [Fact] // M15
+        [Fact] // M15: 小红 lacks the package and gets the hint; 小明 holds it and plays
         public void VipContentShowsTheHintInsteadOfPlaying()
         {
-            var home = Start();
+            var home = Start(phone: "13900000002", password: "Abcd5678");
             Open(home, "1", "v2", "深海探索", "pkg-gold");
             TestKit.Run(0.3f);
             Assert.Equal("<color=#D775FF>“深海探索”</color>是<color=#D775FF>“黄金会员”</color>权益内容，请开通权益后观看", Text("MainScene/Canvas/Dialog"));
             Assert.Null(Player());
+            Open(Start(), "1", "v2", "深海探索", "pkg-gold");
+            Assert.True(TestKit.RunUntil(() => Player()?.m_VideoPath?.Contains("m3u8_path=v2/") == true));
         }
 
         [Fact] // M16
@@ -110,6 +112,7 @@ namespace Game.Tests
             Assert.True(TestKit.RunUntil(() => Text(Main + "LiveDetail/Image/title") == "跨年音乐会直播"));
             Assert.Equal("2024-12-31 20:00:00 至 2025-01-01 01:00:00", Text(Main + "LiveDetail/Image/liveTimeText"));
             Assert.Equal("收藏", Text(Main + "LiveDetail/Image/collectBtn/Text"));
+            Assert.Equal("1280次", Text(Main + "LiveDetail/Image/timesText"));
         }
 
         [Fact] // M17: no route leads there; a page showing it with a video id gets its detail and plays it
@@ -235,7 +238,7 @@ namespace Game.Tests
         [Fact] // M24
         public void RecommendedVideoAndEpisodeSwitchInThePlayer()
         {
-            var home = Start();
+            var home = Start(phone: "13900000002", password: "Abcd5678"); // 小红, without 小明's package
             var player = Play(home, "v1");
             const string list = Menu + "Recommend/RecommendH/List/";
             Assert.True(TestKit.RunUntil(() => Text(list + "VideoItem2/Mask/Mask/Title") == "极地之旅"));
@@ -418,6 +421,7 @@ namespace Game.Tests
             Click(Main + "LiveDetail/Image/collectBtn");
             Assert.Equal("请先登录！", Text("MainScene/Canvas/Toast"));
             Assert.Equal("收藏", Text(Main + "LiveDetail/Image/collectBtn/Text"));
+            Assert.Equal("1280次", Text(Main + "LiveDetail/Image/timesText"));
         }
 
         [Fact] // games and apps do not play on this device
