@@ -76,6 +76,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void M32_WithASimNumberTheLoginPageOpensOnOneKeyLoginWithIt()
+        {
+            Start("{simNumber: '13800000001'}");
+            OpenLogin();
+            Assert.True(Shows(Login + "oneKeyLoginPanel") && !Shows(Login + "SmsLogin"));
+            Assert.Equal("13800000001", Text(Login + "oneKeyPhoneNumberText"));
+            Assert.Equal("本机号码一键登录", Text(Holder + "LoginBtn/Text"));
+        }
+
+        [Fact]
         public void M33_AgreementTextsOpenFromTheLoginPage()
         {
             Start();
@@ -319,9 +329,10 @@ namespace Game.Tests
         // ---- helpers ----
 
         // The MAIN scene as a new start shows it: not logged in, past the first-launch tips.
-        static void Start()
+        static void Start(string phone = null)
         {
             TestKit.Fresh();
+            if (phone != null) TestKit.Phone(phone);
             PlayerPrefs.SetInt("firstTimeLaunchPrefKey", 1);
             Host.MainScenes.Register();
             EngineHost.LoadFirstScene("MainScene");

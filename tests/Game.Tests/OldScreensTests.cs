@@ -94,6 +94,8 @@ namespace Game.Tests
             var player = Object.FindObjectOfType<VideoPlayerManager>().mediaPlayer;
             Assert.True(TestKit.RunUntil(() => player.Control.IsPlaying()));
             Assert.EndsWith("vod0001.mp4?duration=5400", player.m_VideoPath);
+            Assert.True(TestKit.RunUntil(() => System.Text.RegularExpressions.Regex.IsMatch( // O16: this machine's receive rate
+                Host.Program.Lookup("SydeviaUpdate/LoadingManager/m_networkSpeed").GetComponent<TextMeshProUGUI>().text, @"^\d+ KB/s$")));
         }
 
         [Fact]
@@ -453,6 +455,17 @@ namespace Game.Tests
             Click(vip + "m_rightInfoPanelObj/m_rightInfoOrderBtn");
             Assert.True(TestKit.RunUntil(() => MessageBox.Instance.CheckBoxObj("订购失败！")));
             Assert.False(Global.s_isGoldVIP);
+
+            Click(vip + "m_goldenVIPToggleGrp/GoldenVIPItemToggle(Clone)#2"); // 年 ￥198: posted through the phone's JSON POST
+            var log = new System.IO.StringWriter();
+            var stderr = System.Console.Error;
+            System.Console.SetError(log);
+            try
+            {
+                Click(vip + "m_rightInfoPanelObj/m_rightInfoOrderBtn");
+                Assert.True(TestKit.RunUntil(() => log.ToString().Contains("OnCommonRequest call back with"))); // the phone answered
+            }
+            finally { System.Console.SetError(stderr); }
         }
 
         // O13: a paid content is not entitled (billing answers unpaid): play stays on the detail and says so.

@@ -74,6 +74,9 @@ namespace Game.Tests
             Assert.Equal("com.pritetogd.cmccvrgvr", (string)start["appPackage"]);
             Assert.Equal("1.0.0", (string)start["appVersion"]);
             Assert.Equal(SystemInfo.systemMemorySize.ToString(), (string)start["clientMemory"]);
+            Assert.Equal("Xiaomi", (string)start["clientBrand"]); // the phone's maker, this machine's CPU and MAC
+            Assert.NotEmpty((string)start["clientCpu"]);
+            Assert.Matches("^([0-9A-F]{2}:){5}[0-9A-F]{2}$", (string)start["mac"]);
             Assert.True(TestKit.RunUntil(() => BiReportInterface.s_hasGetExtenalIp)); // asked of the address service by the menu,
             Assert.Equal("127.0.0.1", BiReportInterface.s_appSystemInfo.extranetIp);  // for the reports that follow
         }

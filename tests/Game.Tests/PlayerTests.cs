@@ -199,19 +199,15 @@ namespace Game.Tests
         {
             var home = Start();
             Play(home, "v1");
-            var log = new System.IO.StringWriter();
-            var stderr = System.Console.Error;
-            System.Console.SetError(log);
-            try
-            {
-                Click(Menu + "Panel/MenuButtonGroup/Sound");
-                Get<Slider>(Menu + "SoundPanel/Slider").value = 0.5f;
-                Click(Menu + "Panel/MenuButtonGroup/Settings");
-                Get<Slider>(Menu + "SettingsPanel/Panel/SystemLight/Slider").value = 0.5f;
-            }
-            finally { System.Console.SetError(stderr); }
-            Assert.Contains("PluginManager.getMaxVolumeNumber()", log.ToString());
-            Assert.Contains("PluginManager.setScreenBrightnessValue(127)", log.ToString());
+            Click(Menu + "Panel/MenuButtonGroup/Sound");
+            var sound = Get<Slider>(Menu + "SoundPanel/Slider");
+            Assert.True(TestKit.RunUntil(() => sound.value == 9 / 15f)); // the phone's volume
+            sound.value = 0.5f;
+            Click(Menu + "Panel/MenuButtonGroup/Settings");
+            Get<Slider>(Menu + "SettingsPanel/Panel/SystemLight/Slider").value = 0.5f;
+            using var phone = new AndroidJavaClass("com.selmelin.hy.vr.plugin.PluginManager");
+            Assert.Equal(7, phone.CallStatic<int>("getCurrentVolumeNumber"));
+            Assert.Equal(127, phone.CallStatic<int>("getLightLevel"));
         }
 
         [Fact] // M23

@@ -118,6 +118,7 @@ namespace Game.Tests
             StartMain();
             OpenSettings();
             Assert.Equal("版本号:" + Application.version, Text(Setting + "AboutPage/TextVersion"));
+            Assert.Equal("VR视界", Text(Setting + "AboutPage/AppNameText"));
             Assert.False(Host.Program.Lookup(Setting + "Left/AboutTab/Button").GetComponent<Button>().interactable);
             Assert.False(Showing(Setting + "Left/DownloadManagingTab"));
             Click(Setting + "Left/PrivacySettings/Button", Setting + "PrivacyPage");
@@ -290,19 +291,18 @@ namespace Game.Tests
             Assert.Equal(DownloadTask.TaskStatus.Preparing, DownloadManager.Instance.GetTaskStatus("missing"));
         }
 
-        [Fact]
-        public void LocalAppIsOpenedThroughAndroid()
+        [Fact] // M9, M50
+        public void ThePhonesAppsShowOfflineAndOpenThroughAndroid()
         {
             var log = StartMain(online: false);
-            Click(Pages + "HomePage/NoNetRcmdPage/App/AllBtn", Pages + "AppPage");
-            var list = Host.Program.Lookup(Pages + "AppPage/Apps/List").GetComponent<LocalAppListView>();
-            Assert.Equal(0, list.transform.childCount); // the Android stand-in has no apps installed
-            // What the phone's package manager would list.
-            list.SetListData(new List<LocalApp> { new LocalApp { appName = "VR 影院", packageName = "com.example.vrcinema" } }, 1);
-            var item = Pages + "AppPage/Apps/List/" + list.transform.GetChild(0).name;
-            Host.Program.Execute("click " + item);
-            Assert.Contains("PluginManager.OpenApp(", log.ToString());
-            Assert.Contains("com.example.vrcinema)", log.ToString());
+            const string recent = Pages + "HomePage/NoNetRcmdPage/App/";
+            Assert.True(TestKit.RunUntil(() => Text(recent + "App3/Name") != ""));
+            Assert.Equal(new[] { "全景相册", "VR 影院", "节奏方块" }, new[] { 1, 2, 3 }.Select(i => Text(recent + "App" + i + "/Name")));
+            Click(recent + "AllBtn", Pages + "AppPage");
+            var list = Host.Program.Lookup(Pages + "AppPage/Apps/List").transform;
+            Assert.Equal(new[] { "全景相册", "VR 影院", "节奏方块", "设置" }, Enumerable.Range(0, list.childCount).Select(i => Text(Pages + "AppPage/Apps/List/" + list.GetChild(i).name + "/Name")));
+            Host.Program.Execute("click " + Pages + "AppPage/Apps/List/" + list.GetChild(1).name);
+            Assert.Contains("PluginManager.OpenApp(null, com.example.vrcinema)", log.ToString());
         }
 
         [Fact]
@@ -318,7 +318,7 @@ namespace Game.Tests
             ClickUntil(detail + "openBtn", detail + "openBtn/Mask/Text", "打开");
             var file = Downloaded("vr-cinema.apk");
             Assert.True(File.Exists(file));
-            // Not installed (the Android stand-in reports no version): the install page offers to install it.
+            // Installed at an older version than the store's: the install page offers to install it.
             var install = Pages + "AppInstall/Image/";
             ClickUntil(detail + "openBtn", install + "installOpenBtn/Text", "安装");
             Assert.Equal("应用下载完成，请安装", Text(install + "title2"));
@@ -351,10 +351,11 @@ namespace Game.Tests
             var detail = Pages + "GameDetail/Image/";
             ShowDetail(GameDetailPage.Path, GameDetailPage.KeyGameId, "g1", "太空射击", detail + "title");
             Assert.Equal("下载", Text(detail + "openBtn/Mask/Text"));
-            ClickUntil(detail + "openBtn/Mask", detail + "openBtn/Mask/Text", "打开"); // GetAppVersion answers "", not null: "installed"
-            Assert.True(File.Exists(Downloaded("space-shooter.apk")));
+            ClickUntil(detail + "openBtn/Mask", detail + "openBtn/Mask/Text", "安装"); // not on the phone
+            var file = Downloaded("space-shooter.apk");
+            Assert.True(File.Exists(file));
             Host.Program.Execute("click " + detail + "openBtn/Mask");
-            Assert.Contains("com.example.spaceshooter)", log.ToString());
+            Assert.True(TestKit.RunUntil(() => log.ToString().Contains("PluginManager.InstallApk(" + file + ")")));
 
             BaseScene.BackEvent();
             ShowDetail(GameDetailPage.Path, GameDetailPage.KeyGameId, "g2", "云端赛车", detail + "title");

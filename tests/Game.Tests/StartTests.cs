@@ -96,31 +96,17 @@ namespace Game.Tests
         {
             using var android = new AndroidCalls();
             Start();
-            Assert.True(TestKit.RunUntil(() => Shows(Top + "Battery/Text")));
-            Assert.True(android.Has("receiver.PowerConnectionReceiver.setCallBack(") || android.Has("receiver.PowerConnectionReceiver.updateState()"));
+            Assert.True(TestKit.RunUntil(() => Text(Top + "Battery/Text") == "80%")); // the phone: 80 %, charging
+            Assert.False(Shows(Top + "Battery/Slider"));
             Assert.True(android.Has("PluginManager.registerBluetooth()") && android.Has("PluginManager.registerWifi()"));
 
-            var receiver = new Sdk.BatteryCallBack("Battery"); // as MobileSdkImp hands it to the phone's receiver
-            receiver.onBatteryChanged("45,1");
-            Assert.Equal("45%", Text(Top + "Battery/Text"));
-            Assert.False(Shows(Top + "Battery/Slider")); // charging
-            receiver.onBatteryChanged("80,0");
-            Assert.Equal("80%", Text(Top + "Battery/Text"));
-            Assert.Equal(80f, Find(Top + "Battery/Slider").GetComponent<Slider>().value);
-
+            TestKit.Phone("{battery: 45, charging: false, bluetooth: 1}"); // another phone: 45 %, Bluetooth on
+            Restart();
             var bluetooth = Find(Top + "BlueTooth").GetComponent<UI.Main.Home.Views.BlueToothButton>();
             bluetooth.enableIcon = new Texture2D(1, 1) { name = "bluetooth_on" }; // as the prefab holds it
-            const string plugin = "com.selmelin.hy.vr.plugin.PluginManager";
-            var phone = AndroidJavaObject.JavaSide[plugin];
-            AndroidJavaObject.JavaSide[plugin] = (method, args) => method == "getBluetoothState" ? 1 : phone(method, args); // Bluetooth on
-            try
-            {
-                Assert.True(TestKit.RunUntil(() => Find(Top + "BlueTooth/RawImage").GetComponent<RawImage>().texture == bluetooth.enableIcon));
-            }
-            finally
-            {
-                AndroidJavaObject.JavaSide[plugin] = phone;
-            }
+            Assert.True(TestKit.RunUntil(() => Text(Top + "Battery/Text") == "45%"));
+            Assert.Equal(45f, Find(Top + "Battery/Slider").GetComponent<Slider>().value);
+            Assert.True(TestKit.RunUntil(() => Find(Top + "BlueTooth/RawImage").GetComponent<RawImage>().texture == bluetooth.enableIcon));
 
             Do("click " + Top + "Setting"); // the home page hides: its receivers stop
             Assert.True(TestKit.RunUntil(() => android.Has("PluginManager.unRegisterBluetooth()") && android.Has("PluginManager.unRegisterWifi()")));

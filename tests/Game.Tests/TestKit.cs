@@ -55,6 +55,14 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_SERVER", online ? ServerUrl : null);
         }
 
+        // Another phone: the shipped phone.json with these values changed, in the data folder.
+        public static void Phone(string changes)
+        {
+            var phone = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "phone.json")));
+            phone.Merge(Newtonsoft.Json.Linq.JObject.Parse(changes));
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "phone.json"), phone.ToString());
+        }
+
         // Runs frames until done() holds; false when the time runs out.
         public static bool RunUntil(Func<bool> done, float seconds = 10)
         {

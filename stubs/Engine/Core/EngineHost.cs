@@ -109,6 +109,7 @@ namespace UnityEngine
             s_Load = null; s_Suspend = 0; s_Building = null; s_ActiveScene = "";
             QuitRequested = false;
             PlayerPrefs.s_Prefs = null;
+            PhoneJavaSide.s_Phone = null;
             Resources.s_Cache.Clear();
             Input.Clear();
         }
