@@ -76,13 +76,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void M32_WithASimNumberTheLoginPageOpensOnOneKeyLoginWithIt()
+        public void M32_WithASimNumberOneKeyLoginSignsInItsUser()
         {
             Start("{simNumber: '13800000001'}");
             OpenLogin();
             Assert.True(Shows(Login + "oneKeyLoginPanel") && !Shows(Login + "SmsLogin"));
-            Assert.Equal("13800000001", Text(Login + "oneKeyPhoneNumberText"));
+            Assert.Equal("138****0001", Text(Login + "oneKeyPhoneNumberText"));
             Assert.Equal("本机号码一键登录", Text(Holder + "LoginBtn/Text"));
+            Do("click " + Holder + "LoginTncArea/TickButton");
+            Do("click " + Holder + "LoginBtn");
+            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "小明"));
         }
 
         [Fact]

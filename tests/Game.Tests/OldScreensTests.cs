@@ -456,16 +456,11 @@ namespace Game.Tests
             Assert.True(TestKit.RunUntil(() => MessageBox.Instance.CheckBoxObj("订购失败！")));
             Assert.False(Global.s_isGoldVIP);
 
-            Click(vip + "m_goldenVIPToggleGrp/GoldenVIPItemToggle(Clone)#2"); // 年 ￥198: posted through the phone's JSON POST
-            var log = new System.IO.StringWriter();
-            var stderr = System.Console.Error;
-            System.Console.SetError(log);
-            try
-            {
-                Click(vip + "m_rightInfoPanelObj/m_rightInfoOrderBtn");
-                Assert.True(TestKit.RunUntil(() => log.ToString().Contains("OnCommonRequest call back with"))); // the phone answered
-            }
-            finally { System.Console.SetError(stderr); }
+            Assert.True(TestKit.RunUntil(() => !MessageBox.Instance.CheckBoxObj("订购失败！")));
+            Click(vip + "m_goldenVIPToggleGrp/GoldenVIPItemToggle(Clone)#2"); // 年 ￥198: the carrier's billing (ECOP), through the phone
+            Click(vip + "m_rightInfoPanelObj/m_rightInfoOrderBtn");
+            Assert.True(TestKit.RunUntil(() => MessageBox.Instance.CheckBoxObj("订购失败！")));
+            Assert.False(Global.s_isGoldVIP);
         }
 
         // O13: a paid content is not entitled (billing answers unpaid): play stays on the detail and says so.
