@@ -111,7 +111,7 @@ namespace Host
             Use(ref episodes.itemObj, Resources.Load<GameObject>("Prefabs/VarietySitcomItem"));
             Use(ref detail.videoSerialManager, detail.m_videoSitcomUI.AddComponent<VideoSerialManager>());
 
-            // The video list panel: related videos by column ("VideoList") or a special subject, the "you may like" row, a recommended video.
+            // The video list panel: related videos by column ("VideoList") or a special subject, the "you may like" row.
             var show = list.gameObject.AddComponent<PlaySceneVideoShow>();
             show.m_vedioListObj.name = "VideoList";
             show.middleBotton = Cards(show.m_vedioListObj.transform, "Item", 8);
@@ -126,7 +126,6 @@ namespace Host
             var left = Child(list, "LeftVideoList").AddComponent<PlaySceneLeftVideoList>();
             Posters(left.videoListGroup.transform, "Item", 8);
             Use(ref left.playSceneVideoDetail, detail);
-            Child(list, "Recommend").AddComponent<RecommendVODDetail>();
 
             // Pay-per-view / coupon ordering: three panels with their texts and buttons.
             var coupon = ui.m_uiOrderPlayCoupon;

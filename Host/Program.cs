@@ -50,7 +50,7 @@ namespace Host
             return 0;
         }
 
-        // Runs one of the commands show, click, type and key (tests call it too).
+        // Runs one of the commands show, click, type, drag, swipe and key (tests call it too).
         public static void Execute(string line)
         {
             var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -85,11 +85,26 @@ namespace Host
                     if (field != null) field.SimulateTyping(text);
                     else Console.WriteLine("no input field at " + path);
                     break;
+                case "drag": // PATH VALUE: a slider or scrollbar dragged to VALUE over a few frames
+                    var at = rest.Remove(rest.LastIndexOf(' '));
+                    var bar = Lookup(at) ?? Missing(at);
+                    var to = float.Parse(rest.Substring(rest.LastIndexOf(' ') + 1), System.Globalization.CultureInfo.InvariantCulture);
+                    if (bar != null) EventSystem.SimulateDrag(bar, () =>
+                    {
+                        EngineHost.Frame();
+                        foreach (var c in bar.GetComponents<Component>()) if (c is Slider s) s.value = to; else if (c is Scrollbar b) b.value = to;
+                        EngineHost.Frame();
+                    });
+                    break;
+                case "swipe": // X1 Y1 X2 Y2: a finger drawn across the screen from one point to the other, in pixels
+                    var p = rest.Split(' ').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                    EngineHost.Swipe(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]));
+                    break;
                 case "key":
                     EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), path));
                     break;
                 default:
-                    Console.WriteLine("commands: show [PATH], click PATH, type PATH TEXT, key NAME, wait SECONDS, quit");
+                    Console.WriteLine("commands: show [PATH], click PATH, type PATH TEXT, drag PATH VALUE, swipe X1 Y1 X2 Y2, key NAME, wait SECONDS, quit");
                     break;
             }
         }

@@ -44,13 +44,6 @@ namespace Game.Tests
 
         static KeyboardManager Keyboard => EngineHost.Roots.SelectMany(r => r.GetComponentsInChildren<KeyboardManager>()).First();
 
-        // Text entered on the VR keyboard that the clicked field opened (any text, as its input would give it).
-        static void Keys(string text)
-        {
-            Keyboard.inputText.text = text;
-            TestKit.Run(0.1f);
-        }
-
         // Letters and digits pressed key by key on that keyboard (CapsLock for capitals).
         static void Press(string text)
         {
@@ -113,12 +106,11 @@ namespace Game.Tests
             Start();
             Click("m_additionalMenuCanvasObj/TopButtons/m_searchBtnObj");
             Click("Search/Panel/inputField");
-            Keys("太空");
+            Press("vr");
             Click("Search/Panel/searchButton");
-            Assert.True(TestKit.RunUntil(() => Text("Search/Panel/vidoelistContent/Item1/Name") == "太空站日记"));
-            Assert.Equal("太空漫步", Text("Search/Panel/vidoelistContent/Item0/Name"));
-            Assert.False(At("Search/Panel/vidoelistContent/Item2").activeSelf);
-            Assert.NotNull(At("Search/Panel/historyContent/太空"));
+            Assert.True(TestKit.RunUntil(() => Text("Search/Panel/vidoelistContent/Item0/Name") == "VR看世界"));
+            Assert.False(At("Search/Panel/vidoelistContent/Item1").activeSelf);
+            Assert.NotNull(At("Search/Panel/historyContent/vr"));
         }
 
         // O8: a guest's favourites button asks for the login; a user's collected content shows under favourites.
@@ -217,6 +209,9 @@ namespace Game.Tests
             Click(Home + "AllView0/m_playButtonObj");
             Assert.True(TestKit.RunUntil(() => Text("VedioDetail/vedioNameTxt") == "太空漫步"));
             Click("VedioDetail/playButton");
+            var log = new System.IO.StringWriter();
+            var stderr = System.Console.Error;
+            System.Console.SetError(log);
             var video = default(VideoPlayerManager);
             Assert.True(TestKit.RunUntil(() => (video = Object.FindObjectOfType<VideoPlayerManager>()) != null && video.mediaPlayer.Control.IsPlaying()));
             Assert.True(Host.Program.Lookup("HDScreen/Panel/Model1").activeSelf); // videoType 1: the IMAX 2D screen
@@ -225,23 +220,24 @@ namespace Game.Tests
             Host.Program.Execute("click " + Menu + "VodMenu/m_playBtnObj");
             Assert.True(video.mediaPlayer.Control.IsPlaying());
 
-            var bar = Host.Program.Lookup(Menu + "VodMenu/ProgressScrollbar");
-            UnityEngine.EventSystems.ExecuteEvents.Execute(bar, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerEnterHandler);
-            TestKit.Run(0.05f);
-            Host.Program.Execute("click " + Menu + "VodMenu/ProgressScrollbar"); // the controller points at the bar's middle
+            Host.Program.Execute("drag " + Menu + "VodMenu/ProgressScrollbar 0.5"); // the controller points at the bar's middle
             Assert.InRange(video.mediaPlayer.Control.GetCurrentTimeMs(), 2_800_000, 2_900_000); // (0 + 203.5) / 389 of 90 min
             TestKit.Run(0.1f);
             Assert.Equal("01:30:00", Host.Program.Lookup(Menu + "VodMenu/t_totaltime").GetComponent<TextMeshProUGUI>().text);
 
             Host.Program.Execute("click " + Menu + "VodMenu/m_setBtnObj");
             TestKit.Run(0.05f);
-            Host.Program.Lookup(Menu + "VodMenu/m_settings_Panel/ScreenSize").GetComponent<ScreenSizeScrollbar>().value = 1; // dragged to the end
-            TestKit.Run(0.05f);
+            Host.Program.Execute("drag " + Menu + "VodMenu/m_settings_Panel/ScreenSize 1");
             Assert.Equal(1.01f, Host.Program.Lookup("HDScreen/Panel").transform.localScale.x, 2);
 
+            Host.Program.Execute("click " + Menu + "VodMenu/m_vedioListBtnObj");
+            TestKit.Run(0.1f);
+            Host.Program.Execute("click " + Menu + "VodMenu/m_backBtnobj"); // closes the list
             Host.Program.Execute("click " + Menu + "VodMenu/m_backBtnobj");
             Assert.True(TestKit.RunUntil(() => SceneManager.GetActiveScene().name == "EVDELIAMainUi" && UIMainCenter.Instance.m_mainMenuCanvasObj.activeSelf));
+            System.Console.SetError(stderr);
             Assert.Null(Host.Program.Lookup(Menu + "VodMenu"));
+            Assert.DoesNotContain("Exception", log.ToString());
         }
 
         // O5: a series plays its first episode in its own scene (360); the in-player list holds its episodes.
@@ -314,9 +310,9 @@ namespace Game.Tests
             var code = SmsCode("13900000007", () => Click(Login + "m_registerObj/m_rgtGetVrfCodeBtn"));
             Host.Program.Execute("type " + Main + Login + "m_registerObj/VerifyCode " + code);
             Click(Login + "m_registerObj/PasswordCode");
-            Keys("Abcd1234");
+            Press("Abcd1234");
             Click(Login + "m_registerObj/VerificationPasswordCode");
-            Keys("Abcd1234");
+            Press("Abcd1234");
             Click(Login + "m_registerObj/m_rgtAgreeToggle");
             Click(Login + "m_registerObj/m_rgtSureBtn");
             Assert.True(TestKit.RunUntil(() => Global.s_currentCvrUserID == "13900000007" && !At("UserCenter").activeSelf));
@@ -331,9 +327,9 @@ namespace Game.Tests
             code = SmsCode("13900000007", () => Click(Login + "m_findPwdObj/m_findGetVrfyCodeBtn"));
             Host.Program.Execute("type " + Main + Login + "m_findPwdObj/VerifyCode " + code);
             Click(Login + "m_findPwdObj/PasswordCode");
-            Keys("Wxyz9876");
+            Press("Wxyz9876");
             Click(Login + "m_findPwdObj/VerificationPasswordCode");
-            Keys("Wxyz9876");
+            Press("Wxyz9876");
             Click(Login + "m_findPwdObj/m_findResetBtn");
             Assert.True(TestKit.RunUntil(() => MessageBox.Instance.CheckBoxObj("重置密码成功") && Global.s_currentCvrUserType == "0"));
             Assert.Equal("Wxyz9876", Global.s_currentCvrUserPwd);
@@ -358,12 +354,12 @@ namespace Game.Tests
             Assert.Equal("请输入正确的手机号码", Text(Login + "m_loginObj/Tips0"));
             Host.Program.Execute("type " + Main + Login + "m_loginObj/UserName 13800000001");
             Click(Login + "m_loginObj/Password");
-            Keys("12345678");
+            Press("12345678");
             Click(Login + "m_loginObj/m_loginSureBtn");
             Assert.Equal("请输入8-16位字母/数字组合密码", Text(Login + "m_loginObj/Tips1"));
             Assert.Equal("********", Text(Login + "m_loginObj/Password/m_loginPwdTxt")); // masked
             Click(Login + "m_loginObj/Password");
-            Keys("Wrong123");
+            Press("Wrong123");
             Click(Login + "m_loginObj/m_loginSureBtn");
             Assert.True(At(Login + "m_loginObj/Tips2").activeSelf); // the user agreement is not accepted
             Click(Login + "m_loginObj/m_loginAgreeToggle");
@@ -388,11 +384,11 @@ namespace Game.Tests
             Click(Personal + "Personal/m_personalTopToggleGrp/账户安全");
             Click(Personal + "Personal/m_uiAccountSecurity/m_editPswBtn");
             Click(edit + "OldPasswordGRP/InputField");
-            Keys(from);
+            Press(from);
             Click(edit + "NewPassword/InputField");
-            Keys(to);
+            Press(to);
             Click(edit + "VertifyNewPassword/InputField");
-            Keys(to);
+            Press(to);
             Click(edit + "m_sureBtn");
         }
 
@@ -410,9 +406,13 @@ namespace Game.Tests
             Assert.True(At(Personal + "Personal/m_uiUserInfoEditObj").activeInHierarchy);
             Assert.True(TestKit.RunUntil(() => At(Personal + "Personal/m_uiUserInfoEditObj/m_sexToggleGroup/男").GetComponent<Toggle>().isOn)); // shown a moment later
             Click(Personal + "Personal/m_uiUserInfoEditObj/m_sexToggleGroup/女");
+            Click(Personal + "Personal/m_uiUserInfoEditObj/NickName");
+            UnityEngine.EventSystems.EventSystem.SimulateClick(Keyboard.keys.Find("Clear").gameObject); // the nickname shown there
+            Press("Ming01");
             Click(Personal + "Personal/m_uiUserInfoEditObj/Button0");
             Assert.True(TestKit.RunUntil(() => MessageBox.Instance.CheckBoxObj("修改个人信息成功！")));
             Assert.Equal("女", Text(Personal + "Personal/m_uiUserInfo/m_userSexTxt"));
+            Assert.Equal("Ming01", Text(Personal + "m_userNameTxt"));
 
             ChangePassword("Wrong123", "Test5678");
             Assert.Equal("138****0001", Text(Personal + "Personal/m_uiAccountSecurity/m_phoneNum"));

@@ -172,11 +172,17 @@ namespace Game.Tests
             Assert.Equal("播放", Text(Menu + "Panel/MenuButtonGroup/Play/Image/Text"));
             Click(Menu + "Panel/MenuButtonGroup/Play");
             Assert.True(player.Control.IsPlaying());
-            Get<Slider>(Menu + "Panel/ProgressPanel/Slider").value = 0.5f;
+            TestKit.Run(0.1f);
+            Click(Menu + "Panel/MenuButtonGroup/Play"); // paused a second time
+            Assert.False(player.Control.IsPlaying());
+            Host.Program.Execute("drag " + Menu + "Panel/ProgressPanel/Slider 0.5");
             Assert.InRange(player.Control.GetCurrentTimeMs(), 300000, 301000);
             TestKit.Run(0.2f);
             Assert.Equal("05:00", Text(Menu + "Panel/ProgressPanel/CurrentText"));
             Assert.Equal("10:00", Text(Menu + "Panel/ProgressPanel/TotalText"));
+            Host.Program.Execute("swipe 100 300 400 300"); // M25: a finger drawn to the right turns the view to the left
+            TestKit.Run(0.3f);
+            Assert.InRange(Host.Program.Lookup("MobileSdk/Camera Holder").transform.eulerAngles.y, 1, 359);
             Click(Menu + "BackPanel/Back");
             Assert.True(TestKit.RunUntil(() => BaseScene.CurrentScene is UI.Main.MainScene));
         }

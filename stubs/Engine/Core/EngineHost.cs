@@ -35,6 +35,7 @@ namespace UnityEngine
         public static void Post(Action action) => s_Posted.Enqueue(action);
         public static void RegisterScene(string name, Action build) => s_Scenes[name] = build;
         public static void PressKey(KeyCode key) => Input.Press(key);
+        public static void Swipe(Vector2 from, Vector2 to) => Input.Swipe(from, to);
 
         public static void LoadFirstScene(string name)
         {

@@ -94,23 +94,31 @@ namespace UnityEngine
     }
 
     // A key the host presses is down for one frame: GetKeyDown/GetKey in that frame, GetKeyUp in the next.
+    // A finger the host moves across the screen is touch 0 and the held Mouse0, at one position a frame.
     public static class Input
     {
         static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
+        static readonly Queue<Vector2> s_Finger = new Queue<Vector2>();
+        static Touch s_Touch;
         internal static void Press(KeyCode k) { lock (s_Pressed) s_Pressed.Add(k); }
+        internal static void Swipe(Vector2 from, Vector2 to) { lock (s_Pressed) for (int i = 0; i <= 10; i++) s_Finger.Enqueue(from + (to - from) * (i / 10f)); }
         internal static void Advance()
         {
             s_Up.Clear(); s_Up.UnionWith(s_Down); s_Down.Clear();
-            lock (s_Pressed) { s_Down.UnionWith(s_Pressed); s_Pressed.Clear(); }
+            lock (s_Pressed)
+            {
+                s_Down.UnionWith(s_Pressed); s_Pressed.Clear();
+                if (s_Finger.Count > 0) { s_Touch = new Touch { position = s_Finger.Dequeue() }; s_Down.Add(KeyCode.Mouse0); s_Up.Remove(KeyCode.Mouse0); }
+            }
         }
-        internal static void Clear() { s_Down.Clear(); s_Up.Clear(); lock (s_Pressed) s_Pressed.Clear(); }
+        internal static void Clear() { s_Down.Clear(); s_Up.Clear(); lock (s_Pressed) { s_Pressed.Clear(); s_Finger.Clear(); } }
         public static bool GetKey(KeyCode k) => s_Down.Contains(k);
         public static bool GetKeyDown(KeyCode k) => s_Down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => s_Up.Contains(k);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static Touch GetTouch(int index) => default;
+        public static Touch GetTouch(int index) => s_Touch;
         public static Gyroscope gyro { get; } = new Gyroscope();
         public static DeviceOrientation deviceOrientation => DeviceOrientation.LandscapeLeft;
     }

@@ -3,7 +3,7 @@
 // advances with Time.deltaTime (times the playback rate) while playing. What it cannot know without decoding is read from the URL's query
 // parameters where present: duration=<seconds>, width=<px>, height=<px>; otherwise each is 0 (unknown, as for a live stream),
 // and with an unknown duration playback never finishes. Events fire from Update, in AVPro's order: on open MetaDataReady,
-// ReadyToPlay, Started (when playing), FirstFrameReady; on seek StartedSeeking, FinishedSeeking; FinishedPlaying on reaching
+// ReadyToPlay, Started (when playing; again on each resume), FirstFrameReady; on seek StartedSeeking, FinishedSeeking; FinishedPlaying on reaching
 // the duration (unless looping); Closing on close; Error for an empty path.
 using System;
 using System.Collections.Generic;
@@ -62,15 +62,15 @@ namespace RenderHeads.Media.AVProVideo
         internal string path;
         internal float timeMs, durationMs, rate = 1f;
         internal int width, height;
-        internal bool playing, finished, started;
+        internal bool playing, finished;
 
         internal BaseMediaPlayer(MediaPlayer owner) { _owner = owner; }
 
         public void Play()
         {
             if (path == null) return;
+            if (!playing) _owner.Queue(MediaPlayerEvent.EventType.Started); // each time playback starts or resumes, as AVPro
             playing = true;
-            if (!started) { started = true; _owner.Queue(MediaPlayerEvent.EventType.Started); }
         }
 
         public void Pause() => playing = false;
@@ -172,7 +172,7 @@ namespace RenderHeads.Media.AVProVideo
             _player.path = null;
             _player.timeMs = _player.durationMs = 0;
             _player.width = _player.height = 0;
-            _player.playing = _player.finished = _player.started = false;
+            _player.playing = _player.finished = false;
             Events.Invoke(this, MediaPlayerEvent.EventType.Closing, ErrorCode.None);
         }
 

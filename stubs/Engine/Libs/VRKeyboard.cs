@@ -8,7 +8,7 @@ namespace VRKeyboard.Utils
     public class KeyboardManager : MonoBehaviour
     {
         public Text inputText;
-        public int maxInputLength;
+        public int maxInputLength = 30; // the prefab's value
         public Transform keys;
         bool capslock;
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's uGUI event system (UnityEngine.EventSystems): handler interfaces, event data,
 // ExecuteEvents, EventTrigger, EventSystem and the input module / raycaster bases. No pointer device or
-// geometry exists here: the host clicks an object through EventSystem.SimulateClick.
+// geometry exists here: the host clicks and drags an object through EventSystem.SimulateClick / SimulateDrag.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -154,12 +154,32 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(old, pointer, ExecuteEvents.deselectHandler);
         }
 
+        static PointerEventData Pointer(GameObject target)
+        {
+            if (current == null) current = new GameObject("EventSystem").AddComponent<EventSystem>();
+            return new PointerEventData(current) { pointerPress = target, rawPointerPress = target, eligibleForClick = true,
+                pointerCurrentRaycast = new RaycastResult { gameObject = target, worldPosition = target.transform.position } };
+        }
+
+        // For the host: a drag on one object as a pointer would do it (enter, down, drag, up, exit; no handler of begin
+        // or end drag exists), move being the frames and the change in between.
+        public static void SimulateDrag(GameObject target, System.Action move)
+        {
+            var data = Pointer(target);
+            data.pointerDrag = target;
+            data.dragging = true;
+            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerEnterHandler);
+            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
+            move();
+            ExecuteEvents.Execute(target, data, ExecuteEvents.dragHandler);
+            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerExitHandler);
+        }
+
         // For the host: a click as a pointer would do it (down, selection, up, click) on one object.
         public static bool SimulateClick(GameObject target)
         {
-            if (current == null) current = new GameObject("EventSystem").AddComponent<EventSystem>();
-            var data = new PointerEventData(current) { pointerPress = target, rawPointerPress = target, eligibleForClick = true };
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = target, worldPosition = target.transform.position };
+            var data = Pointer(target);
             bool any = ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
             bool selects = false;
             foreach (var c in target.GetComponents<Component>())
