@@ -20,12 +20,15 @@ namespace Host
             Add<ChangePassPage>(change, ("step1", change.Find("Bg/Step1").gameObject), ("step2", change.Find("Bg/Step2").gameObject));
             // The labels of the "get code" buttons (the pages compare them to tell a running countdown).
             change.Find("_requireText").GetComponent<Text>().text = "获取验证码";
-            Hidden(pages, "PersonalPage/AccountPage/AccountSecurityPage/ModifyPhonePage").transform.Find("RequireBtn/Text").gameObject.AddComponent<Text>().text = "获取验证码";
+            foreach (var page in new[] { "ModifyPhonePage/", "AccountVerifyPhonePage/CustomInputField/Group/" })
+                pages.Find("PersonalPage/AccountPage/AccountSecurityPage/" + page + "RequireBtn/Text").gameObject.AddComponent<Text>().text = "获取验证码";
             // The profile tab writes the saved nickname and avatar into the personal centre's left panel.
             Hidden(pages, "PersonalPage");
             Add<AccountDataPage>(Hidden(pages, "PersonalPage/AccountPage/AccountDataPage").transform,
                 ("parentNickname", pages.Find("PersonalPage/LeftPanel/Line/UserName").GetComponent<Text>()),
                 ("parentRawImage", pages.Find("PersonalPage/LeftPanel/UserIconMask/UserIcon").GetComponent<RawImage>()));
+            var data = pages.Find("PersonalPage/AccountPage/AccountDataPage"); // saving, cancelling and the gender choice show only while editing
+            foreach (var button in new[] { "saveButton", "cancelButton", "male", "female", "classified" }) data.Find(button).SetParent(data.Find("editPanels"), false);
             // The delete-account dialog the security page shows (a hidden copy to instantiate).
             var index = Hidden(pages, "PersonalPage/AccountPage/AccountSecurityPage/AccountSecurityIndexPage").AddComponent<AccountSecurityIndexPage>();
             index.deleteAccountDialog.SetActive(false);

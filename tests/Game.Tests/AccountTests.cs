@@ -150,17 +150,18 @@ namespace Game.Tests
             SmsLogIn(phone);
             Do("click " + Home);
             Assert.True(TestKit.RunUntil(() => Shows(Data + "editInfoButton")));
+            Assert.False(Shows(Data + "editPanels/saveButton") || Shows(Data + "editPanels/female")); // only while editing
             Do("click " + Data + "editInfoButton");
             Do("type " + Data + "nameInputField 星际旅人");
-            Do("click " + Data + "female");
+            Do("click " + Data + "editPanels/female");
             Do("click " + Data + "changeAvatarButton");
             const string avatars = Pages + "ChangeAvatarPanel/Bg/UserAvatars/";
             Assert.True(TestKit.RunUntil(() => Shows(avatars + "Avatar6")));
             Assert.False(Find(avatars + "Avatar1").GetComponent<Button>().interactable); // the current one
             Do("click " + avatars + "Avatar3");
             Do("click " + Pages + "ChangeAvatarPanel/Bg/SaveButton");
-            Assert.True(TestKit.RunUntil(() => Shows(Data + "saveButton")));
-            Do("click " + Data + "saveButton");
+            Assert.True(TestKit.RunUntil(() => Shows(Data + "editPanels/saveButton")));
+            Do("click " + Data + "editPanels/saveButton");
             Assert.True(TestKit.RunUntil(() => Toast() == "账号资料已更改"));
             Assert.Equal("星际旅人", Text(Personal + "LeftPanel/Line/UserName"));
             Assert.Equal("性别：女", Text(Data + "genderText"));
@@ -180,6 +181,7 @@ namespace Game.Tests
             Do("click " + Security + "AccountSecurityIndexPage/PasswordTab");
             Assert.True(TestKit.RunUntil(() => Shows(Verify + "NextBtn")));
             Assert.Equal(phone[..3] + "****" + phone[^4..], Text(Verify + "Phone"));
+            Assert.Equal("获取验证码", Text(Verify + "CustomInputField/Group/RequireBtn/Text"));
             var code = Code(phone, () => Do("click " + Verify + "CustomInputField/Group/RequireBtn"));
             Do("type " + Verify + "CustomInputField/Group/InputField " + (code == "000000" ? "111111" : "000000"));
             Do("click " + Verify + "NextBtn");
