@@ -18,6 +18,8 @@ namespace Host
                 Prefab(video.transform.Find(mode + "/TopicPanel/TypeList").gameObject.AddComponent<TopicList>(), "TopicItem");
             var search = Hidden(root.transform.Find("Canvas/MainPage"), "GlobalSearch");
             Prefab(search.transform.Find("SearchResult/List").gameObject.AddComponent<SearchResultListView>(), "SearchItem");
+            var apps = Hidden(root.transform.Find("Canvas/MainPage"), "AppPage"); // its list is there before the page registers with it
+            Prefab(apps.transform.Find("Apps/List").gameObject.AddComponent<LocalAppListView>(), "AppItem");
 
             // The game page: its "all games" part points back at the page; two tabs switch between the parts.
             var game = Hidden(home, "GamePage");

@@ -10,8 +10,11 @@ using Xunit;
 namespace Game.Tests
 {
     // The OLD program's screens, from EVDELIAMainUi as a user reaches them (jobs O3-O14, O17).
-    public class OldScreensTests
+    public class OldScreensTests : System.IDisposable
     {
+        static readonly System.IO.TextWriter StdErr = System.Console.Error;
+        public void Dispose() => System.Console.SetError(StdErr);
+
         const string Main = "SydeviaUpdate/mainUI/";
 
         // The OLD program started through AppUpdate until its main menu shows the channels.
@@ -56,6 +59,14 @@ namespace Game.Tests
                 if (char.IsUpper(ch)) Key("CapsLock");
             }
             TestKit.Run(0.1f);
+        }
+
+        // What the program logs from now on, until the test ends (standard error is the program's log).
+        static System.IO.StringWriter Log()
+        {
+            var log = new System.IO.StringWriter();
+            System.Console.SetError(log);
+            return log;
         }
 
         static void LogIn()
@@ -156,15 +167,19 @@ namespace Game.Tests
             Assert.False(At("VedioDetail").activeSelf);
         }
 
-        // O9: the leaderboard shows its first list and switches to another.
+        // O9: the leaderboard shows its first list and switches to another, and nothing throws after it.
         [Fact]
         public void LeaderboardShowsItsLists()
         {
             Start();
+            LogIn();
+            var log = Log();
             Click("m_additionalMenuCanvasObj/TopButtons/m_leaderBoardBtnObj");
             Assert.True(TestKit.RunUntil(() => Text("TopList/Page1/Item0/Name") == "太空漫步"));
             Click("TopList/m_leftToggleGroup/好评榜");
             Assert.True(TestKit.RunUntil(() => Text("TopList/Page1/Item0/Name") == "深海探秘"));
+            TestKit.Run(0.2f);
+            Assert.DoesNotContain("Exception", log.ToString());
         }
 
         // O10: the notice button of the home page opens the notice with its text; back returns to the menu.
@@ -211,9 +226,7 @@ namespace Game.Tests
             Click(Home + "AllView0/m_playButtonObj");
             Assert.True(TestKit.RunUntil(() => Text("VedioDetail/vedioNameTxt") == "太空漫步"));
             Click("VedioDetail/playButton");
-            var log = new System.IO.StringWriter();
-            var stderr = System.Console.Error;
-            System.Console.SetError(log);
+            var log = Log();
             var video = default(VideoPlayerManager);
             Assert.True(TestKit.RunUntil(() => (video = Object.FindObjectOfType<VideoPlayerManager>()) != null && video.mediaPlayer.Control.IsPlaying()));
             Assert.True(Host.Program.Lookup("HDScreen/Panel/Model1").activeSelf); // videoType 1: the IMAX 2D screen
@@ -237,7 +250,6 @@ namespace Game.Tests
             Host.Program.Execute("click " + Menu + "VodMenu/m_backBtnobj"); // closes the list
             Host.Program.Execute("click " + Menu + "VodMenu/m_backBtnobj");
             Assert.True(TestKit.RunUntil(() => SceneManager.GetActiveScene().name == "EVDELIAMainUi" && UIMainCenter.Instance.m_mainMenuCanvasObj.activeSelf));
-            System.Console.SetError(stderr);
             Assert.Null(Host.Program.Lookup(Menu + "VodMenu"));
             Assert.DoesNotContain("Exception", log.ToString());
         }

@@ -170,12 +170,14 @@ namespace Game.Tests
         {
             var home = Start();
             var player = Play(home, "v1");
+            TestKit.Run(0.1f);
             Click(Menu + "Panel/MenuButtonGroup/Play");
             Assert.False(player.Control.IsPlaying());
             Assert.Equal("播放", Text(Menu + "Panel/MenuButtonGroup/Play/Image/Text"));
             Click(Menu + "Panel/MenuButtonGroup/Play");
             Assert.True(player.Control.IsPlaying());
             TestKit.Run(0.1f);
+            Assert.Equal("暂停", Text(Menu + "Panel/MenuButtonGroup/Play/Image/Text"));
             Click(Menu + "Panel/MenuButtonGroup/Play"); // paused a second time
             Assert.False(player.Control.IsPlaying());
             Host.Program.Execute("drag " + Menu + "Panel/ProgressPanel/Slider 0.5");

@@ -301,6 +301,7 @@ namespace Game.Tests
             Click(recent + "AllBtn", Pages + "AppPage");
             var list = Host.Program.Lookup(Pages + "AppPage/Apps/List").transform;
             Assert.Equal(new[] { "全景相册", "VR 影院", "节奏方块", "设置" }, Enumerable.Range(0, list.childCount).Select(i => Text(Pages + "AppPage/Apps/List/" + list.GetChild(i).name + "/Name")));
+            Assert.Equal("1<color=#ffffff9f>/1</color>", Text(Pages + "AppPage/PagePanel/PageText"));
             Host.Program.Execute("click " + Pages + "AppPage/Apps/List/" + list.GetChild(1).name);
             Assert.Contains("PluginManager.OpenApp(null, com.example.vrcinema)", log.ToString());
         }

@@ -148,7 +148,7 @@ namespace UnityEngine
                     if (file == null) { Debug.LogWarning("Resources.Load: no file for " + path); return null; }
                     o = new TextAsset(File.ReadAllBytes(file));
                 }
-                else if (key == typeof(GameObject)) o = new GameObject(name, true) { m_Asset = true };
+                else if (key == typeof(GameObject)) o = new GameObject(name, true) { m_Asset = true, m_MadeUp = true };
                 else if (key == typeof(Texture) || key == typeof(Texture2D)) o = new Texture2D(64, 64);
                 else if (key == typeof(Sprite)) o = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
                 else if (key == typeof(Material)) o = new Material((Shader)null);

@@ -318,7 +318,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(src.name, true) { m_Active = src.m_Active, layer = src.layer, tag = src.tag };
+            var g = new GameObject(src.name, true) { m_Active = src.m_Active, layer = src.layer, tag = src.tag, m_MadeUp = src.m_MadeUp };
             map[src] = g;
             map[src.transform] = g.transform;
             g.transform.CopyFrom(src.transform);

@@ -81,7 +81,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
-        internal bool m_Active = true, m_Asset, m_DontDestroy, m_DestroyQueued;
+        internal bool m_Active = true, m_Asset, m_DontDestroy, m_DestroyQueued, m_MadeUp;
         internal string m_Scene;
         readonly Transform m_Transform;
 
@@ -119,12 +119,13 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type) => EngineHost.AddComponent(this, type);
 
-        // Made-up scene: a concrete component that is absent is added (abstract types / interfaces: null).
+        // Made-up scene: a concrete component that is absent is added (abstract types / interfaces: null); the game's own
+        // scripts only on an object made up for the missing scene (an object the host or a script built holds what it was given).
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type)
         {
             foreach (var c in m_Components) if (type.IsInstanceOfType(c)) return c;
-            return Makeable(type) ? AddComponent(type) : null;
+            return Makeable(type) && (m_MadeUp || type.Assembly == typeof(GameObject).Assembly) ? AddComponent(type) : null;
         }
         internal static bool Makeable(Type t) => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters;
         public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
@@ -178,7 +179,7 @@ namespace UnityEngine
                         t = t.m_Children.FirstOrDefault(c => c.name == parts[i] && c.gameObject.activeInHierarchy);
                     if (t != null) return t.gameObject;
                 }
-            var root = new GameObject(parts[0]);
+            var root = new GameObject(parts[0]) { m_MadeUp = true };
             return parts.Length == 1 ? root : root.transform.Find(string.Join("/", parts.Skip(1))).gameObject;
         }
 

@@ -52,7 +52,7 @@ namespace UnityEngine
         }
         internal Transform MakeChild(string n)
         {
-            var go = new GameObject(n, true) { m_Asset = gameObject.m_Asset, m_Scene = gameObject.m_Scene };
+            var go = new GameObject(n, true) { m_Asset = gameObject.m_Asset, m_Scene = gameObject.m_Scene, m_MadeUp = true };
             go.transform.m_Parent = this;
             m_Children.Add(go.transform);
             return go.transform;
