@@ -22,17 +22,30 @@ namespace Host
             change.Find("_requireText").GetComponent<Text>().text = "获取验证码";
             foreach (var page in new[] { "ModifyPhonePage/", "AccountVerifyPhonePage/CustomInputField/Group/" })
                 pages.Find("PersonalPage/AccountPage/AccountSecurityPage/" + page + "RequireBtn/Text").gameObject.AddComponent<Text>().text = "获取验证码";
-            // The profile tab writes the saved nickname and avatar into the personal centre's left panel.
+            // The profile tab writes the saved nickname and avatar into the personal centre's left panel; its nickname field
+            // sits in a holder that opens the keyboard, as the other pages' fields do.
             Hidden(pages, "PersonalPage");
             Add<AccountDataPage>(Hidden(pages, "PersonalPage/AccountPage/AccountDataPage").transform,
                 ("parentNickname", pages.Find("PersonalPage/LeftPanel/Line/UserName").GetComponent<Text>()),
-                ("parentRawImage", pages.Find("PersonalPage/LeftPanel/UserIconMask/UserIcon").GetComponent<RawImage>()));
+                ("parentRawImage", pages.Find("PersonalPage/LeftPanel/UserIconMask/UserIcon").GetComponent<RawImage>()),
+                ("nameInputField", pages.Find("PersonalPage/AccountPage/AccountDataPage/NameInput/InputField").GetComponent<InputField>()));
             var data = pages.Find("PersonalPage/AccountPage/AccountDataPage"); // saving, cancelling and the gender choice show only while editing
             foreach (var button in new[] { "saveButton", "cancelButton", "male", "female", "classified" }) data.Find(button).SetParent(data.Find("editPanels"), false);
             // The delete-account dialog the security page shows (a hidden copy to instantiate).
             var index = Hidden(pages, "PersonalPage/AccountPage/AccountSecurityPage/AccountSecurityIndexPage").AddComponent<AccountSecurityIndexPage>();
             index.deleteAccountDialog.SetActive(false);
             index.deleteAccountDialog.AddComponent<DeleteAccountDialog>();
+            index.deleteAccountDialog.transform.Find("Message").gameObject.AddComponent<Text>().text = "注销后，账号的资料、收藏和观看记录将被清除且无法恢复。确定注销账号吗？";
+            // An eye beside each password field shows and hides the password.
+            const string security = "PersonalPage/AccountPage/AccountSecurityPage/";
+            foreach (var path in new[] { "LoginPanel/panelsHolder/PwdLogin/PwdInputField", "ChangePassPanel/Bg/Step2/Pass1Input/InputField",
+                         "ChangePassPanel/Bg/Step2/Pass2Input/InputField", security + "ModifyPasswordPage/Password1InputField/Group/InputField",
+                         security + "ModifyPasswordPage/Password2InputField/Group/InputField" })
+            {
+                var field = pages.Find(path).GetComponent<InputField>();
+                field.contentType = InputField.ContentType.Password;
+                Add<PasswordVisibleButton>(field.transform.parent.Find("ShowPassword"), ("targetTextField", field));
+            }
             // Six avatar buttons to choose from.
             var avatars = Hidden(pages, "ChangeAvatarPanel").transform.Find("Bg/UserAvatars");
             for (var i = 1; i <= 6; i++) avatars.Find("Avatar" + i).gameObject.AddComponent<AvatarButtonScript>();
@@ -40,9 +53,9 @@ namespace Host
             var keyboard = root.transform.Find("Canvas/Keyboard").gameObject;
             keyboard.SetActive(false);
             keyboard.AddComponent<Ime.FullIME>();
-            const string security = "PersonalPage/AccountPage/AccountSecurityPage/";
             foreach (var (page, fields) in new[]
                      {
+                         ("PersonalPage/AccountPage/AccountDataPage", new[] { "NameInput" }),
                          ("ChangePassPanel", new[] { "Bg/Step1/AccountInput", "Bg/Step1/CodeInput", "Bg/Step2/Pass1Input", "Bg/Step2/Pass2Input" }),
                          (security + "AccountVerifyPhonePage", new[] { "CustomInputField/Group" }),
                          (security + "ModifyPasswordPage", new[] { "Password1InputField/Group", "Password2InputField/Group" }),

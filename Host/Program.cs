@@ -134,7 +134,7 @@ namespace Host
 
         static string Describe(Component c) => c switch
         {
-            InputField f => "[input \"" + f.text + "\"]",
+            InputField f => "[input \"" + (f.contentType == InputField.ContentType.Password ? new string('*', f.text.Length) : f.text) + "\"]",
             Text x => "\"" + x.text + "\"",
             TMP_Text x => "\"" + x.text + "\"",
             Toggle x => x.isOn ? "[on]" : "[off]",

@@ -100,6 +100,15 @@ namespace Game.Tests
             Assert.True(TestKit.RunUntil(() => Shows(Login)));
             Do("click " + Holder + "LoginTncArea/PrivacyButton");
             Assert.True(TestKit.RunUntil(() => Text(Pages + "PrivacyPolicyPopup/contentText").StartsWith("隐私政策")));
+            Do("key Escape");
+            Assert.True(TestKit.RunUntil(() => Shows(Login)));
+            Do("click " + Holder + "Top/RightBtn"); // the password field's eye shows and hides the password
+            var password = Find(Holder + "PwdLogin/PwdInputField").GetComponent<InputField>();
+            EngineHost.Frame();
+            Do("click " + Holder + "PwdLogin/ShowPassword");
+            Assert.Equal(InputField.ContentType.Standard, password.contentType);
+            Do("click " + Holder + "PwdLogin/ShowPassword");
+            Assert.Equal(InputField.ContentType.Password, password.contentType);
         }
 
         [Fact]
@@ -146,7 +155,7 @@ namespace Game.Tests
             Do("click " + Home);
             Assert.True(TestKit.RunUntil(() => Text(Data + "genderText") == "性别：男"));
             Assert.Equal("小明", Text(Personal + "LeftPanel/Line/UserName"));
-            Assert.Equal("小明", Text(Data + "nameInputField"));
+            Assert.Equal("小明", Text(Data + "NameInput/InputField"));
             Do("click " + Personal + "AccountPage/TitleArea/SecurityTab");
             Assert.True(TestKit.RunUntil(() => Shows(Security + "AccountSecurityIndexPage")));
             Assert.Equal("138****0001", Text(Security + "AccountSecurityIndexPage/PhoneNumberTab/Number"));
@@ -165,7 +174,10 @@ namespace Game.Tests
             Assert.True(TestKit.RunUntil(() => Shows(Data + "editInfoButton")));
             Assert.False(Shows(Data + "editPanels/saveButton") || Shows(Data + "editPanels/female")); // only while editing
             Do("click " + Data + "editInfoButton");
-            Do("type " + Data + "nameInputField 星际旅人");
+            Do("click " + Data + "NameInput"); // M54: the keyboard edits the nickname
+            Do("click MainScene/Canvas/Keyboard/BoxDelete/BtnDelete");
+            Assert.Equal("用户" + phone[^4..^1], Text(Data + "NameInput/InputField"));
+            Do("type " + Data + "NameInput/InputField 星际旅人");
             Do("click " + Data + "editPanels/female");
             Do("click " + Data + "changeAvatarButton");
             const string avatars = Pages + "ChangeAvatarPanel/Bg/UserAvatars/";
@@ -247,6 +259,7 @@ namespace Game.Tests
             Do("click " + Verify + "NextBtn");
             const string dialog = "MainScene/Canvas/deleteAccountDialog(Clone)/";
             Assert.True(TestKit.RunUntil(() => Shows(dialog + "NextBtn")));
+            Assert.EndsWith("确定注销账号吗？", Text(dialog + "Message"));
             Do("click " + dialog + "NextBtn");
             Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "未登录"));
             Assert.Null(Find(dialog));

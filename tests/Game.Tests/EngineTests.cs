@@ -30,19 +30,6 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void HostClickRunsTheListenerTheScriptAdded()
-        {
-            TestKit.Fresh(online: false);
-            var eye = new GameObject("Eye");
-            eye.transform.SetParent(new GameObject("Login").transform, false);
-            var button = eye.AddComponent<PasswordVisibleButton>();
-            button.targetTextField.contentType = InputField.ContentType.Password;
-            EngineHost.Frame();
-            Host.Program.Execute("click Login/Eye");
-            Assert.Equal(InputField.ContentType.Standard, button.targetTextField.contentType);
-        }
-
-        [Fact]
         public void WebRequestToANamedHostReachesTheLocalServer()
         {
             TestKit.Fresh(online: false);
