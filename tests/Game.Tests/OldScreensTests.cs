@@ -244,6 +244,8 @@ namespace Game.Tests
             TestKit.Run(0.05f);
             Host.Program.Execute("drag " + Menu + "VodMenu/m_settings_Panel/ScreenSize 1");
             Assert.Equal(1.01f, Host.Program.Lookup("HDScreen/Panel").transform.localScale.x, 2);
+            Host.Program.Execute("drag " + Menu + "VodMenu/m_settings_Panel/Brightness 0.8");
+            Assert.Equal(80, Host.Program.Lookup("CanSettingPointlight").GetComponent<Light>().range, 1);
 
             Host.Program.Execute("click " + Menu + "VodMenu/m_vedioListBtnObj");
             TestKit.Run(0.1f);

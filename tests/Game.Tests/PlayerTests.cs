@@ -77,6 +77,8 @@ namespace Game.Tests
 
         static void Click(string path) => Host.Program.Execute("click " + path);
 
+        static void Drag(string path, float value) => Host.Program.Execute(System.FormattableString.Invariant($"drag {path} {value}"));
+
         // The home page once it shows again.
         static BasePage Home()
         {
@@ -180,7 +182,7 @@ namespace Game.Tests
             Assert.Equal("暂停", Text(Menu + "Panel/MenuButtonGroup/Play/Image/Text"));
             Click(Menu + "Panel/MenuButtonGroup/Play"); // paused a second time
             Assert.False(player.Control.IsPlaying());
-            Host.Program.Execute("drag " + Menu + "Panel/ProgressPanel/Slider 0.5");
+            Drag(Menu + "Panel/ProgressPanel/Slider", 0.5f);
             Assert.InRange(player.Control.GetCurrentTimeMs(), 300000, 301000);
             TestKit.Run(0.2f);
             Assert.Equal("05:00", Text(Menu + "Panel/ProgressPanel/CurrentText"));
@@ -197,7 +199,7 @@ namespace Game.Tests
         {
             var home = Start();
             var player = Play(home, "v1");
-            Get<Slider>(Menu + "Panel/ProgressPanel/Slider").value = 0.25f;
+            Drag(Menu + "Panel/ProgressPanel/Slider", 0.25f);
             Click(Menu + "Panel/MenuButtonGroup/Resolution");
             Click(Menu + "ResolutionPanel/Menu/item2");
             Assert.Contains("m3u8_path=v1/1080p/", player.m_VideoPath);
@@ -213,9 +215,9 @@ namespace Game.Tests
             Click(Menu + "Panel/MenuButtonGroup/Sound");
             var sound = Get<Slider>(Menu + "SoundPanel/Slider");
             Assert.True(TestKit.RunUntil(() => sound.value == 9 / 15f)); // the phone's volume
-            sound.value = 0.5f;
+            Drag(Menu + "SoundPanel/Slider", 0.5f);
             Click(Menu + "Panel/MenuButtonGroup/Settings");
-            Get<Slider>(Menu + "SettingsPanel/Panel/SystemLight/Slider").value = 0.5f;
+            Drag(Menu + "SettingsPanel/Panel/SystemLight/Slider", 0.5f);
             using var phone = new AndroidJavaClass("com.selmelin.hy.vr.plugin.PluginManager");
             Assert.Equal(7, phone.CallStatic<int>("getCurrentVolumeNumber"));
             Assert.Equal(127, phone.CallStatic<int>("getLightLevel"));
@@ -228,7 +230,7 @@ namespace Game.Tests
             Play(home, "v5");
             Assert.Equal(VideoMapping.Normal, Player().VideoLayoutMapping);
             Click(Menu + "Panel/MenuButtonGroup/Settings");
-            Get<Slider>(Menu + "SettingsPanel/Panel/Position/Slider").value = 9;
+            Drag(Menu + "SettingsPanel/Panel/Position/Slider", 9);
             Assert.Equal(39, Sdk.SdkHolder.Sdk.GetMainCamera().fieldOfView);
             Click(Menu + "BackPanel/Back");
             Assert.True(TestKit.RunUntil(() => BaseScene.CurrentScene is UI.Main.MainScene));
@@ -343,7 +345,7 @@ namespace Game.Tests
             Click(Menu + "VideoDetail/EpisodeList/VideoItem1");
             Assert.Contains("m3u8_path=v4/e2/", player.m_VideoPath);
             Assert.True(TestKit.RunUntil(() => player.Control.IsPlaying()));
-            Get<Slider>(Menu + "Panel/ProgressPanel/Slider").value = 0.75f;
+            Drag(Menu + "Panel/ProgressPanel/Slider", 0.75f);
             Click(Menu + "BackPanel/Back");
             player = Play(Home(), "v4");
             Assert.Contains("m3u8_path=v4/e2/", player.m_VideoPath);
@@ -355,9 +357,9 @@ namespace Game.Tests
         {
             var player = Play(Start(), "v4");
             var progress = Get<Slider>(Menu + "Panel/ProgressPanel/Slider");
-            progress.value = 1;
+            Drag(Menu + "Panel/ProgressPanel/Slider", 1);
             Assert.True(TestKit.RunUntil(() => player.m_VideoPath.Contains("m3u8_path=v4/e2/") && progress.value < 1));
-            progress.value = 1;
+            Drag(Menu + "Panel/ProgressPanel/Slider", 1);
             Assert.True(TestKit.RunUntil(() => Text(Menu + "Panel/MenuButtonGroup/Play/Image/Text") == "播放"));
             Assert.False(player.Control.IsPlaying());
             Assert.Contains("m3u8_path=v4/e2/", player.m_VideoPath);

@@ -167,18 +167,21 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        // Searches the active scene objects; a path found nowhere is created as a new root.
+        // Searches the active scene objects; a path found nowhere is created as a new root (found inactive: null, as Unity).
         public static GameObject Find(string name)
         {
             var parts = name.Trim('/').Split('/');
+            bool inactive = false;
             foreach (var go in EngineHost.SceneObjects())
-                if (go.name == parts[0] && go.activeInHierarchy)
+                if (go.name == parts[0])
                 {
                     var t = go.transform;
                     for (int i = 1; i < parts.Length && t != null; i++)
-                        t = t.m_Children.FirstOrDefault(c => c.name == parts[i] && c.gameObject.activeInHierarchy);
-                    if (t != null) return t.gameObject;
+                        t = t.m_Children.FirstOrDefault(c => c.name == parts[i] && c.gameObject.activeInHierarchy) ?? t.m_Children.FirstOrDefault(c => c.name == parts[i]);
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                    inactive |= t != null;
                 }
+            if (inactive) return null;
             var root = new GameObject(parts[0]) { m_MadeUp = true };
             return parts.Length == 1 ? root : root.transform.Find(string.Join("/", parts.Skip(1))).gameObject;
         }
