@@ -33,6 +33,7 @@ namespace Host
             var persistent = menuObject.AddComponent<SettingPersistentControl>();
             foreach (var panel in new[] { "SoundPanel", "LightPanel", "SettingsPanel", "ResolutionPanel" })
                 menuObject.transform.Find(panel).gameObject.SetActive(false);
+            menuObject.transform.Find("SettingsPanel/Panel/ScreenLight/Slider").gameObject.AddComponent<UnityEngine.UI.Slider>().maxValue = 10; // in tenths
             Put(menuObject.transform.Find("SettingsPanel").gameObject.AddComponent<SettingPanel>(), "settingPersistentControl", persistent);
             var menu = menuObject.AddComponent<PlayerMenu>();
             Put(menu, "canvas", canvas.transform);

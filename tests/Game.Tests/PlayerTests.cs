@@ -232,13 +232,17 @@ namespace Game.Tests
             Click(Menu + "Panel/MenuButtonGroup/Settings");
             Drag(Menu + "SettingsPanel/Panel/Position/Slider", 9);
             Assert.Equal(39, Sdk.SdkHolder.Sdk.GetMainCamera().fieldOfView);
+            Drag(Menu + "SettingsPanel/Panel/ScreenLight/Slider", 4); // and the screen's light
+            Assert.Equal(0.4f, LightControl.LightValue, 2);
             Click(Menu + "BackPanel/Back");
             Assert.True(TestKit.RunUntil(() => BaseScene.CurrentScene is UI.Main.MainScene));
             home = Home();
             Sdk.SdkHolder.Sdk.GetMainCamera().fieldOfView = 60;
+            LightControl.LightValue = 1;
             Play(home, "v5");
             TestKit.Run(0.1f);
             Assert.Equal(39, Sdk.SdkHolder.Sdk.GetMainCamera().fieldOfView);
+            Assert.Equal(0.4f, LightControl.LightValue, 2);
         }
 
         [Fact] // M24
