@@ -226,14 +226,7 @@ namespace Game.Tests
         [Fact]
         public void M42_ThePhoneChangesToAVerifiedNewNumber()
         {
-            Start();
-            var phone = Register();
-            SmsLogIn(phone);
-            OpenSecurity();
-            Do("click " + Security + "AccountSecurityIndexPage/PhoneNumberTab");
-            Assert.True(TestKit.RunUntil(() => Shows(Verify + "NextBtn")));
-            Do("type " + Verify + "CustomInputField/Group/InputField " + Code(phone, () => Do("click " + Verify + "CustomInputField/Group/RequireBtn")));
-            Do("click " + Verify + "NextBtn");
+            var phone = VerifiedFor("PhoneNumberTab");
             const string modify = Security + "ModifyPhonePage/";
             Assert.True(TestKit.RunUntil(() => Shows(modify + "NextBtn")));
             var newPhone = NewPhone();
@@ -249,14 +242,7 @@ namespace Game.Tests
         [Fact]
         public void M43_DeletedAccountCanNoLongerLogIn()
         {
-            Start();
-            var phone = Register();
-            SmsLogIn(phone);
-            OpenSecurity();
-            Do("click " + Security + "AccountSecurityIndexPage/DeleteAccountBtn");
-            Assert.True(TestKit.RunUntil(() => Shows(Verify + "NextBtn")));
-            Do("type " + Verify + "CustomInputField/Group/InputField " + Code(phone, () => Do("click " + Verify + "CustomInputField/Group/RequireBtn")));
-            Do("click " + Verify + "NextBtn");
+            var phone = VerifiedFor("DeleteAccountBtn");
             const string dialog = "MainScene/Canvas/deleteAccountDialog(Clone)/";
             Assert.True(TestKit.RunUntil(() => Shows(dialog + "NextBtn")));
             Assert.EndsWith("确定注销账号吗？", Text(dialog + "Message"));
@@ -319,14 +305,7 @@ namespace Game.Tests
         [Fact]
         public void NewPasswordMustMatchAndFollowTheRules()
         {
-            Start();
-            var phone = Register();
-            SmsLogIn(phone);
-            OpenSecurity();
-            Do("click " + Security + "AccountSecurityIndexPage/PasswordTab");
-            Assert.True(TestKit.RunUntil(() => Shows(Verify + "NextBtn")));
-            Do("type " + Verify + "CustomInputField/Group/InputField " + Code(phone, () => Do("click " + Verify + "CustomInputField/Group/RequireBtn")));
-            Do("click " + Verify + "NextBtn");
+            var phone = VerifiedFor("PasswordTab");
             const string modify = Security + "ModifyPasswordPage/";
             Assert.True(TestKit.RunUntil(() => Shows(modify + "NextBtn")));
             foreach (var (first, second, hint) in new[]
@@ -382,6 +361,20 @@ namespace Game.Tests
         }
 
         static void Do(string command) => Host.Program.Execute(command);
+
+        // A new user, logged in, past the security page's SMS check before the action of the tab (or button) clicked.
+        static string VerifiedFor(string tab)
+        {
+            Start();
+            var phone = Register();
+            SmsLogIn(phone);
+            OpenSecurity();
+            Do("click " + Security + "AccountSecurityIndexPage/" + tab);
+            Assert.True(TestKit.RunUntil(() => Shows(Verify + "NextBtn")));
+            Do("type " + Verify + "CustomInputField/Group/InputField " + Code(phone, () => Do("click " + Verify + "CustomInputField/Group/RequireBtn")));
+            Do("click " + Verify + "NextBtn");
+            return phone;
+        }
 
         static void OpenSecurity()
         {
