@@ -317,12 +317,11 @@ namespace Game.Tests
         [Fact] // M29
         public void OpeningADetailOrPlayingRecordsAView()
         {
-            var home = Start();
-            Open(home, "4", "l1");
-            Assert.True(TestKit.RunUntil(() => History().FirstOrDefault()?.content_id == "l1"));
-            BaseScene.BackEvent();
-            Play(Home(), "v3");
+            Play(Start(), "v3"); // only this test plays v3 as 小明, and the tests share the server
             Assert.True(TestKit.RunUntil(() => History().FirstOrDefault()?.content_id == "v3"));
+            Click(Menu + "BackPanel/Back");
+            Open(Home(), "4", "l1");
+            Assert.True(TestKit.RunUntil(() => History().FirstOrDefault()?.content_id == "l1"));
         }
 
         [Fact] // M25
