@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Model.Response;
 using Network;
 using network.DataSource;
@@ -12,22 +11,15 @@ using Xunit;
 namespace Game.Tests
 {
     // MAIN browsing (M4, M8, M10–M14) and the session (M35), through the program from the main scene.
-    public class BrowseTests : IDisposable
+    public class BrowseTests
     {
         const string Main = "MainScene/Canvas/MainPage/", Home = Main + "HomePage/", Rcmd = Home + "RecommendPage/",
             Video = Home + "VideoPage/Normal/", Items = Video + "ListViewMask/ListView/Content";
-        readonly JsonNode _version;
 
         public BrowseTests()
         {
             TestKit.Fresh();
-            _version = global::Server.MainApi.Current.LatestVersion;
             global::Server.MainApi.Current.LatestVersion = null; // up to date: no update prompt over the home page
-        }
-
-        public void Dispose()
-        {
-            global::Server.MainApi.Current.LatestVersion = _version;
         }
 
         // The main scene, the privacy terms agreed, the recommend page filled.

@@ -16,18 +16,9 @@ using Xunit;
 namespace Game.Tests
 {
     // Detail pages, playback in PlayerScene, favourites and history (MAIN jobs M15-M29).
-    public class PlayerTests : System.IDisposable
+    public class PlayerTests
     {
-        readonly System.Text.Json.Nodes.JsonNode _version;
         const string Main = "MainScene/Canvas/MainPage/", Menu = "PlayerScene/Canvas/PlayerMenuPanel/";
-
-        public PlayerTests()
-        {
-            _ = TestKit.ServerUrl;
-            _version = global::Server.MainApi.Current.LatestVersion;
-        }
-
-        public void Dispose() => global::Server.MainApi.Current.LatestVersion = _version;
 
         // The program started again at its main scene, with the user (小明 unless named) logged in as the login page does it.
         static BasePage Start(bool login = true, string phone = "13800000001", string password = "Test1234")
@@ -317,7 +308,7 @@ namespace Game.Tests
         [Fact] // M29
         public void OpeningADetailOrPlayingRecordsAView()
         {
-            Play(Start(), "v3"); // only this test plays v3 as 小明, and the tests share the server
+            Play(Start(), "v3");
             Assert.True(TestKit.RunUntil(() => History().FirstOrDefault()?.content_id == "v3"));
             Click(Menu + "BackPanel/Back");
             Open(Home(), "4", "l1");

@@ -150,18 +150,11 @@ namespace Game.Tests
         public void SameVersionOnServerIsUpToDate()
         {
             StartMain();
-            var offer = Server.MainApi.Current.LatestVersion;
-            var same = offer.DeepClone();
-            same["version"] = Application.version; // what the phone reports for the app
-            Server.MainApi.Current.LatestVersion = same;
-            try
-            {
-                OpenSettings();
-                Host.Program.Execute("click " + Setting + "AboutPage/BtnCheckUpdate");
-                Assert.True(TestKit.RunUntil(() => Showing("MainScene/Canvas/Toast") && Text("MainScene/Canvas/Toast") == "已经是最新版本！"));
-                Assert.False(Showing(Pages + "AppUpdate"));
-            }
-            finally { Server.MainApi.Current.LatestVersion = offer; }
+            Server.MainApi.Current.LatestVersion["version"] = Application.version; // what the phone reports for the app
+            OpenSettings();
+            Host.Program.Execute("click " + Setting + "AboutPage/BtnCheckUpdate");
+            Assert.True(TestKit.RunUntil(() => Showing("MainScene/Canvas/Toast") && Text("MainScene/Canvas/Toast") == "已经是最新版本！"));
+            Assert.False(Showing(Pages + "AppUpdate"));
         }
 
         [Fact]

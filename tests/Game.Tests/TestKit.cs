@@ -26,7 +26,7 @@ namespace Game.Tests
             .Select(f => f.GetValue(null) is var v ? (f, v, v is ICollection { Count: 0 } && v is not Array) : default)
             .ToList();
 
-        // The replacement server on a free 127.0.0.1 port, once per run; every web request goes to it.
+        // The replacement server on a free 127.0.0.1 port, as data.json has it; every web request goes to it.
         public static string ServerUrl
         {
             get
@@ -41,10 +41,13 @@ namespace Game.Tests
         }
 
         // A new start: nothing in the engine, the programs' statics as a new process has them, an empty data
-        // folder, online (GAME_SERVER set) or not.
+        // folder, online (GAME_SERVER set) or not, and a new server: what another test did there is gone.
         public static void Fresh(bool online = true)
         {
             EngineHost.Reset();
+            server?.StopAsync().GetAwaiter().GetResult();
+            server?.DisposeAsync().AsTask().GetAwaiter().GetResult();
+            server = null;
             foreach (var (field, value, empty) in MainStatics)
             {
                 if (!field.IsInitOnly) field.SetValue(null, value);
