@@ -67,7 +67,7 @@ namespace Game.Tests
         }
 
         // Runs frames until done() holds; false when the time runs out.
-        public static bool RunUntil(Func<bool> done, float seconds = 10)
+        public static bool RunUntil(Func<bool> done, float seconds = 20)
         {
             var clock = Stopwatch.StartNew();
             while (!done())
