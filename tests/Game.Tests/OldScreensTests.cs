@@ -437,7 +437,7 @@ namespace Game.Tests
             ChangePassword("Test1234", "Test5678");
             Assert.True(TestKit.RunUntil(() => MessageBox.Instance.CheckBoxObj("修改密码成功") && Idle()));
             Assert.Equal("Test5678", Global.s_currentCvrUserPwd);
-            ChangePassword("Test5678", "Test1234"); // as it was, for the other tests
+            ChangePassword("Test5678", "Test1234"); // and back, now from the new password
             Assert.True(TestKit.RunUntil(() => Global.s_currentCvrUserPwd == "Test1234" && Idle()));
 
             Click(Personal + "m_leftToggleGrp/关于");

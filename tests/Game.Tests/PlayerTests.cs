@@ -64,6 +64,13 @@ namespace Game.Tests
             return Player();
         }
 
+        // 跨年音乐会直播's detail page, once it shows.
+        static void OpenLive(BasePage page)
+        {
+            Open(page, "4", "l1");
+            Assert.True(TestKit.RunUntil(() => Text(Main + "LiveDetail/Image/title") == "跨年音乐会直播"));
+        }
+
         static string Text(string path) => Get<Text>(path)?.text;
 
         static void Click(string path) => Host.Program.Execute("click " + path);
@@ -101,8 +108,7 @@ namespace Game.Tests
         public void LiveItemOpensItsDetailPage()
         {
             var home = Start();
-            Open(home, "4", "l1");
-            Assert.True(TestKit.RunUntil(() => Text(Main + "LiveDetail/Image/title") == "跨年音乐会直播"));
+            OpenLive(home);
             Assert.Equal("2024-12-31 20:00:00 至 2025-01-01 01:00:00", Text(Main + "LiveDetail/Image/liveTimeText"));
             Assert.Equal("收藏", Text(Main + "LiveDetail/Image/collectBtn/Text"));
             Assert.Equal("1280次", Text(Main + "LiveDetail/Image/timesText"));
@@ -148,8 +154,7 @@ namespace Game.Tests
         public void LivePlaysFromItsDetailPage()
         {
             var home = Start();
-            Open(home, "4", "l1");
-            Assert.True(TestKit.RunUntil(() => Text(Main + "LiveDetail/Image/title") == "跨年音乐会直播"));
+            OpenLive(home);
             Click(Main + "LiveDetail/Image/playBtn");
             Assert.True(TestKit.RunUntil(() => Player()?.m_VideoPath != null));
             Assert.StartsWith("https://media.example/live/lr1/index.m3u8?channel_id=luoyan", Player().m_VideoPath);
@@ -272,9 +277,8 @@ namespace Game.Tests
         public void LiveIsFavouritedAndUnfavouritedFromItsDetailPage()
         {
             var home = Start();
-            Open(home, "4", "l1");
+            OpenLive(home);
             const string collect = Main + "LiveDetail/Image/collectBtn";
-            Assert.True(TestKit.RunUntil(() => Text(Main + "LiveDetail/Image/title") == "跨年音乐会直播"));
             Click(collect);
             Assert.True(TestKit.RunUntil(() => Text(collect + "/Text") == "已收藏"));
             Assert.Equal("收藏成功", Text("MainScene/Canvas/Toast"));
@@ -288,8 +292,7 @@ namespace Game.Tests
         public void FavouritesAndHistoryListsInThePersonalCentre()
         {
             var home = Start();
-            Open(home, "4", "l1");
-            Assert.True(TestKit.RunUntil(() => Text(Main + "LiveDetail/Image/title") == "跨年音乐会直播"));
+            OpenLive(home);
             Click(Main + "LiveDetail/Image/collectBtn");
             Assert.True(TestKit.RunUntil(() => Text(Main + "LiveDetail/Image/collectBtn/Text") == "已收藏"));
             BaseScene.BackEvent();
@@ -416,8 +419,7 @@ namespace Game.Tests
         public void GuestIsAskedToLogInToFavourite()
         {
             var home = Start(login: false);
-            Open(home, "4", "l1");
-            Assert.True(TestKit.RunUntil(() => Text(Main + "LiveDetail/Image/title") == "跨年音乐会直播"));
+            OpenLive(home);
             Click(Main + "LiveDetail/Image/collectBtn");
             Assert.Equal("请先登录！", Text("MainScene/Canvas/Toast"));
             Assert.Equal("收藏", Text(Main + "LiveDetail/Image/collectBtn/Text"));
