@@ -35,6 +35,16 @@ namespace Host
                 menuObject.transform.Find(panel).gameObject.SetActive(false);
             menuObject.transform.Find("SettingsPanel/Panel/ScreenLight/Slider").gameObject.AddComponent<UnityEngine.UI.Slider>().maxValue = 10; // in tenths
             Put(menuObject.transform.Find("SettingsPanel").gameObject.AddComponent<SettingPanel>(), "settingPersistentControl", persistent);
+            // The progress slider: its handle slides in an area stretched over the slider, less the handle's width.
+            var progress = menuObject.transform.Find("Panel/ProgressPanel/Slider").gameObject.AddComponent<UnityEngine.UI.Slider>();
+            ((RectTransform)progress.transform).sizeDelta = new Vector2(1000, 20);
+            var slideArea = (RectTransform)progress.transform.Find("Handle Slide Area");
+            slideArea.anchorMin = Vector2.zero;
+            slideArea.anchorMax = Vector2.one;
+            slideArea.sizeDelta = new Vector2(-20, 0);
+            var handle = (RectTransform)slideArea.Find("Handle");
+            handle.sizeDelta = new Vector2(20, 0);
+            progress.handleRect = handle;
             var menu = menuObject.AddComponent<PlayerMenu>();
             Put(menu, "canvas", canvas.transform);
             Put(menu, "normalPlayer", normalPlayer);

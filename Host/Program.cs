@@ -89,7 +89,7 @@ namespace Host
                     var at = rest.Remove(rest.LastIndexOf(' '));
                     var bar = Lookup(at) ?? Missing(at);
                     var to = float.Parse(rest.Substring(rest.LastIndexOf(' ') + 1), System.Globalization.CultureInfo.InvariantCulture);
-                    if (bar != null) EventSystem.SimulateDrag(bar, () =>
+                    if (bar != null) EventSystem.SimulateDrag(bar, to, () =>
                     {
                         EngineHost.Frame();
                         foreach (var c in bar.GetComponents<Component>()) if (c is Slider s) s.value = to; else if (c is Scrollbar b) b.value = to;

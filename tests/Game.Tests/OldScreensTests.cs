@@ -235,8 +235,11 @@ namespace Game.Tests
             Host.Program.Execute("click " + Menu + "VodMenu/m_playBtnObj");
             Assert.True(video.mediaPlayer.Control.IsPlaying());
 
-            Host.Program.Execute("drag " + Menu + "VodMenu/ProgressScrollbar 0.5"); // the controller points at the bar's middle
-            Assert.InRange(video.mediaPlayer.Control.GetCurrentTimeMs(), 2_800_000, 2_900_000); // (0 + 203.5) / 389 of 90 min
+            Host.Program.Execute("drag " + Menu + "VodMenu/ProgressScrollbar 0.2"); // the controller points at a fifth of the bar
+            Assert.InRange(video.mediaPlayer.Control.GetCurrentTimeMs(), 1_075_000, 1_085_000); // (-116.7 + 194.5) / 389 of 90 min
+            Assert.Equal("00:18:00", Host.Program.Lookup(Menu + "VodMenu/ProgressScrollbar/ScrollbarHit/Text").GetComponent<TextMeshProUGUI>().text);
+            Host.Program.Execute("drag " + Menu + "VodMenu/ProgressScrollbar 0.8"); // right of the middle the bar adds 203.5
+            Assert.InRange(video.mediaPlayer.Control.GetCurrentTimeMs(), 4_440_000, 4_450_000); // (116.7 + 203.5) / 389
             TestKit.Run(0.1f);
             Assert.Equal("01:30:00", Host.Program.Lookup(Menu + "VodMenu/t_totaltime").GetComponent<TextMeshProUGUI>().text);
 

@@ -183,6 +183,10 @@ namespace Game.Tests
             TestKit.Run(0.2f);
             Assert.Equal("05:00", Text(Menu + "Panel/ProgressPanel/CurrentText"));
             Assert.Equal("10:00", Text(Menu + "Panel/ProgressPanel/TotalText"));
+            Drag(Menu + "Panel/ProgressPanel/Slider", 0.8f);
+            TestKit.Run(0.1f);
+            // The time over the handle: (0.3 of the 980 wide slide area + a quarter of the handle's 20) / 1000 + 0.5
+            Assert.Equal("07:59", Text(Menu + "Panel/ProgressPanel/Slider/Handle Slide Area/Handle/Image/Text"));
             Host.Program.Execute("swipe 100 300 400 300"); // M25: a finger drawn to the right turns the view to the left
             TestKit.Run(0.3f);
             Assert.InRange(Host.Program.Lookup("MobileSdk/Camera Holder").transform.eulerAngles.y, 1, 359);

@@ -154,32 +154,46 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(old, pointer, ExecuteEvents.deselectHandler);
         }
 
-        static PointerEventData Pointer(GameObject target)
+        // The pointer on target at point (world space); the controller's ray hits it there until the pointer leaves.
+        static PointerEventData Pointer(GameObject target, Vector3 point)
         {
             if (current == null) current = new GameObject("EventSystem").AddComponent<EventSystem>();
+            Physics.s_Pointed = target;
+            Physics.s_PointedAt = point;
             return new PointerEventData(current) { pointerPress = target, rawPointerPress = target, eligibleForClick = true,
-                pointerCurrentRaycast = new RaycastResult { gameObject = target, worldPosition = target.transform.position } };
+                pointerCurrentRaycast = new RaycastResult { gameObject = target, worldPosition = point } };
         }
 
         // For the host: a drag on one object as a pointer would do it (enter, down, drag, up, exit; no handler of begin
-        // or end drag exists), move being the frames and the change in between.
-        public static void SimulateDrag(GameObject target, System.Action move)
+        // or end drag exists), move being the frames and the change in between. The pointer is at the fraction at of the
+        // object's width (0 its left edge, 1 its right edge).
+        public static void SimulateDrag(GameObject target, float at, System.Action move)
         {
-            var data = Pointer(target);
-            data.pointerDrag = target;
-            data.dragging = true;
-            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerEnterHandler);
-            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
-            move();
-            ExecuteEvents.Execute(target, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
-            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerExitHandler);
+            var r = ((RectTransform)target.transform).rect;
+            var data = Pointer(target, target.transform.TransformPoint(new Vector3(r.x + at * r.width, r.center.y, 0)));
+            try
+            {
+                data.pointerDrag = target;
+                data.dragging = true;
+                ExecuteEvents.Execute(target, data, ExecuteEvents.pointerEnterHandler);
+                ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
+                move();
+                ExecuteEvents.Execute(target, data, ExecuteEvents.dragHandler);
+                ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
+                ExecuteEvents.Execute(target, data, ExecuteEvents.pointerExitHandler);
+            }
+            finally { Physics.s_Pointed = null; }
         }
 
-        // For the host: a click as a pointer would do it (down, selection, up, click) on one object.
+        // For the host: a click as a pointer would do it (down, selection, up, click) on one object, at its position.
         public static bool SimulateClick(GameObject target)
         {
-            var data = Pointer(target);
+            try { return Click(target, Pointer(target, target.transform.position)); }
+            finally { Physics.s_Pointed = null; }
+        }
+
+        static bool Click(GameObject target, PointerEventData data)
+        {
             bool any = ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
             bool selects = false;
             foreach (var c in target.GetComponents<Component>())

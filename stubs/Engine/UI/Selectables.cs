@@ -104,13 +104,26 @@ namespace UnityEngine.UI
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
         public virtual float value { get => m_Value; set => Set(value); }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        private RectTransform m_HandleRect;
+        public RectTransform handleRect { get => m_HandleRect; set { m_HandleRect = value; UpdateVisuals(); } }
 
         private void Set(float input)
         {
             float v = Math.Max(m_MinValue, Math.Min(m_MaxValue, input));
             if (m_Value == v) return;
             m_Value = v;
+            UpdateVisuals();
             onValueChanged.Invoke(v);
+        }
+
+        // The handle sits at the value's place along its parent's width, as the layout of a left-to-right slider puts it.
+        private void UpdateVisuals()
+        {
+            if (m_HandleRect == null) return;
+            float normalized = m_MaxValue == m_MinValue ? 0 : (m_Value - m_MinValue) / (m_MaxValue - m_MinValue);
+            var p = m_HandleRect.localPosition;
+            p.x = (normalized - 0.5f) * ((RectTransform)m_HandleRect.parent).rect.width;
+            m_HandleRect.localPosition = p;
         }
     }
 
