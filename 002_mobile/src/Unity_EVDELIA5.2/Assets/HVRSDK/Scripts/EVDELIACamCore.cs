@@ -652,7 +652,7 @@ using UnityEngine;
                     if (Application.platform == RuntimePlatform.Android)
                     {
                         rightFoveatedCamera.depth = EVDELIADefCore.m_RightFoveatedCamDepth;
-                        rightFoveatedCamera.targetTexture = EVDELIARenderMgrCore.GetFoveatedCamTexture(true);
+                        rightFoveatedCamera.targetTexture = EVDELIARenderMgrCore.GetFoveatedCamTexture(false);
                     }
                 }
                 EVDELIAMatrixCompute.getMatrixInstance().setPorjectionMatrix(rightFoveatedCamera.projectionMatrix);
