@@ -332,6 +332,7 @@ public class UIWisdfomTravel : MonoBehaviour
                 m_topToggle[i].gameObject.SetActive(true);
                 TextMeshProUGUI tmp = m_topToggle[i].transform.Find("Label").GetComponent<TextMeshProUGUI>();
                 tmp.text = epgCatagoryDataNoteL2.child[m_itemNumInL2MenuPage * page + i].name;
+                m_topToggle[i].onValueChanged.RemoveAllListeners();
                 if (i == 0)
                 {
                     m_topToggle[i].isOn = true;
