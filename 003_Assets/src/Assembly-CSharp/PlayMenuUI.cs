@@ -34,6 +34,7 @@ public class PlayMenuUI: MonoBehaviour {
 
   private bool isplaying;
   private bool isfirst;
+  private bool listenersAdded;
   private void OnEnable(){
         if (m_playBtnObj) {
       playImage = m_playBtnObj.transform.Find("playImage").gameObject;
@@ -49,6 +50,10 @@ public class PlayMenuUI: MonoBehaviour {
     videoPlayerManager.HaveNextSitcoms += NextVideobtnhandle;
 
     playSceneVideoDetail = videoPlayerManager.playSceneVideoDetail;
+    if (listenersAdded) {
+      return;
+    }
+    listenersAdded = true;
     if (m_playBtnObj != null){
       m_playBtnObj.GetComponent<Toggle>().onValueChanged.AddListener(
         delegate(bool bol) {m_playUIMgr.PlayButtonClick(bol);}
