@@ -438,6 +438,7 @@ namespace PriteTo.StanderMobile.Interface
                         Debug.LogError("OnPlayAuthenticate result:" + result.result.ToString());
 
                         m_tryTimes++;
+                        vspStatus = VSPStatus.LiveAuthenticate;
                         if (m_tryTimes > 3)
                         {
                             if (GetLiveAuthenticateDataFailDlgt != null)
