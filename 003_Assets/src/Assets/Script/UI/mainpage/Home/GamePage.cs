@@ -136,6 +136,7 @@ namespace UI.Main.Home
         {
             if (this.PageState.allGamePageIndex == this.PageState.allGamePageNum)
             {
+                _pressPageEnable = true;
                 return;
             }
             this.PageState.allGamePageIndex = this.PageState.allGamePageIndex + 1;
@@ -148,6 +149,7 @@ namespace UI.Main.Home
         {
             if (this.PageState.allGamePageIndex == 1)
             {
+                _pressPageEnable = true;
                 return;
             }
             this.PageState.allGamePageIndex = this.PageState.allGamePageIndex - 1;
