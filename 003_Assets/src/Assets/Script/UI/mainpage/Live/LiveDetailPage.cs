@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Model;
 using Model.Response;
 using Network;
@@ -160,12 +161,12 @@ namespace UI.Main.Home
                     {
                         if (this.PageState.FromVertical == -1 && "影片" == (this.PageState.LiveDetail?.type ?? ""))
                         {
-                            if (response != null && response.body?[0].display_type == (int)ResourceDisplayType.Vertical)
+                            if (response != null && response.body?.FirstOrDefault()?.display_type == (int)ResourceDisplayType.Vertical)
                             {
                                 this.PageState.FromVertical = 1;
                             }
                             // 自动模式情况下，如果横版封面为空，且有竖版封面，则显示竖版
-                            if (response != null && response.body?[0].display_type == (int)ResourceDisplayType.Auto)
+                            if (response != null && response.body?.FirstOrDefault()?.display_type == (int)ResourceDisplayType.Auto)
                             {
                                 if (string.IsNullOrEmpty(PageState.LiveDetail?.mobile_cover_id))
                                 {
@@ -176,7 +177,7 @@ namespace UI.Main.Home
                                 }
                             }
                         }
-                        if ((response?.body?[0].contents?.Count ?? 0) > 0)
+                        if ((response?.body?.FirstOrDefault()?.contents?.Count ?? 0) > 0)
                         {
                             var list = response.body[0].contents;
                             this.PageState.RcmdList = list;
