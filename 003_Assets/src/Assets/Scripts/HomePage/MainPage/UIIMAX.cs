@@ -181,10 +181,10 @@ public class UIIMAX : MonoBehaviour
                 Toggle toggle = item.GetComponent<Toggle>();
                 m_toggle.Add(toggle);
                 toggle.group = Group;
-                if (i == 0)
+                if (m_toggle.Count == 1)
                 {
                     toggle.isOn = true;
-                    GetL2CatagoryList(Catagory.child[0].columnId);
+                    GetL2CatagoryList(Catagory.child[i].columnId);
                 }
                 else
                 {
@@ -231,11 +231,11 @@ public class UIIMAX : MonoBehaviour
 
         BiReportInterface.SetVideoPlayInfoData("secondColumn", columnId.ToString());
 
-        if (m_hasGetCatagoryList)
+        if (m_hasGetCatagoryList && epgCatagoryDataNoteL2.child.Length > 0)
         {
             BiReportInterface.ReportPageInfo(PageTypeEnum.List, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnId, m_middleCatagoryPage, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].name, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnTag, null);
         }
-        else
+        else if (!m_hasGetCatagoryList && epgCatagoryDataNoteL2.child.Length > 0)
         {
 
             BiReportInterface.ReportPageInfo(PageTypeEnum.FirstPage, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnId, m_middleCatagoryPage, epgCatagoryDataNoteL1.name, epgCatagoryDataNoteL1.columnTag, null);
