@@ -124,6 +124,12 @@ namespace Game.Tests
             Assert.True(TestKit.RunUntil(() => Text("Search/Panel/vidoelistContent/Item0/Name") == "VR看世界"));
             Assert.False(At("Search/Panel/vidoelistContent/Item1").activeSelf);
             Assert.NotNull(At("Search/Panel/historyContent/vr"));
+            Click("Search/Panel/inputField"); // a word that nothing holds: no tiles of the last search
+            UnityEngine.EventSystems.EventSystem.SimulateClick(Keyboard.keys.Find("Clear").gameObject);
+            Press("zz");
+            Click("Search/Panel/searchButton");
+            Assert.True(TestKit.RunUntil(() => MessageBox.Instance.CheckBoxObj("暂无相关内容")));
+            Assert.False(At("Search/Panel/vidoelistContent/Item0").activeSelf);
         }
 
         // O8: a guest's favourites button asks for the login; a user's collected content shows under favourites.

@@ -161,6 +161,7 @@ public class UISearch : MonoBehaviour
         {
             searchhistory.Remove(str);
             Destroy(cloneitem[id]);
+            cloneitem.RemoveAt(id);
         }
 
         GameObject obj = Instantiate(Resources.Load<GameObject>("Prefabs/Searchhistoryitem"), historyContent);
@@ -248,6 +249,8 @@ public class UISearch : MonoBehaviour
             {
                 MessageBox.Instance.ShowNoBtnBox("暂无相关内容", Color.white, 3);
             }
+            searchVideoItemInfo = null;
+            maxPageNumber = 1;
             VideoPageBtnClick(0);
             return;
         }
