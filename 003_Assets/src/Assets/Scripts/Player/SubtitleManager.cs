@@ -38,10 +38,14 @@ public class SubtitleManager : MonoBehaviour
 
         if (wWW.isDone)
         {
-            string[] substr = wWW.text.TrimEnd().Split(new string[] { "\r\n\r\n" }, StringSplitOptions.None);
+            string[] substr = wWW.text.Replace("\r\n", "\n").Replace("\n", "\r\n").TrimEnd().Split(new string[] { "\r\n\r\n" }, StringSplitOptions.None);
             for (int i = 0; i < substr.Length; i++)
             {
                 string[] SubIsolatedAll = substr[i].Split(new string[] { "\r\n" }, StringSplitOptions.None);
+                if (SubIsolatedAll.Length < 2)
+                {
+                    continue;
+                }
                 SubtitleData subtitleData = new SubtitleData();
                 int.TryParse(SubIsolatedAll[0], out subtitleData.id);
                 subtitleData.timetext = SubIsolatedAll[1];
