@@ -97,7 +97,7 @@ public class QuickLogin4G : MonoBehaviour
     }
     private void RegisterClick()
     {
-        if (isgetnumber && m_isRegisting == false)
+        if (isgetnumber && m_isRegisting == false && !string.IsNullOrEmpty(PlaintextNumber))
         {
             if (agreeAgreementTog.isOn == false)
             {
