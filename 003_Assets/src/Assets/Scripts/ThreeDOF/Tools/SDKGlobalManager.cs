@@ -416,7 +416,7 @@ public class SDKGlobalManager : MonoSingleton<SDKGlobalManager> {
                 isButtonDown = false;
             }
 
-            if (!Pvr_UnitySDKAPI.Controller.UPvr_IsTouching(0)|| !Pvr_UnitySDKAPI.Controller.UPvr_IsTouching(1)) {
+            if (!Pvr_UnitySDKAPI.Controller.UPvr_IsTouching(0)&& !Pvr_UnitySDKAPI.Controller.UPvr_IsTouching(1)) {
                 if (TouchpadUpEvent != null)
                 {
                     TouchpadUpEvent(Swiperichtung);
