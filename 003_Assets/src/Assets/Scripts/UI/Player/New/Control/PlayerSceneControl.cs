@@ -366,6 +366,7 @@ namespace UI.Player.New.Control
                     transform.localScale = _originalCanvasScale;
                     transform.localPosition = _originalCanvasPosition;
                     _menu.transform.localPosition = _originalMenuPosition;
+                    _menu.transform.localScale = _originalMenuScale;
                     RotateCamera.ResetCamera();
                 }
             }
