@@ -216,10 +216,12 @@ namespace Game.Tests
             var sound = Get<Slider>(Menu + "SoundPanel/Slider");
             Assert.True(TestKit.RunUntil(() => sound.value == 9 / 15f)); // the phone's volume
             Drag(Menu + "SoundPanel/Slider", 0.5f);
-            Click(Menu + "Panel/MenuButtonGroup/Settings");
-            Drag(Menu + "SettingsPanel/Panel/SystemLight/Slider", 0.5f);
             using var phone = new AndroidJavaClass("com.selmelin.hy.vr.plugin.PluginManager");
             Assert.Equal(7, phone.CallStatic<int>("getCurrentVolumeNumber"));
+            Drag(Menu + "SoundPanel/Slider", 0); // silent
+            Assert.Equal(0, phone.CallStatic<int>("getCurrentVolumeNumber"));
+            Click(Menu + "Panel/MenuButtonGroup/Settings");
+            Drag(Menu + "SettingsPanel/Panel/SystemLight/Slider", 0.5f);
             Assert.Equal(127, phone.CallStatic<int>("getLightLevel"));
         }
 

@@ -57,6 +57,7 @@ namespace UI.Player.New.Control
             var max = Sdk.SdkHolder.Sdk.GetMaxVolumeNumber();
             var cur = Sdk.SdkHolder.Sdk.GetCurrentVolumeNumber();
             var vol = (int)(max * progress);
+            _currentVolume = progress;
 
             if (cur != vol)
             {
@@ -94,6 +95,7 @@ namespace UI.Player.New.Control
                 return;
             }
             var progress = cur / (float)max;
+            _currentVolume = progress;
             _updateVolumeProgress?.Invoke(progress);
         }
 
