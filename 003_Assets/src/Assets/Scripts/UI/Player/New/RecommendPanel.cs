@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Model.Response;
 using Network;
 using UI.Player.New.View;
@@ -80,14 +81,15 @@ namespace UI.Player.New
                     UrlConstants.GetTopicRecommendContentsUrl(value),
                     response =>
                     {
+                        var first = response?.body?.FirstOrDefault();
                         if (isVertical == -1)
                         {
-                            if (response != null && response.body?[0].display_type is 2)
+                            if (first?.display_type is 2)
                             {
                                 isVertical = 1;
                             }
 
-                            if (response != null && response.body?[0].display_type is -1 && detailVertical)
+                            if (first?.display_type is -1 && detailVertical)
                             {
                                 isVertical = 1;
                             }
@@ -95,9 +97,9 @@ namespace UI.Player.New
                             Model = isVertical == 1;
                         }
 
-                        if ((response?.body?[0].contents?.Count ?? 0) > 0)
+                        if ((first?.contents?.Count ?? 0) > 0)
                         {
-                            var tops = response.body[0].contents;
+                            var tops = first.contents;
                             var count = _verticalFlag ? MaxVerticalCount : MaxHorizontalCount;
                             if (count > tops.Count)
                             {
