@@ -54,7 +54,7 @@ public class PlaySceneVideoShow : MonoBehaviour
     private void OnEnable()
     {
         ShowVedioList();
-        m_uiMorePanelObj.GetComponentInChildren<UIMorePanel>().BackBtnClickMgrDlgt += ShowVedioList;
+        m_uiMorePanelObj.GetComponentInChildren<UIMorePanel>(true).BackBtnClickMgrDlgt += ShowVedioList;
 
         SDKGlobalManager.Instance.TouchpadSwipeLeftEvent += TouchpadSwipeLeft;
         SDKGlobalManager.Instance.TouchpadSwipeRightEvent += TouchpadSwipeRight;
@@ -131,7 +131,7 @@ public class PlaySceneVideoShow : MonoBehaviour
         }
         else if (page < 0)
         {
-            page = maxPageNumber - 1;
+            page = Math.Max(maxPageNumber - 1, 0);
         }
 
         List<EPGCatagoryContentsData> tempCatagoryContents = new List<EPGCatagoryContentsData>();
@@ -194,11 +194,12 @@ public class PlaySceneVideoShow : MonoBehaviour
         {
             int index = i;
             middleBotton[i].gameObject.GetComponentInChildren<Button>().onClick.AddListener(() => {
-                BiReportInterface.SetVideoPlayInfoData("firstColumn", middleBotton[index].ContentsData.columnId.ToString());
+                if (middleBotton[index].ContentsData != null)
+                    BiReportInterface.SetVideoPlayInfoData("firstColumn", middleBotton[index].ContentsData.columnId.ToString());
                 DetectMiddleCatagoryBtnAndReturnControlUI(index);
             });
         }
-        UIMorePanel uiMorePanel = m_uiMorePanelObj.GetComponentInChildren<UIMorePanel>();
+        UIMorePanel uiMorePanel = m_uiMorePanelObj.GetComponentInChildren<UIMorePanel>(true);
         for (int i = 0; i < uiMorePanel.m_middleBotton.Length; i++)
         {
             int index = i;
@@ -220,7 +221,7 @@ public class PlaySceneVideoShow : MonoBehaviour
     }
     void DetectMorePanelCatagoryBtnAndReturnControlUI(int index)
     {
-        UIMorePanel uiMorePanel = m_uiMorePanelObj.GetComponentInChildren<UIMorePanel>();
+        UIMorePanel uiMorePanel = m_uiMorePanelObj.GetComponentInChildren<UIMorePanel>(true);
         if (index >= uiMorePanel.m_middleBotton.Length)
         {
             return;
@@ -232,7 +233,7 @@ public class PlaySceneVideoShow : MonoBehaviour
     }
     private void OnDisable()
     {
-        m_uiMorePanelObj.GetComponentInChildren<UIMorePanel>().BackBtnClickMgrDlgt -= ShowVedioList;
+        m_uiMorePanelObj.GetComponentInChildren<UIMorePanel>(true).BackBtnClickMgrDlgt -= ShowVedioList;
         SDKGlobalManager.Instance.TouchpadSwipeLeftEvent -= TouchpadSwipeLeft;
         SDKGlobalManager.Instance.TouchpadSwipeRightEvent -= TouchpadSwipeRight;
     }
