@@ -242,6 +242,7 @@ namespace Network
 
             if (checkFlag && IsTokenInvalid(www))
             {
+                var retry = CloneRequest(www, url); // before RefreshToken, which may dispose www
                 var authorization = GetAuthorization();
                 if (TokenManager.IsLogin())
                 {
@@ -251,8 +252,9 @@ namespace Network
                         TokenManager.RefreshToken();
                     }
 
-                    yield return SendHttpGetRequest(url, callback, errorHint,
-                        errorCallBack, showLoadingFlag, checkFlag);
+                    yield return TokenManager.CheckGuestToken();
+                    yield return SendHttpRequest(retry, url, callback, handler, errorHint,
+                        errorCallBack, showLoadingFlag, false, needTokenFlag);
                 }
                 else
                 {
@@ -261,8 +263,9 @@ namespace Network
                         TokenManager.ClearToken();
                     }
 
-                    yield return SendHttpGetRequest(url, callback, errorHint,
-                        errorCallBack, showLoadingFlag, checkFlag);
+                    yield return TokenManager.CheckGuestToken();
+                    yield return SendHttpRequest(retry, url, callback, handler, errorHint,
+                        errorCallBack, showLoadingFlag, false, needTokenFlag);
                 }
             }
             else
@@ -323,6 +326,24 @@ namespace Network
         private static bool IsTokenInvalid(UnityWebRequest request)
         {
             return request.responseCode == 401;
+        }
+
+        private static UnityWebRequest CloneRequest(UnityWebRequest source, string url)
+        {
+            var clone = new UnityWebRequest(url, source.method) { downloadHandler = new DownloadHandlerBuffer() };
+            var data = source.uploadHandler?.data;
+            if (data != null)
+            {
+                clone.uploadHandler = new UploadHandlerRaw(data) { contentType = source.uploadHandler.contentType };
+            }
+
+            var contentType = source.GetRequestHeader("Content-Type");
+            if (!string.IsNullOrEmpty(contentType))
+            {
+                clone.SetRequestHeader("Content-Type", contentType);
+            }
+
+            return clone;
         }
 
         public static void DisposeAllRequest()
