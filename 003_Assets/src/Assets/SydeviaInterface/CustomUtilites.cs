@@ -67,7 +67,10 @@ namespace PriteTo.StanderMobile.Utilites
         public static string EncryptString(string s)
         {
             StringBuilder sb = new StringBuilder();
-            foreach (byte b in MD5.HashData(Encoding.UTF8.GetBytes(s ?? string.Empty))) sb.Append(b.ToString("x2"));
+            using (MD5 md5 = MD5.Create())
+            {
+                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(s ?? string.Empty))) sb.Append(b.ToString("x2"));
+            }
             return sb.ToString();
         }
     }
