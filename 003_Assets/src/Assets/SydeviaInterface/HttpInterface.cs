@@ -2415,7 +2415,8 @@ namespace PriteTo.StanderMobile.Interface
             Global.s_needProductPackage = EnumProductPackage.None;
             if (flg)
             {
-                Global.s_playAnthenticateDataLst.Clear();
+                if (Global.s_playAnthenticateDataLst != null)
+                    Global.s_playAnthenticateDataLst.Clear();
             }
             else if (!string.IsNullOrEmpty(requestStr))
             {
