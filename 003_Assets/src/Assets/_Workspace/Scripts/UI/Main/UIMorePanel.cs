@@ -558,6 +558,7 @@ public class UIMorePanel : MonoBehaviour
                     m_isGetContentStart = false;
                     m_isGetContentDone = true;
                     Init();
+                    return;
                 }
             }
             if (!m_isGetContentStart)
