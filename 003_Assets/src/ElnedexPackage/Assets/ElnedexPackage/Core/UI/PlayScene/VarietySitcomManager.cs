@@ -163,7 +163,7 @@ public class VarietySitcomManager : MonoBehaviour
                 curtcontenid = string.Empty;
             }
 
-            for (int i = 0; i < curtcontenlist.Count; i++)
+            for (int i = 0; curtcontenlist != null && i < curtcontenlist.Count; i++)
             {
                 if (curtcontenlist[i].contentNumber == curtcontenid)
                 {
@@ -261,7 +261,7 @@ public class VarietySitcomManager : MonoBehaviour
                 
 
                 
-                if (itemtoggle.gameObject.name == Global.currentCatagoryData.contentNumber.ToString())
+                if (Global.currentCatagoryData != null && itemtoggle.gameObject.name == Global.currentCatagoryData.contentNumber.ToString())
                 {
                     Debug.Log(" 首次 找到");
                     itemtoggle.isOn = true;
