@@ -107,7 +107,7 @@ public class UIPanoramSndCatagory : MonoBehaviour
             return;
         }
 
-        if (this.epgCatagoryDataNoteL2.child.Length <= 0)
+        if (this.epgCatagoryDataNoteL2 == null || this.epgCatagoryDataNoteL2.child.Length <= 0)
         {
             return;
         }
@@ -336,6 +336,7 @@ public class UIPanoramSndCatagory : MonoBehaviour
                 m_topToggle[i].gameObject.SetActive(true);
                 TextMeshProUGUI label = m_topToggle[i].transform.Find("Label").GetComponent<TextMeshProUGUI>();
                 label.text = epgCatagoryDataNoteL2.child[m_itemNumInL2MenuPage * page + i].name;
+                m_topToggle[i].onValueChanged.RemoveAllListeners();
 
                 if (i == 0)
                 {
@@ -349,7 +350,6 @@ public class UIPanoramSndCatagory : MonoBehaviour
 
                 int index = m_itemNumInL2MenuPage * page + i;
 
-                m_topToggle[i].onValueChanged.RemoveAllListeners();
                 m_topToggle[i].onValueChanged.AddListener((bool bol) =>
                 {
                     if (bol)
