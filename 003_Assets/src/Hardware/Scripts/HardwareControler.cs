@@ -35,7 +35,7 @@ namespace PriteTo.StanderMobile.HardwareInterface
                 return;
             }
             int[] idxs = handle.GetValidIndices();
-            mController = handle.GetControllerByIndex(idxs[1]);
+            mController = handle.GetControllerByIndex(idxs.Length > 1 ? idxs[1] : idxs[0]);
             Debug.Log("手柄 状态：" + mController);
 
             BacKDoubleClickEvent += DoubleClick;
