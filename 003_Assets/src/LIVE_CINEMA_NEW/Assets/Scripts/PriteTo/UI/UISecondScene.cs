@@ -208,8 +208,11 @@ public class UISecondScene : MonoBehaviour
             }
 
             // 第一次进来的时候，展示第一个二级按钮的数据
-            BiReportInterface.SetVideoPlayInfoData("secondColumn", Catagory.child[0].columnId.ToString());
-            BiReportInterface.ReportPageInfo(PageTypeEnum.FirstPage, Catagory.child[0].columnId, 0, Catagory.name, Catagory.columnTag, null);
+            if (Catagory.child.Length > 0)
+            {
+                BiReportInterface.SetVideoPlayInfoData("secondColumn", Catagory.child[0].columnId.ToString());
+                BiReportInterface.ReportPageInfo(PageTypeEnum.FirstPage, Catagory.child[0].columnId, 0, Catagory.name, Catagory.columnTag, null);
+            }
 
             m_scrollBar.value = 1;
 
