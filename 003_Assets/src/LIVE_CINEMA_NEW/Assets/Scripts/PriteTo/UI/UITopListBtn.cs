@@ -246,6 +246,10 @@ public class UITopListBtn : MonoBehaviour
             }
 
             Debug.Log("OnCornerImage:" + widht + "," + height);
+            if (contentsData != null && contentsData.cornerInfo != null)
+            {
+                SetCornerImg(texture, contentsData.cornerInfo.position, widht, height);
+            }
         }
     }
 
