@@ -17,6 +17,7 @@ public class AudioSourceCommon : MonoBehaviour
                 var go = new GameObject("AudioSourceCommon");
                 DontDestroyOnLoad(go);
                 _instance = go.AddComponent<AudioSourceCommon>();
+                _instance.pointEnterAudio = go.AddComponent<AudioSource>();
             }
             return _instance;
         }
