@@ -173,6 +173,8 @@ namespace UI.Base
             _history.RemoveAt(_history.Count - 1);
             int code = _resultCode;
             var bundle = _resultBundle;
+            _resultCode = 0;
+            _resultBundle = null;
             Stop();
             Route(record.Path, null, record.States);
             if (record.RequestCode.HasValue)
