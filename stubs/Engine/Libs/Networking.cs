@@ -166,11 +166,13 @@ namespace UnityEngine.Networking
             });
         }
 
-        public void Dispose()
+        public void Abort()
         {
             _disposed = true;
             if (!isDone) _cts.Cancel();
         }
+
+        public void Dispose() => Abort();
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
@@ -194,6 +196,8 @@ namespace UnityEngine.Networking
     public sealed class DownloadHandlerFile : DownloadHandler
     {
         readonly string _path;
+        // The file is written whole once the body is in, so an aborted request leaves none to remove.
+        public bool removeFileOnAbort { get; set; }
         public DownloadHandlerFile(string path) { _path = path; }
 
         internal override void Receive(byte[] body)

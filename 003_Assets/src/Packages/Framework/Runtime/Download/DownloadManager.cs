@@ -66,7 +66,7 @@ namespace Download
             bool ok;
             using (_request = UnityWebRequest.Get(_url))
             {
-                _request.downloadHandler = new DownloadHandlerFile(tempPath);
+                _request.downloadHandler = new DownloadHandlerFile(tempPath) { removeFileOnAbort = true };
                 var operation = _request.SendWebRequest();
                 while (!operation.isDone)
                 {
@@ -78,7 +78,8 @@ namespace Download
             if (Status != TaskStatus.Downloading) yield break; // removed meanwhile
             if (ok)
             {
-                File.Move(tempPath, _savePath, true);
+                if (File.Exists(_savePath)) File.Delete(_savePath);
+                File.Move(tempPath, _savePath);
                 if (_fileData != null)
                 {
                     _fileData.path = _savePath;
@@ -99,8 +100,8 @@ namespace Download
 
         internal void Abort()
         {
+            if (Status == TaskStatus.Downloading) _request?.Abort();
             Status = TaskStatus.Preparing;
-            _request?.Dispose();
         }
     }
 }
