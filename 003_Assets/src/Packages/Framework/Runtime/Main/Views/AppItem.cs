@@ -12,6 +12,7 @@ namespace UI.Main.Views
         private RawImage _icon;
         private GameObject _del;
         private Button _button;
+        private Texture2D _iconTexture;
 
         private void Awake()
         {
@@ -30,6 +31,8 @@ namespace UI.Main.Views
         public void RecycleItem()
         {
             _icon.texture = null;
+            if (_iconTexture != null) Destroy(_iconTexture);
+            _iconTexture = null;
         }
 
         IEnumerator InitItemViewData(LocalApp bean, bool isDeleting)
@@ -64,11 +67,14 @@ namespace UI.Main.Views
 
         private void buildIcon(LocalApp app)
         {
+            if (_iconTexture != null) Destroy(_iconTexture);
             var t2D = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+            _iconTexture = t2D;
             t2D.LoadImage(app.iconByte);
             Sprite spriteToUse = Sprite.Create(t2D, new Rect(0, 0, t2D.width, t2D.height),
                 new Vector2(0.5f, 0.5f));
             _icon.texture = spriteToUse.texture;
+            Destroy(spriteToUse);
         }
     }
 }
