@@ -13,6 +13,8 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
         public virtual Texture mainTexture => null;
         public virtual Material material { get; set; }
+        // There is no canvas material here: a graphic without its own material answers null for both.
+        public virtual Material defaultMaterial => null;
         public virtual bool Raycast(Vector2 sp, Camera eventCamera) => IsActive();
     }
 

@@ -50,7 +50,7 @@ namespace Utils.Image
     {
         public static void Apply(Graphic graphic, float radius, float width, float height)
         {
-            if (graphic.material == null || graphic.material.shader == null) graphic.material = new Material(Shader.Find("UI/RoundRect"));
+            if (graphic.material == null || graphic.material == graphic.defaultMaterial || graphic.material.shader == null) graphic.material = new Material(Shader.Find("UI/RoundRect"));
             graphic.material.SetFloat("_Radius", radius);
             graphic.material.SetFloat("_WidthHeightRatio", height > 0 ? width / height : 1);
         }
@@ -75,7 +75,7 @@ namespace UI.Main.Views
                 var item = transform.Find("Item" + i);
                 if (item == null)
                 {
-                    item = new GameObject("Item" + i).transform;
+                    item = new GameObject("Item" + i, typeof(RectTransform), typeof(Toggle)).transform;
                     item.SetParent(transform, false);
                 }
                 item.gameObject.SetActive(i < count);
