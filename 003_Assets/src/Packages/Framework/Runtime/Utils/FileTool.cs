@@ -5,6 +5,7 @@ using System.IO;
 using Model.UI;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.Networking;
 
 namespace Utils.File
 {
@@ -30,6 +31,20 @@ namespace Utils.File
         {
             yield return null;
             var path = Path.Combine(Application.streamingAssetsPath, fileName);
+            if (path.Contains("://"))
+            {
+                using (var request = UnityWebRequest.Get(path))
+                {
+                    yield return request.SendWebRequest();
+                    if (!string.IsNullOrEmpty(request.error))
+                    {
+                        UnityEngine.Debug.LogError("No asset " + path);
+                        yield break;
+                    }
+                    onLoaded?.Invoke(request.downloadHandler.text);
+                }
+                yield break;
+            }
             if (!IsFileExists(path))
             {
                 UnityEngine.Debug.LogError("No asset " + path);
