@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
@@ -10,6 +12,7 @@ namespace Utils.Image
     {
         private const string ResourcePrefix = "resource://";
         private const string DefaultImage = "Image/Main/default_img";
+        private static readonly Dictionary<RawImage, Texture> DownloadedTextures = new Dictionary<RawImage, Texture>();
 
         public static string GetImageUrl(string idOrUrl)
         {
@@ -32,7 +35,16 @@ namespace Utils.Image
             using (var www = UnityWebRequestTexture.GetTexture(url))
             {
                 yield return www.SendWebRequest();
-                if (string.IsNullOrEmpty(www.error) && image != null) image.texture = DownloadHandlerTexture.GetContent(www);
+                if (string.IsNullOrEmpty(www.error) && image != null)
+                {
+                    foreach (var gone in DownloadedTextures.Keys.Where(key => key == null).ToList())
+                    {
+                        Object.Destroy(DownloadedTextures[gone]);
+                        DownloadedTextures.Remove(gone);
+                    }
+                    if (DownloadedTextures.TryGetValue(image, out var previous) && previous != null) Object.Destroy(previous);
+                    image.texture = DownloadedTextures[image] = DownloadHandlerTexture.GetContent(www);
+                }
             }
         }
 
