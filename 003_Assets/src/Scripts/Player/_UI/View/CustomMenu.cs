@@ -87,8 +87,11 @@ namespace UI.Player.New.View
         protected void OnItemSelected(int index, bool callbackFlag = true)
         {
             // 切换已选中的对象
-            GameObject menu = Map[_selectPosition];
-            InitItemSelection(menu, false);
+            GameObject menu;
+            if (Map.TryGetValue(_selectPosition, out menu))
+            {
+                InitItemSelection(menu, false);
+            }
             _selectPosition = index;
             menu = Map[index];
             InitItemSelection(menu, true);
