@@ -29,7 +29,8 @@ namespace UI.Main.Home.Setting
                 kind.decimalSection = Convert.ToDouble(kbyteNum * 1.0 / radix).ToString("f" + decimalDigit);
             }
 
-            kind.decimalSection = kind.decimalSection.Split('.')[1];
+            var parts = kind.decimalSection.Split(new[] { System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
+            kind.decimalSection = parts.Length > 1 ? parts[1] : string.Empty;
             return kind;
         }
     }
