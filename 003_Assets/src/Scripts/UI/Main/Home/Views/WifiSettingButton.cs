@@ -68,6 +68,7 @@ namespace UI.Main.Home.Views
             var nowWifi = MobilePluginManager.GetWifiState();
             if (nowWifi == _wifiState)
             {
+                RefreshWifiButton();
                 return;
             }
 
