@@ -28,7 +28,7 @@ namespace UI.Player
             }
 
             //如果没有视频id，则不进行统计
-            string currentResourceId = VideoInfo.VideoDetail.id;
+            string currentResourceId = VideoInfo.VideoDetail?.id;
             if (string.IsNullOrEmpty(currentResourceId))
             {
                 return;
@@ -53,7 +53,7 @@ namespace UI.Player
                 return;
             }
 
-            string currentResourceId = VideoInfo.VideoDetail.id;
+            string currentResourceId = VideoInfo.VideoDetail?.id;
 
             //如果上一次正在统计的时长对应的资源为空或者不匹配，则直接返回
             if (!(_recordingResourceId?.Equals(currentResourceId) ?? false))
