@@ -160,7 +160,7 @@ public class UICollectBtn : MonoBehaviour{
             {
                 try
                 {
-                    if (CoverRImage.texture)
+                    if (CoverRImage.texture && CoverRImage.texture != ResourcesManager.Instance.noitem)
                     {
                         Destroy(CoverRImage.texture);
                     }
