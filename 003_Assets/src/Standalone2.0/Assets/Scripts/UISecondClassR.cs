@@ -204,9 +204,9 @@ public class UISecondClassR : MonoBehaviour
         m_l2MenuPage = 0;
         m_maxL2MenuPage = (int)Math.Ceiling(epgCatagoryDataNoteL2.child.Length / (float)m_itemNumInL2MenuPage);
         BiReportInterface.SetVideoPlayInfoData("secondColumn", columnId.ToString());
-        if (m_hasGetCatagoryList)
+        if (epgCatagoryDataNoteL2.child.Length > 0 && m_hasGetCatagoryList)
             BiReportInterface.ReportPageInfo(PageTypeEnum.List, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnId, m_middleCatagoryPage, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].name, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnTag);
-        else
+        else if (epgCatagoryDataNoteL2.child.Length > 0)
             BiReportInterface.ReportPageInfo(PageTypeEnum.FirstPage, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnId, m_middleCatagoryPage, epgCatagoryDataNoteL1.name, epgCatagoryDataNoteL1.columnTag);
         isGetContentsDone = false;
         m_isGetContentStart = false;
@@ -329,6 +329,7 @@ public class UISecondClassR : MonoBehaviour
                 m_topToggle[i].gameObject.SetActive(true);
                 TextMeshProUGUI toggleTxt = m_topToggle[i].transform.Find("Label").GetComponent<TextMeshProUGUI>();
                 toggleTxt.text = epgCatagoryDataNoteL2.child[m_itemNumInL2MenuPage * page + i].name;
+                m_topToggle[i].onValueChanged.RemoveAllListeners();
                 if (i == 0)
                 {
                     m_topToggle[i].isOn = true;
