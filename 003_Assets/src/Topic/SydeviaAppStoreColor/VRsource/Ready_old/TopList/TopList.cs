@@ -119,7 +119,7 @@ public class TopList : MonoBehaviour
             {
                 if (m_isGetContentsStart == true)
                 {
-                    if (HttpInterfaceDataManager.Instance.EPGCatagoryContentsDataList.Count > 0)
+                    if (getContentsCnt < HttpInterfaceDataManager.Instance.EPGCatagoryDataNoteListTopList.Count)
                     {
                         Debug.Log(HttpInterfaceDataManager.Instance.EPGCatagoryDataNoteListTopList[getContentsCnt].name);
                         List<EPGCatagoryContentsData> tmpDataList = new List<EPGCatagoryContentsData>(HttpInterfaceDataManager.Instance.EPGCatagoryContentsDataList.ToArray());
