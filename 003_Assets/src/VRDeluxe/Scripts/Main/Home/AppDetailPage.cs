@@ -217,7 +217,13 @@ namespace UI.Main.Home
             IEnumerator enumerator = AppListDataSource.GetAppDetail(PageState.appId, new CallBack<GetAppInfoResponse>(
                                               (detail =>
                                               {
-                                                  PageState.appDetail = detail?.body?[0];
+                                                  if (detail?.body == null || detail.body.Count == 0 || detail.body[0] == null)
+                                                  {
+                                                      BaseScene.BackEvent();
+                                                      UiElementManager.StopLoading();
+                                                      return;
+                                                  }
+                                                  PageState.appDetail = detail.body[0];
                                                   PageState.downloadPath = InitPath();
                                                   PageState.downloadUrl = "https://gd.vrportal.example/" + 
                                                       "customer-consumer/v1/m/apps/download?id="+ PageState.appId +
@@ -233,13 +239,14 @@ namespace UI.Main.Home
                                                   StartCoroutine(NetworkHelper.SendHttpGetRequest<GetTopicContentsRcmdListResponse>(url, 
                                                                                  new CallBack<GetTopicContentsRcmdListResponse>((response =>
                                                           {
+                                                              var first = response?.body != null && response.body.Count > 0 ? response.body[0] : null;
                                                               if (PageState.FromVertical == -1)
                                                               {
-                                                                  if (response != null && response?.body?[0].display_type == 2)
+                                                                  if (first != null && first.display_type == 2)
                                                                   {//垂直
                                                                       PageState.FromVertical = 1;
                                                                   }
-                                                                  if (response != null && response?.body?[0].display_type == -1)
+                                                                  if (first != null && first.display_type == -1)
                                                                   {//未指定
                                                                       if (string.IsNullOrEmpty(PageState.appDetail?.cover_picture_url) &&
                                                                           !String.IsNullOrEmpty(PageState.appDetail.vertical_cover_id))
@@ -248,7 +255,7 @@ namespace UI.Main.Home
                                                                       }
                                                                   }
                                                               }
-                                                              if (response?.body?[0].contents?.Count>0)
+                                                              if (first?.contents?.Count>0)
                                                               {
                                                                   List<GetTopicContentsListResponse.TopicItem> resList = response.body[0].contents;
                                                                   PageState.RcmdList = resList;
