@@ -99,7 +99,7 @@ public class MyKeyBoardMgr : MonoBehaviour
             {
                 m_androidKeyboard.text = m_androidKeyboard.text.Remove(m_maxInputLength + 1);
             }
-            if (m_isPwdInput)
+            if (m_isPwdInput && m_androidKeyboard != null)
             {
                 if (m_androidKeyboard.text.Length > m_inputStr.Length)
                 {
