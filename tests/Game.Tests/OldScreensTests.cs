@@ -403,7 +403,7 @@ namespace Game.Tests
 
         const string Personal = "UserCenter/m_uiPersonalCenter/";
 
-        static void ChangePassword(string from, string to)
+        static void ChangePassword(string from, string to, string button = "m_sureBtn")
         {
             const string edit = Personal + "Personal/m_uiAccountPswEdit/";
             Click(Personal + "Personal/m_personalTopToggleGrp/账户安全");
@@ -414,7 +414,7 @@ namespace Game.Tests
             Press(to);
             Click(edit + "VertifyNewPassword/InputField");
             Press(to);
-            Click(edit + "m_sureBtn");
+            Click(edit + button);
         }
 
         // O12: the user centre shows the user's info, saves an edit, changes the password (a wrong old one is refused),
@@ -448,6 +448,11 @@ namespace Game.Tests
             Assert.Equal("Test5678", Global.s_currentCvrUserPwd);
             ChangePassword("Test5678", "Test1234"); // and back, now from the new password
             Assert.True(TestKit.RunUntil(() => Global.s_currentCvrUserPwd == "Test1234" && Idle()));
+            ChangePassword("Test1234", "Test5678", "m_exitBtn"); // typed, then left: opened again, nothing typed is sent
+            Click(Personal + "Personal/m_uiAccountSecurity/m_editPswBtn");
+            Click(Personal + "Personal/m_uiAccountPswEdit/m_sureBtn");
+            Assert.Equal("原密码输入错误", Text(Personal + "Personal/m_uiAccountPswEdit/Tips0"));
+            Click(Personal + "Personal/m_uiAccountPswEdit/m_exitBtn");
 
             Click(Personal + "m_leftToggleGrp/关于");
             Assert.Equal("<color=#CCCCCCFF>V</color>1.0.0", Text(Personal + "m_uiAppAbout/m_appVersionTxt"));

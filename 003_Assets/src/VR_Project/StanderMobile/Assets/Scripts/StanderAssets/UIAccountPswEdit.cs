@@ -56,6 +56,9 @@ public class UIAccountPswEdit : MonoBehaviour
     {
         m_userNameTxt.gameObject.GetComponentInParent<InputField>().text = Global.s_currentCvrUserID;
         m_oldPwdTxt.gameObject.GetComponentInParent<InputField>().text = string.Empty;
+        m_inputOldPwd = string.Empty;
+        m_inputPwd = string.Empty;
+        m_inputConfirmPwd = string.Empty;
         for (int i = 0; i < m_newPswTxt.Length; i++)
         {
             m_newPswTxt[i].gameObject.GetComponentInParent<InputField>().text = string.Empty;
