@@ -49,7 +49,7 @@ namespace UI.Main.Home
 
                     var newVersion = response.body[0].version;
                     var curVersion = MobilePluginManager.GetAppVersionName();
-                    if (string.CompareOrdinal(newVersion, curVersion) > 0)//new > old
+                    if (CompareVersion(newVersion, curVersion) > 0)//new > old
                     {
                         var bundle = new PageBundle();
                         bundle.PutData(KeyUpdateData, response.body[0]);
@@ -76,6 +76,28 @@ namespace UI.Main.Home
         public static string GetDownloadUrl(string path)
         {
             return "https://content.example/nas/" + path;
+        }
+
+        private static int CompareVersion(string a, string b)
+        {
+            var pa = (a ?? "").Split('.');
+            var pb = (b ?? "").Split('.');
+            for (var i = 0; i < System.Math.Max(pa.Length, pb.Length); i++)
+            {
+                var sa = i < pa.Length ? pa[i] : "0";
+                var sb = i < pb.Length ? pb[i] : "0";
+                int x, y;
+                if (int.TryParse(sa, out x) && int.TryParse(sb, out y))
+                {
+                    if (x != y) return x.CompareTo(y);
+                }
+                else
+                {
+                    var c = string.CompareOrdinal(sa, sb);
+                    if (c != 0) return c;
+                }
+            }
+            return 0;
         }
     }
 
