@@ -253,11 +253,11 @@ public class UIGeneralView : MonoBehaviour
 
         //bi埋点
         BiReportInterface.SetVideoPlayInfoData("secondColumn", columnId.ToString());
-        if (m_isGetContentStart)
+        if (epgCatagoryDataNoteL2.child.Length > 0 && m_isGetContentStart)
         {
             BiReportInterface.ReportPageInfo(PageTypeEnum.List, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnId, m_middleCatagoryPage, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].name, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnTag, null );
         }
-        else
+        else if (epgCatagoryDataNoteL2.child.Length > 0)
         {
 
             BiReportInterface.ReportPageInfo(PageTypeEnum.FirstPage, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnId, m_middleCatagoryPage, epgCatagoryDataNoteL1.name, epgCatagoryDataNoteL1.columnTag, null);
