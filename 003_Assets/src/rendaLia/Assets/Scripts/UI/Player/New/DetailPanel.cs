@@ -168,6 +168,7 @@ namespace UI.Player.New {
                     _episodeGrid.SetEpisodeList(detail.vr_video_detail_dtos, episodeId);
                 }
             } else {
+                _currentEpisodeList = null;
                 _episodeTab.gameObject.SetActive(false);
             }
             ImageRecycler.GetInstance().StartCoroutine(UserViewDataSource.PostUserViews(detail.id, DataType.video));
