@@ -87,7 +87,7 @@ public class UIUserCenterBtn : MonoBehaviour
     }
     private void BackButtonClick()
     {
-        if (!m_uiUserCenter.m_closeBtn.gameObject.activeSelf)
+        if (m_uiUserCenter == null || !m_uiUserCenter.m_closeBtn.gameObject.activeSelf)
         {
             return;
         }
@@ -114,7 +114,7 @@ public class UIUserCenterBtn : MonoBehaviour
     }
     public void LoginMgrUpdate()
     {
-        if (m_uiUserCenter.gameObject.activeSelf)
+        if (m_uiUserCenter != null && m_uiUserCenter.gameObject.activeSelf)
         {
             if (m_uiUserCenter.m_uiLogin != null && m_uiUserCenter.m_uiLogin.gameObject.activeSelf)
             {
