@@ -206,11 +206,11 @@ public class UILocal : MonoBehaviour
     this.m_l2MenuPage = 0;
     this.m_maxL2MenuPage = (int)Math.Ceiling((this.epgCatagoryDataNoteL2.child.Length / (float)this.m_itemNumInL2MenuPage));
     BiReportInterface.SetVideoPlayInfoData("secondColumn", columnId.ToString());
-    if (m_hasGetCatagoryList)
+    if (this.epgCatagoryDataNoteL2.child.Length > 0 && m_hasGetCatagoryList)
     {
       BiReportInterface.ReportPageInfo(PageTypeEnum.List, this.epgCatagoryDataNoteL2.child[this.m_l2MenuPage * this.m_itemNumInL2MenuPage].columnId, this.m_middleCatagoryPage, this.epgCatagoryDataNoteL2.child[this.m_l2MenuPage * this.m_itemNumInL2MenuPage].name,this.epgCatagoryDataNoteL2.child[this.m_l2MenuPage * this.m_itemNumInL2MenuPage].columnTag);
     }
-    else
+    else if (this.epgCatagoryDataNoteL2.child.Length > 0)
     {
       BiReportInterface.ReportPageInfo(PageTypeEnum.FirstPage, this.epgCatagoryDataNoteL2.child[this.m_l2MenuPage * this.m_itemNumInL2MenuPage].columnId, this.m_middleCatagoryPage, this.epgCatagoryDataNoteL1.name,this.epgCatagoryDataNoteL1.columnTag);
     }
@@ -328,6 +328,7 @@ public class UILocal : MonoBehaviour
         this.m_topToggle[i].gameObject.SetActive(true);
         TextMeshProUGUI textMesh = this.m_topToggle[i].transform.Find("Label").GetComponent<TextMeshProUGUI>();
         textMesh.text = this.epgCatagoryDataNoteL2.child[this.m_itemNumInL2MenuPage * page + i].name;
+        this.m_topToggle[i].onValueChanged.RemoveAllListeners();
         if (i == 0)
         {
           this.m_topToggle[i].isOn = true;

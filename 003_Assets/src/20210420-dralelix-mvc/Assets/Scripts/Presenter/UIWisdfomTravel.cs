@@ -203,10 +203,10 @@ public class UIWisdfomTravel : MonoBehaviour
         m_l2MenuPage = 0;
         m_maxL2MenuPage = (int)System.Math.Ceiling((float)epgCatagoryDataNoteL2.child.Length / m_itemNumInL2MenuPage);
         BiReportInterface.SetVideoPlayInfoData("secondColumn", columnId.ToString());
-        if (m_hasGetCatagoryList)
+        if (epgCatagoryDataNoteL2.child.Length > 0 && m_hasGetCatagoryList)
         {
             BiReportInterface.ReportPageInfo(PageTypeEnum.List, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnId, m_middleCatagoryPage, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].name, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnTag);
-        }else
+        }else if (epgCatagoryDataNoteL2.child.Length > 0)
         {
             BiReportInterface.ReportPageInfo(PageTypeEnum.FirstPage, epgCatagoryDataNoteL2.child[m_l2MenuPage * m_itemNumInL2MenuPage].columnId, m_middleCatagoryPage, epgCatagoryDataNoteL1.name, epgCatagoryDataNoteL1.columnTag);
         }

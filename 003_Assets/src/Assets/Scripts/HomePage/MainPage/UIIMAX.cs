@@ -300,7 +300,7 @@ public class UIIMAX : MonoBehaviour
 
         if (m_middleCatagoryPage < 0)
         {
-            m_middleCatagoryPage = m_maxMiddleCatagoryPage - 1;
+            m_middleCatagoryPage = Math.Max(m_maxMiddleCatagoryPage - 1, 0);
         }
         if (m_middleCatagoryPage >= m_maxMiddleCatagoryPage)
         {
@@ -366,6 +366,7 @@ public class UIIMAX : MonoBehaviour
                 m_topToggle[i].gameObject.SetActive(true);
                 TextMeshProUGUI Catagoryname = m_topToggle[i].transform.Find("Label").GetComponent<TextMeshProUGUI>();
                 Catagoryname.text = epgCatagoryDataNoteL2.child[m_itemNumInL2MenuPage * page + i].name;
+                m_topToggle[i].onValueChanged.RemoveAllListeners();
                 if (i == 0)
                 {
                     m_topToggle[i].isOn = true;

@@ -291,7 +291,7 @@ public class UIPanoramSndCatagory : MonoBehaviour
         m_middleCatagoryPage += value;
         if (m_middleCatagoryPage < 0)
         {
-            m_middleCatagoryPage = m_maxMiddleCatagoryPage - 1;
+            m_middleCatagoryPage = Math.Max(m_maxMiddleCatagoryPage - 1, 0);
         }
         else if (m_middleCatagoryPage >= m_maxMiddleCatagoryPage)
         {

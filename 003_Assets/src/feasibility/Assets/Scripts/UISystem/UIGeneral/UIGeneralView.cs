@@ -390,6 +390,7 @@ public class UIGeneralView : MonoBehaviour
                 m_topToggle[i].gameObject.SetActive(true);
                 TextMeshProUGUI labelTMP = m_topToggle[i].transform.Find("Label").GetComponent<TextMeshProUGUI>();
                 labelTMP.text = epgCatagoryDataNoteL2.child[m_itemNumInL2MenuPage * page + i].name;
+                m_topToggle[i].onValueChanged.RemoveAllListeners();
                 if (i == 0)
                 {
                     m_topToggle[i].isOn = true;
