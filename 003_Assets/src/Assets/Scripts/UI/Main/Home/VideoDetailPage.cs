@@ -6,6 +6,7 @@ using Network.TokenManagers;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Unity.VRTemplate;
 using UI.Base;
 
@@ -229,12 +230,12 @@ namespace UI.Main.Home
                         (response) => {
                             if ((PageState.FromVertical == -1))
                             {
-                               if (response != null && (response.body?[0].display_type == 2))
+                               if (response != null && (response.body?.FirstOrDefault()?.display_type == 2))
                                 {
                                     PageState.FromVertical = 1;
                                 }
 
-                                if (response != null && (response.body?[0].display_type == -1))
+                                if (response != null && (response.body?.FirstOrDefault()?.display_type == -1))
                                 {
                                     //首先考虑mobile图片，如果没有mobile图片，则考虑用satelite图片
                                     if (string.IsNullOrEmpty(PageState.VideoDetail?.mobile_cover_id) && !string.IsNullOrEmpty(PageState.VideoDetail.vertical_cover_id))
@@ -244,7 +245,7 @@ namespace UI.Main.Home
                                 }
                             }
 
-                            if (response?.body?[0].contents?.Count > 0)
+                            if (response?.body?.FirstOrDefault()?.contents?.Count > 0)
                             {
                                 var body = response.body[0].contents;
                                 PageState.RcmdList = body;
