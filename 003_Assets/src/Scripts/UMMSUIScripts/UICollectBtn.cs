@@ -204,6 +204,10 @@ public class UICollectBtn : MonoBehaviour{
             }
 
             Debug.Log("OnCornerImage:" + cornerWidth + "," + cornerHeight);
+            if (contentsData != null && contentsData.cornerInfo != null)
+            {
+                SetCornerImg(texture, contentsData.cornerInfo.position, cornerWidth, cornerHeight);
+            }
         }
     }
 

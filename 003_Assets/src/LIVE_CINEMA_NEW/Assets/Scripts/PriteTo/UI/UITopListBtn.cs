@@ -196,7 +196,7 @@ public class UITopListBtn : MonoBehaviour
             {
                 try
                 {
-                    if (CoverRImage.texture)
+                    if (CoverRImage.texture && CoverRImage.texture != ResourcesManager.Instance.noitem)
                     {
                         Destroy(CoverRImage.texture);
                     }
