@@ -368,7 +368,7 @@ public class UICatagoryBtn : MonoBehaviour
         }
         else if (ContentsData.category == 6)
         {
-            UIMorePanel uiMorePanel = m_morePanelObj.GetComponentInChildren<UIMorePanel>();
+            UIMorePanel uiMorePanel = m_morePanelObj.GetComponentInChildren<UIMorePanel>(true);
             Debug.Log(contentsData.columnId);
             uiMorePanel.InitToSpecial(contentsData.contentName,contentsData,m_isInPlayScene);
 
