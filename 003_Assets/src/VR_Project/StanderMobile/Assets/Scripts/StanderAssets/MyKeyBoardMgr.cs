@@ -165,7 +165,7 @@ public class MyKeyBoardMgr : MonoBehaviour
             {
                 m_keyboardManager.inputText.text = string.Empty;
             }
-            else
+            else if (m_androidKeyboard != null)
             {
                 m_androidKeyboard.text = string.Empty;
             }
@@ -179,7 +179,7 @@ public class MyKeyBoardMgr : MonoBehaviour
                     {
                         m_keyboardManager.inputText.text += "*";
                     }
-                    else
+                    else if (m_androidKeyboard != null)
                     {
                         m_androidKeyboard.text += "*";
                     }
@@ -192,7 +192,7 @@ public class MyKeyBoardMgr : MonoBehaviour
             {
                 m_keyboardManager.inputText.text = str;
             }
-            else
+            else if (m_androidKeyboard != null)
             {
                 m_androidKeyboard.text = str;
             }
