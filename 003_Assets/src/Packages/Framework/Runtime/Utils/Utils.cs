@@ -72,7 +72,11 @@ namespace Utils
             if (string.IsNullOrEmpty(plain)) return plain;
             using var aes = Aes.Create();
             aes.Key = Encoding.UTF8.GetBytes(Key);
-            return Convert.ToHexString(aes.EncryptEcb(Encoding.UTF8.GetBytes(plain), PaddingMode.PKCS7)).ToLowerInvariant();
+            aes.Mode = CipherMode.ECB;
+            aes.Padding = PaddingMode.PKCS7;
+            using var encryptor = aes.CreateEncryptor();
+            var bytes = Encoding.UTF8.GetBytes(plain);
+            return BitConverter.ToString(encryptor.TransformFinalBlock(bytes, 0, bytes.Length)).Replace("-", "").ToLowerInvariant();
         }
     }
 
