@@ -36,16 +36,16 @@ public class InputFieldManager : MonoBehaviour {
                 keyboardManager = keyboardObj.GetComponent<KeyboardManager>();
             }
            
-            string tt = "";
+            string initialText = "";
 
-            tt = string.IsNullOrEmpty(thisInputObj.text) ? "" : thisInputObj.text;
+            initialText = string.IsNullOrEmpty(thisInputObj.text) ? "" : thisInputObj.text;
 
             if (obj.name.Contains("Password"))
             {
-                tt = "";
+                initialText = "";
             }
 
-            keyboard = TouchScreenKeyboard.Open(tt, TouchScreenKeyboardType.Social);
+            keyboard = TouchScreenKeyboard.Open(initialText, TouchScreenKeyboardType.Social);
             maxlength = 30;
             if (obj.name.Contains("Password"))
             {

@@ -241,26 +241,26 @@ public class UIFirstPage : MonoBehaviour
         }
 
 
-        string str2;
-        if (epgCatagoryNameDict.TryGetValue("aitjv4", out str2))
+        string columnName;
+        if (epgCatagoryNameDict.TryGetValue("aitjv4", out columnName))
         {
-            m_middleTitleTxt.text = str2;
+            m_middleTitleTxt.text = columnName;
         }
-        if (epgCatagoryNameDict.TryGetValue("djzkv4", out str2))
+        if (epgCatagoryNameDict.TryGetValue("djzkv4", out columnName))
         {
-            m_leftTitleTxt.text = str2;
-            Global.s_allViewName = str2;
-        }
-
-        if (epgCatagoryNameDict.TryGetValue("cjxhv4", out str2))
-        {
-            m_rightTitleTxt.text = str2;
-            Global.s_youLikeName = str2;
+            m_leftTitleTxt.text = columnName;
+            Global.s_allViewName = columnName;
         }
 
-        if (epgCatagoryNameDict.TryGetValue("ggv4", out str2))
+        if (epgCatagoryNameDict.TryGetValue("cjxhv4", out columnName))
         {
-            m_noticeTitleTxt.text = str2;
+            m_rightTitleTxt.text = columnName;
+            Global.s_youLikeName = columnName;
+        }
+
+        if (epgCatagoryNameDict.TryGetValue("ggv4", out columnName))
+        {
+            m_noticeTitleTxt.text = columnName;
         }
 
     }

@@ -188,12 +188,12 @@ public class QuickLogin4G : MonoBehaviour
     /// <summary>
     /// token认证 下发 明文手机号
     /// </summary>
-    /// <param name="dataaa"></param>
-    private void ActionResult(string dataaa)
+    /// <param name="responseJson"></param>
+    private void ActionResult(string responseJson)
     {
-        Debug.Log("获取 明文手机号返回： " + dataaa);
+        Debug.Log("获取 明文手机号返回： " + responseJson);
 
-        Root jsonData = JsonConvert.DeserializeObject<Root>(dataaa);
+        Root jsonData = JsonConvert.DeserializeObject<Root>(responseJson);
 
         try
         {

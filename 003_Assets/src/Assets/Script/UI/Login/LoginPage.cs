@@ -392,15 +392,15 @@ namespace Login
         private void LoginBack(LoginResponse.LoginData response)
         {
             TokenManager.SetToken(response);
-            StartCoroutine(UserDataSource.GetUserInfo(s1 =>
+            StartCoroutine(UserDataSource.GetUserInfo(userInfoResponse =>
             {
-                if ((s1?.body?.Count ?? 0) == 0)
+                if ((userInfoResponse?.body?.Count ?? 0) == 0)
                 {
                     UiElementManager.Toast(LoginErrorHint);
                     return;
                 }
 
-                TokenManager.SaveUserInfo(s1.body[0]);
+                TokenManager.SaveUserInfo(userInfoResponse.body[0]);
 
                 LoginStateChangeEvent.OnLoginStateChange(true);
                 BaseScene.ResetPage();

@@ -454,12 +454,12 @@ namespace UI.Main.Home
             switch (resource.type)
             {
                 case 15:
-                    StartCoroutine(GetTopicPageId(resource.resource_content, (s1) =>
+                    StartCoroutine(GetTopicPageId(resource.resource_content, (pageIdResponse) =>
                     {
-                        var pageId = s1.body[0].id;
+                        var pageId = pageIdResponse.body[0].id;
                         if (HomePage.IsMenuLoaded(pageId))
                         {
-                            if (s1.body[0].type == 16)
+                            if (pageIdResponse.body[0].type == 16)
                             {
                                 VrResourcesUtils.OnTopicItemClick(this, pageId,
                                     resource.resource_content, true);

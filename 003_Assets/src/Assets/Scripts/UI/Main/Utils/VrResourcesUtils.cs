@@ -42,16 +42,16 @@ namespace UI.Main.Utils
         public const int TerminalGlass = 3;
 
 
-        public static void OnResourceItemClick(BasePage page, int? type, string categoryId, string id, GetTopicContentsListResponse.TopicItem s1,
+        public static void OnResourceItemClick(BasePage page, int? type, string categoryId, string id, GetTopicContentsListResponse.TopicItem topicItem,
             int isVertical = -1, bool showPageFlag = true, int? requestCode = null)
         {
-            categoryId = GetCategoryType(s1, categoryId);
-            OnResourceItemClick(page, type, categoryId, id, s1.packages, s1.name, showPageFlag, requestCode, isVertical);
+            categoryId = GetCategoryType(topicItem, categoryId);
+            OnResourceItemClick(page, type, categoryId, id, topicItem.packages, topicItem.name, showPageFlag, requestCode, isVertical);
         }
 
-        public static string GetCategoryType(GetTopicContentsListResponse.TopicItem s1, string categoryId)
+        public static string GetCategoryType(GetTopicContentsListResponse.TopicItem topicItem, string categoryId)
         {
-            return s1.category_root_id;
+            return topicItem.category_root_id;
         }
 
         private static IEnumerator CheckValidation(BasePage page, string id, bool showPageFlag, int? requestCode,

@@ -371,22 +371,22 @@ public class UIVedioDetail : MonoBehaviour
         }
 
 
-        foreach (KeyValuePair<string, string> ddd in urldic)
+        foreach (KeyValuePair<string, string> bandwidthUrl in urldic)
         {
-            int q = 0;
+            int bandwidth = 0;
 
-            if (int.TryParse(ddd.Key, out q))
+            if (int.TryParse(bandwidthUrl.Key, out bandwidth))
             {
-                if (q > 2100000 && q < 3000000)
+                if (bandwidth > 2100000 && bandwidth < 3000000)
                 {
-                    Global.currentVspVedioURL = ddd.Value;
-                    Debug.Log("   码率：" + ddd.Key + "    url：" + ddd.Value);
+                    Global.currentVspVedioURL = bandwidthUrl.Value;
+                    Debug.Log("   码率：" + bandwidthUrl.Key + "    url：" + bandwidthUrl.Value);
                     break;
                 }
-                else if (q > 1400000 && q < 2100000)
+                else if (bandwidth > 1400000 && bandwidth < 2100000)
                 {
-                    Global.currentVspVedioURL = ddd.Value;
-                    Debug.Log("   码率：" + ddd.Key + "    url：" + ddd.Value);
+                    Global.currentVspVedioURL = bandwidthUrl.Value;
+                    Debug.Log("   码率：" + bandwidthUrl.Key + "    url：" + bandwidthUrl.Value);
                 }
             }
         }

@@ -44,10 +44,10 @@ namespace UI.Main.Home.Personal
             if (!string.IsNullOrEmpty(_smsCode))
             {
                 var code = _smsCode;
-                UiElementManager.ShowCustomDialog(deleteAccountDialog, new CallBack<GameObject>(s2 =>
+                UiElementManager.ShowCustomDialog(deleteAccountDialog, new CallBack<GameObject>(dialogObj =>
                 {
-                    var customDialog = s2.transform.GetComponent<CustomDialog>();
-                    s2.transform.Find("NextBtn").GetComponent<Button>().onClick.AddListener((() =>
+                    var customDialog = dialogObj.transform.GetComponent<CustomDialog>();
+                    dialogObj.transform.Find("NextBtn").GetComponent<Button>().onClick.AddListener((() =>
                     {
                         //注销账号
                         ImageRecycler.GetInstance().StartCoroutine(UserDataSource.DeleteAccount(code,new CallBack((() =>

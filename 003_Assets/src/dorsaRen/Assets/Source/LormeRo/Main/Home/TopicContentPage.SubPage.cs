@@ -278,7 +278,7 @@ namespace UI.Main.Home
                     type: 1,
                     categoryId: categoryId,
                     id: s1.content_id,
-                    s1: s1,
+                    topicItem: s1,
                     isVertical: PageState.IsVerticalMode ? 1 : 0,
                     showPageFlag: true,
                     page: this);//请求内容详情
