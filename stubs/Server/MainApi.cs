@@ -6,7 +6,7 @@ using System.Text.Json.Nodes;
 
 namespace Server;
 
-// The MAIN program's endpoints (shared spec endpoints.md §2): content from data.json "main",
+// The MAIN program's endpoints: content from data.json "main",
 // what a user does (sign-in, favourites, views, profile, usage reports) kept in memory.
 public class MainApi
 {
@@ -28,9 +28,9 @@ public class MainApi
 
     public static MainApi Current { get; private set; } // the last server built (tests read Reports through it)
     public readonly List<JsonObject> Reports = new();
-    public JsonNode LatestVersion { get => _d["app_version"]; set => _d["app_version"] = value; } // data.json's, which tests change
+    public JsonNode LatestVersion { get => _data["app_version"]; set => _data["app_version"] = value; } // data.json's, which tests change
 
-    readonly JsonNode _d;
+    readonly JsonNode _data;
     readonly SemaphoreSlim _gate = new(1, 1);
     readonly Dictionary<string, Session> _tokens = new();
     readonly Dictionary<string, string> _refresh = new(); // refresh token -> user id
@@ -40,7 +40,7 @@ public class MainApi
     readonly Dictionary<string, List<JsonObject>> _views = new();
     int _seq = 2000;
 
-    MainApi(JsonNode data) => _d = data;
+    MainApi(JsonNode data) => _data = data;
 
     public static void Map(WebApplication app, JsonNode data)
     {
@@ -175,25 +175,25 @@ public class MainApi
             var phone = Dec(Q(c, "phone"));
             if (phone != (string)u["phone"] || !UseCode(phone, Dec(Q(c, "message_code")))) return Err(1011);
             var id = (string)u["id"];
-            _d["users"].AsArray().Remove(u);
+            _data["users"].AsArray().Remove(u);
             _favs.Remove(id);
             _views.Remove(id);
             return Ok();
         });
-        app.MapGet(V2 + "/users/head_portraits", () => Ok(_d["avatars"].AsArray().Select(a => a.DeepClone()).ToArray()));
+        app.MapGet(V2 + "/users/head_portraits", () => Ok(_data["avatars"].AsArray().Select(a => a.DeepClone()).ToArray()));
     }
 
     // ---- menus, resources, topics, search, details, games, apps, update, downloads ----
     void MapContent(WebApplication app)
     {
-        app.MapGet(V1 + "/m/marketing/channel_resources", (HttpContext c) => Ok(Page(c, _d["menus"].AsArray())));
+        app.MapGet(V1 + "/m/marketing/channel_resources", (HttpContext c) => Ok(Page(c, _data["menus"].AsArray())));
         app.MapGet(V1 + "/m/marketing/resources/{id}/sub_resources", (HttpContext c, string id) =>
-            _d["resources"][id] is JsonArray a ? Ok(Page(c, a.Select(Res))) : Err(1002));
+            _data["resources"][id] is JsonArray a ? Ok(Page(c, a.Select(Res))) : Err(1002));
         app.MapGet(V1 + "/m/marketing/resources/root_resources", (HttpContext c) =>
         {
             var topic = Q(c, "resourceContent");
-            var page = _d["menus"].AsArray().FirstOrDefault(m => (int)m["type"] is 2 or 16
-                && _d["resources"][(string)m["id"]] is JsonArray a && a.Any(r => (string)r["resource_content"] == topic));
+            var page = _data["menus"].AsArray().FirstOrDefault(m => (int)m["type"] is 2 or 16
+                && _data["resources"][(string)m["id"]] is JsonArray a && a.Any(r => (string)r["resource_content"] == topic));
             return page == null ? Err(1002) : Ok(new JsonObject { ["id"] = (string)page["id"], ["type"] = (int)page["type"] });
         });
         app.MapGet(V1 + "/m/topics/{id}/contents", (HttpContext c, string id) =>
@@ -201,7 +201,7 @@ public class MainApi
         app.MapGet(V1 + "/m/topics/contents/recommend", (HttpContext c) =>
         {
             var id = Q(c, "content_id");
-            var t = _d["topics"].AsArray().FirstOrDefault(x => x["contents"].AsArray().Any(r => (string)r["id"] == id));
+            var t = _data["topics"].AsArray().FirstOrDefault(x => x["contents"].AsArray().Any(r => (string)r["id"] == id));
             var items = t == null ? new JsonObject[0] : TopicItems(t).Where(x => (string)x["content_id"] != id).ToArray();
             return Ok(new JsonObject { ["display_type"] = (int?)t?["display_type"] ?? -1, ["contents"] = new JsonArray(items) });
         });
@@ -225,18 +225,18 @@ public class MainApi
             Find("2", Q(c, "id")) is { } g && (long?)g["enter_type"] == 1 ? Ok(g["url"].DeepClone()) : Err(1002));
         app.MapGet(V1 + "/m/apps/{id}", (HttpContext c, string id) => Detail(c, "3", id));
         app.MapGet(V1 + "/m/plug_in_components/{id}", (string id) =>
-            _d["plugins"].AsArray().FirstOrDefault(p => (string)p["id"] == id) is { } p ? Ok(p.DeepClone()) : Err(1002));
+            _data["plugins"].AsArray().FirstOrDefault(p => (string)p["id"] == id) is { } p ? Ok(p.DeepClone()) : Err(1002));
         app.MapGet(V1 + "/files/{**id}", () => Results.File(Png, "image/png")); // covers, icons, avatars: one small picture
         app.MapGet(V1 + "/machine_versions/latest", () =>
-            Env(1000, _d["app_version"] is { } v ? new JsonArray(v.DeepClone()) : null)); // body null = up to date
+            Env(1000, _data["app_version"] is { } v ? new JsonArray(v.DeepClone()) : null)); // body null = up to date
 
         // Downloads: each known package is served as the one small file in files/.
         app.MapGet(V1 + "/m/apps/download", (HttpContext c) => Package(Find("3", Q(c, "id"))?["package_url"]));
         app.MapGet(V1 + "/m/games/download", (HttpContext c) => Package(Find("2", Q(c, "id"))?["url"]));
         app.MapGet(V1 + "/m/plug_in_components/download", (HttpContext c) =>
-            Package(_d["plugins"].AsArray().FirstOrDefault(p => (string)p["id"] == Q(c, "id"))?["package_url"]));
+            Package(_data["plugins"].AsArray().FirstOrDefault(p => (string)p["id"] == Q(c, "id"))?["package_url"]));
         app.MapGet("/nas/{**path}", (string path) =>
-            Package((string)_d["app_version"]?["package_url"] == path ? _d["app_version"]["package_url"] : null));
+            Package((string)_data["app_version"]?["package_url"] == path ? _data["app_version"]["package_url"] : null));
     }
 
     // ---- favourites, views/history, usage reports ----
@@ -341,10 +341,10 @@ public class MainApi
         };
     }
 
-    JsonArray Store(string type) => _d[Stores[int.Parse(type)]].AsArray();
+    JsonArray Store(string type) => _data[Stores[int.Parse(type)]].AsArray();
     JsonObject Find(string type, string id) =>
         type is "1" or "2" or "3" or "4" ? Store(type).FirstOrDefault(o => (string)o["id"] == id)?.AsObject() : null;
-    JsonNode Topic(string id) => _d["topics"].AsArray().FirstOrDefault(t => (string)t["id"] == id);
+    JsonNode Topic(string id) => _data["topics"].AsArray().FirstOrDefault(t => (string)t["id"] == id);
 
     IEnumerable<JsonObject> TopicItems(JsonNode t) => t["contents"].AsArray()
         .Select(r => Find((string)r["type"], (string)r["id"]) is { } o ? Item((string)r["type"], o) : null)
@@ -426,9 +426,9 @@ public class MainApi
     }
 
     // ---- users and tokens ----
-    JsonObject UserById(string id) => _d["users"].AsArray().FirstOrDefault(u => (string)u["id"] == id)?.AsObject();
+    JsonObject UserById(string id) => _data["users"].AsArray().FirstOrDefault(u => (string)u["id"] == id)?.AsObject();
     JsonObject FindUser(string key) => string.IsNullOrEmpty(key) ? null
-        : _d["users"].AsArray().FirstOrDefault(u => (string)u["phone"] == key || (string)u["username"] == key)?.AsObject();
+        : _data["users"].AsArray().FirstOrDefault(u => (string)u["phone"] == key || (string)u["username"] == key)?.AsObject();
     string Phone(string phone, string username) => phone != null ? Dec(phone) : (string)FindUser(Dec(username))?["phone"];
 
     static JsonObject UserInfo(JsonObject u)
@@ -443,10 +443,10 @@ public class MainApi
         var u = new JsonObject
         {
             ["id"] = "u" + ++_seq, ["phone"] = phone, ["password"] = null, ["username"] = "vr_" + phone,
-            ["nickname"] = "用户" + phone[^4..], ["gender"] = 0, ["head_portrait_url"] = _d["avatars"][0].DeepClone(),
+            ["nickname"] = "用户" + phone[^4..], ["gender"] = 0, ["head_portrait_url"] = _data["avatars"][0].DeepClone(),
             ["create_time"] = Now(), ["user_type"] = 1, ["channel"] = "luoyan", ["packages"] = new JsonArray()
         };
-        _d["users"].AsArray().Add(u);
+        _data["users"].AsArray().Add(u);
         return u;
     }
 
@@ -455,7 +455,7 @@ public class MainApi
 
     JsonObject Issue(string user)
     {
-        var secs = (int?)_d["token_seconds"] ?? 7200;
+        var secs = (int?)_data["token_seconds"] ?? 7200;
         string access = RandomNumberGenerator.GetHexString(32, true), refresh = user == null ? null : RandomNumberGenerator.GetHexString(32, true);
         _tokens[access] = new Session(user, DateTime.UtcNow.AddSeconds(secs), refresh);
         if (refresh != null) _refresh[refresh] = user;

@@ -1,5 +1,5 @@
 // Replacement back end, OLD program (stand-in for its servers).
-// Its endpoints (shared spec endpoints.md §1): CMS/BMS/BI/OTA under /cmsClient, /bmsClient, /biClient,
+// Its endpoints: CMS/BMS/BI/OTA under /cmsClient, /bmsClient, /biClient,
 // /otaClient, the VSP under /EDS, /VSP and the carrier's billing (ECOP) under /eaop. Contents, categories, products, users and app versions come from data.json;
 // what users do (favourites, likes, history, orders, profile, password, reports, sessions) is kept in memory.
 // Every route takes GET or POST with its parameters in the query, a JSON body or a form. Data paths "/file/..."
@@ -31,7 +31,7 @@ public class OldApi
         "biUser/report", "biVideoOperation/report", "biHeart/videoHeart", "biPanorama/report", "biPage/report", "api/biVideoRatings" };
 
     readonly object gate = new();
-    readonly JsonNode d;
+    readonly JsonNode data;
     readonly string time;
     readonly int filmId;
     readonly List<JsonObject> contents = new(), users = new(), history = new(), orders = new(), reports = new();
@@ -46,11 +46,11 @@ public class OldApi
 
     OldApi(JsonNode data)
     {
-        d = data;
-        time = Str(d["time"]);
-        int.TryParse(Str(d["config"].AsArray().FirstOrDefault(c => Str(c["interfaceKey"]) == "filmId")?["interfaceValue"]), out filmId);
-        foreach (var u in d["users"].AsArray()) users.Add(u.DeepClone().AsObject());
-        foreach (var n in d["contents"].AsArray())
+        this.data = data;
+        time = Str(data["time"]);
+        int.TryParse(Str(data["config"].AsArray().FirstOrDefault(c => Str(c["interfaceKey"]) == "filmId")?["interfaceValue"]), out filmId);
+        foreach (var u in data["users"].AsArray()) users.Add(u.DeepClone().AsObject());
+        foreach (var n in data["contents"].AsArray())
         {
             var c = n.AsObject();
             Add(c);
@@ -83,10 +83,10 @@ public class OldApi
     void Routes(WebApplication app)
     {
         // CMS / BMS
-        On(app, "/bmsClient/api/configList", r => Ok(new JsonArray(d["config"].AsArray().Select((c, i) => (JsonNode)Stamp(With(
+        On(app, "/bmsClient/api/configList", r => Ok(new JsonArray(data["config"].AsArray().Select((c, i) => (JsonNode)Stamp(With(
             Pick(c.AsObject(), "name", "interfaceKey", "interfaceValue"), ("id", i + 1), ("groupId", 1), ("deleted", 0)))).ToArray())));
-        On(app, "/cmsClient/content/getCategoryList", r => r.I("firstColumnId") == 0 ? Ok(Nodes(d["categories"], 0))
-            : Ok(Nodes(Find(d["categories"], r.I("firstColumnId"))?["child"], r.I("firstColumnId"))));
+        On(app, "/cmsClient/content/getCategoryList", r => r.I("firstColumnId") == 0 ? Ok(Nodes(data["categories"], 0))
+            : Ok(Nodes(Find(data["categories"], r.I("firstColumnId"))?["child"], r.I("firstColumnId"))));
         On(app, "/cmsClient/content/getContentList", r => Page(contents.Where(c => InColumn(c, r.I("columnId"))).Select(c => Item(c, r.I("columnId"))), r));
         On(app, "/cmsClient/content/getContentDetail", r => byNumber.TryGetValue(r.S("contentNumber"), out var c) ? Ok(Detail(c, Who(r))) : Env("1001", "内容不存在"));
         On(app, "/cmsClient/content/getDramaSeriesContentList", r => Ok(new JsonArray(contents.Where(c => Str(c["series"]) == r.S("levelNum"))
@@ -96,7 +96,7 @@ public class OldApi
         On(app, "/cmsClient/currencys/handle", Handle);
         On(app, "/cmsClient/currencys/getHandleList", r => Who(r) is not string uid ? NoLogin()
             : Page((collects.GetValueOrDefault(uid) ?? new()).Select(n => Item(byNumber[n], Column(byNumber[n]))), r));
-        On(app, "/cmsClient/content/getProductByFilmId", r => Ok(new JsonArray(d["products"].AsArray().Select(p => (JsonNode)Stamp(p.DeepClone().AsObject())).ToArray())));
+        On(app, "/cmsClient/content/getProductByFilmId", r => Ok(new JsonArray(data["products"].AsArray().Select(p => (JsonNode)Stamp(p.DeepClone().AsObject())).ToArray())));
         On(app, "/cmsClient/auth/contentAuth", ContentAuth);
         On(app, "/bmsClient/order/preOrder", PreOrder);
         On(app, "/bmsClient/order/list", r => Who(r) is not string uid ? NoLogin() : Page(orders.Where(o => Str(o["userId"]) == uid).Select(o => o.DeepClone()), r));
@@ -131,7 +131,7 @@ public class OldApi
             sms.Remove(r.S("userId"));
             return Ok();
         });
-        On(app, "/otaClient/api/otaApp", r => Ok(d["appVersions"].AsArray().FirstOrDefault(v => Str(v["packageName"]) == r.S("packageName"))?.DeepClone()));
+        On(app, "/otaClient/api/otaApp", r => Ok(data["appVersions"].AsArray().FirstOrDefault(v => Str(v["packageName"]) == r.S("packageName"))?.DeepClone()));
 
         // BI: history, continuation and the reports (stored and counted per type; GET /biClient/reports reads them back)
         On(app, "/biClient/biVideoPlay/videoHistory", r => Who(r) is not string uid ? NoLogin() : Page(history.Where(h => Str(h["userId"]) == uid).Select(h => h.DeepClone()), r));
@@ -158,14 +158,14 @@ public class OldApi
         }));
 
         // VSP: LoginRoute names this server as vspURL, so the following calls come back here
-        On(app, "/EDS/V3/LoginRoute", r => Vsp(new() { ["subnetID"] = Str(d["vsp"]["subnetID"]), ["vspURL"] = r.Base, ["vspHttpsURL"] = r.Base }));
-        On(app, "/VSP/V3/Login", r => Vsp(new() { ["subnetID"] = Str(d["vsp"]["subnetID"]), ["vspURL"] = r.Base, ["vspHttpsURL"] = r.Base, ["parameters"] = d["vsp"]["parameters"].DeepClone() }));
+        On(app, "/EDS/V3/LoginRoute", r => Vsp(new() { ["subnetID"] = Str(data["vsp"]["subnetID"]), ["vspURL"] = r.Base, ["vspHttpsURL"] = r.Base }));
+        On(app, "/VSP/V3/Login", r => Vsp(new() { ["subnetID"] = Str(data["vsp"]["subnetID"]), ["vspURL"] = r.Base, ["vspHttpsURL"] = r.Base, ["parameters"] = data["vsp"]["parameters"].DeepClone() }));
         On(app, "/VSP/V3/Authenticate", Authenticate);
         On(app, "/VSP/V3/OnLineHeartbeat", r =>
         {
             if (Session(r) is not string id) return Vsp(new(), "125023001", "session has expired");
             Count("VSP/OnLineHeartbeat", r.P);
-            return Vsp(new() { ["userValid"] = "true", ["subscriberID"] = id, ["nextCallInterval"] = Str(d["vsp"]["nextCallInterval"]) });
+            return Vsp(new() { ["userValid"] = "true", ["subscriberID"] = id, ["nextCallInterval"] = Str(data["vsp"]["nextCallInterval"]) });
         });
         On(app, "/VSP/V3/PlayVOD", r => Play(r, c => (int)c["category"] != 4 && Str(c["contentNumber"]) == r.S("VODID")));
         On(app, "/VSP/V3/PlayChannel", r => Play(r, c => (int)c["category"] == 4 && Str(c["contentNumber"]) == r.S("channelID")));
@@ -382,7 +382,7 @@ public class OldApi
         if (!byNumber.TryGetValue(r.S("contentNumber"), out var c)) return Env("1001", "内容不存在");
         if ((int?)c["charge"] != 1) return Ok();
         var only = (c["products"] as JsonArray)?.Select(x => (int)x).ToList();  // the products that unlock it, where the content names them
-        return Env("1007", "未订购", new JsonArray(d["products"].AsArray().Where(p => only?.Contains((int)p["productId"]) != false).Select(p => (JsonNode)Stamp(With(Pick(p.AsObject(), "id", "productId", "productType",
+        return Env("1007", "未订购", new JsonArray(data["products"].AsArray().Where(p => only?.Contains((int)p["productId"]) != false).Select(p => (JsonNode)Stamp(With(Pick(p.AsObject(), "id", "productId", "productType",
             "originalPrice", "discountPrice", "discountStartTime", "discountEndTime", "periodType", "productPolicyId", "productPolicyName", "thirdProductCode", "memberType"),
             ("contentId", Str(c["id"])), ("contentName", Str(c["contentName"])), ("posterHomePath", Str(c["poster"])), ("category", c["category"].DeepClone()),
             ("categoryName", Str(p["typeName"])), ("productName", Str(p["name"])), ("productStatus", 1)))).ToArray()));
@@ -394,7 +394,7 @@ public class OldApi
         if (Who(r) is not string uid) return NoLogin();
         if (!orders.Any(o => Str(o["orderNo"]) == r.S("orderNo")))
         {
-            var p = d["products"].AsArray().FirstOrDefault(x => Str(x["thirdProductCode"]) == r.S("thirdProductCode"));
+            var p = data["products"].AsArray().FirstOrDefault(x => Str(x["thirdProductCode"]) == r.S("thirdProductCode"));
             var c = byNumber.GetValueOrDefault(r.S("contentNumber"));
             var o = new JsonObject
             {
@@ -437,14 +437,14 @@ public class OldApi
     JsonObject Authenticate(Req r)
     {
         var basic = r.P["authenticateBasic"];
-        var acc = d["vsp"]["accounts"].AsArray().FirstOrDefault(a => Str(a["userID"]) == Str(basic?["userID"]));
+        var acc = data["vsp"]["accounts"].AsArray().FirstOrDefault(a => Str(a["userID"]) == Str(basic?["userID"]));
         if (acc == null || Str(acc["password"]) != Str(basic?["clientPasswd"])) return Vsp(new(), "157021001", "Username or password is error");
         var js = Guid.NewGuid().ToString("N");
         sessions[js] = Str(acc["userID"]);
         return Vsp(new()
         {
             ["jSessionID"] = js, ["cSessionId"] = Guid.NewGuid().ToString("N"), ["userToken"] = Guid.NewGuid().ToString("N"), ["subscriberID"] = Str(acc["userID"]),
-            ["profileID"] = Str(acc["userID"]), ["deviceID"] = Str(r.P["authenticateDevice"]?["physicalDeviceID"]), ["subnetID"] = Str(d["vsp"]["subnetID"]), ["isFirstLogin"] = "0"
+            ["profileID"] = Str(acc["userID"]), ["deviceID"] = Str(r.P["authenticateDevice"]?["physicalDeviceID"]), ["subnetID"] = Str(data["vsp"]["subnetID"]), ["isFirstLogin"] = "0"
         });
     }
 
@@ -460,7 +460,7 @@ public class OldApi
         var auth = new JsonObject { ["productID"] = "", ["isLocked"] = "0", ["isParentControl"] = "0" };
         if ((int?)c["charge"] == 1)
         {
-            auth["productID"] = Str(d["products"][0]["productId"]);
+            auth["productID"] = Str(data["products"][0]["productId"]);
             return Vsp(new() { ["authorizeResult"] = auth }, "144020008", "content not subscribed");
         }
         return Vsp(new() { ["authorizeResult"] = auth, ["playURL"] = Url(c) });

@@ -15,13 +15,13 @@ public class ImagePlayManager : MonoBehaviour
     {
         EPGCatagoryContentsData chosen = Global.SelcedScenicspotContents;
         if (chosen == null) yield break;
-        HttpInterfaceDataManager data = MonoSingleton<HttpInterfaceDataManager>.Instance;
-        while (data.EGPContentsDetailData == null)
+        HttpInterfaceDataManager dataManager = MonoSingleton<HttpInterfaceDataManager>.Instance;
+        while (dataManager.EGPContentsDetailData == null)
         {
-            data.GetContentsDetailReady(chosen.contentNumber, chosen.category); // waits its turn while HttpInterface is busy
+            dataManager.GetContentsDetailReady(chosen.contentNumber, chosen.category); // waits its turn while HttpInterface is busy
             yield return new WaitUntil(() => HttpInterface.Instance.CurrentEPGStatus == EPGStatus.Waiting);
         }
-        EPGContentsDetailsData detail = data.EGPContentsDetailData;
+        EPGContentsDetailsData detail = dataManager.EGPContentsDetailData;
         BiReportInterface.GetPanoramaPlayInfo(detail);
         UICatagoryToggle[] toggles = GetComponent<ImagePlayUIManager>().controllerUI.GetComponentsInChildren<UICatagoryToggle>(true);
         for (int i = 0; i < toggles.Length; i++)

@@ -31,7 +31,7 @@ namespace UnityEngine.Networking
         readonly Dictionary<string, string> _headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         readonly CancellationTokenSource _cts = new CancellationTokenSource();
         volatile float _progress;
-        volatile bool _disposed;
+        volatile bool _aborted;
 
         public string url { get; set; }
         public string method { get; set; }
@@ -146,7 +146,7 @@ namespace UnityEngine.Networking
             }
             catch (OperationCanceledException)
             {
-                err = _disposed ? "Request aborted" : "Request timeout";
+                err = _aborted ? "Request aborted" : "Request timeout";
             }
             catch (Exception e)
             {
@@ -168,7 +168,7 @@ namespace UnityEngine.Networking
 
         public void Abort()
         {
-            _disposed = true;
+            _aborted = true;
             if (!isDone) _cts.Cancel();
         }
 
