@@ -35,8 +35,7 @@ namespace Host
             root.AddComponent<AndroidMgr>();
             var scene = root.AddComponent<AppUpdateSceneUIMgr>();
             int before = root.transform.childCount;
-            var update = root.AddComponent<AppUpdateMgr>();
-            update.updateUI.name = "UpdatePanel";
+            root.AddComponent<AppUpdateMgr>().updateUI.name = "UpdatePanel";
             while (root.transform.childCount > before) root.transform.GetChild(before).SetParent(scene.updateUI.transform, false);
             new GameObject("LoadingManager").AddComponent<LoadingManager>().transform.SetParent(root.transform, false);
 

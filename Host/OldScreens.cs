@@ -22,7 +22,7 @@ namespace Host
             Detail(main, main.uilist[5].GetComponent<UIVedioDetail>());
             More(main.uilist[6].GetComponent<UIMorePanel>());
 
-            // Home: "see more" lives in the menu detail beside the channels; the panorama beside the VR channel (O6).
+            // Home: "see more" lives in the menu detail beside the channels; the panorama beside the VR channel.
             var menu = main.m_uiMainMenuDetail;
             More(menu.m_morePanelObj.AddComponent<UIMorePanel>());
             Panorama(menu.m_menuUIObj[1].GetComponent<UIGeneralView>(), menu.m_menuPanelObj.transform);
@@ -37,12 +37,12 @@ namespace Host
         public static void Play(PlayUIManager ui)
         {
             var video = ui.GetComponent<VideoPlayerManager>();
-            var c = ui.controllerUI.transform;
-            c.SetParent(Child(new GameObject("ControllerUI").transform, "Canvas").transform, false);
+            var controllerUI = ui.controllerUI.transform;
+            controllerUI.SetParent(Child(new GameObject("ControllerUI").transform, "Canvas").transform, false);
             var detail = video.playSceneVideoDetail;
-            detail.transform.SetParent(c, false);
-            var list = Child(c, "VideoListPanel").transform;
-            Adopt(ui.NextPlayTipText, c, "NextPlayTip");
+            detail.transform.SetParent(controllerUI, false);
+            var list = Child(controllerUI, "VideoListPanel").transform;
+            Adopt(ui.NextPlayTipText, controllerUI, "NextPlayTip");
             ui.HDScreenPanel.SetParent(new GameObject("HDScreen").transform, false); // the screen: "HDScreen/Panel"
             ui.HDScreenPanel.name = "Panel";
             ui.HDScreenPanel.parent.gameObject.AddComponent<HDScreenManagerByVRMode>();
@@ -79,9 +79,8 @@ namespace Host
             brightness.materials.Add(new Material(Shader.Find("Unlit/Texture")));
 
             // The screen models by video type (SettingPlayModel shows the one the video needs) and the subtitles.
-            var model = ui.GetComponent<SettingPlayModel>();
-            model.modellist = Enumerable.Range(0, 14).Select(i => Child(ui.HDScreenPanel, "Model" + i, false)).ToArray();
-            Child(c, "Subtitle").AddComponent<SubtitleManager>();
+            ui.GetComponent<SettingPlayModel>().modellist = Enumerable.Range(0, 14).Select(i => Child(ui.HDScreenPanel, "Model" + i, false)).ToArray();
+            Child(controllerUI, "Subtitle").AddComponent<SubtitleManager>();
 
             // In-player detail: info or episodes; collect and like.
             Use(ref detail.videoPlayerManager, video);
