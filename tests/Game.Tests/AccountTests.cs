@@ -14,7 +14,7 @@ namespace Game.Tests
     // MAIN log in, account and on-screen keyboard (jobs M30-M43, M54), driven through the host's commands.
     public class AccountTests
     {
-        const string Pages = "MainScene/Canvas/MainPage/", Home = Pages + "HomePage/Top/User", Login = Pages + "LoginPanel/",
+        const string Pages = "MainScene/Canvas/MainPage/", UserButton = Pages + "HomePage/Top/User", Login = Pages + "LoginPanel/",
             Holder = Login + "panelsHolder/", Personal = Pages + "PersonalPage/", Data = Personal + "AccountPage/AccountDataPage/",
             Security = Personal + "AccountPage/AccountSecurityPage/", Verify = Security + "AccountVerifyPhonePage/";
 
@@ -43,9 +43,9 @@ namespace Game.Tests
         public void M31_LogInWithPhoneAndPasswordShowsTheNicknameOnTheHomePage()
         {
             Start();
-            Assert.Equal("未登录", Text(Home + "/UserName"));
+            Assert.Equal("未登录", Text(UserButton + "/UserName"));
             LogIn("13800000001", "Test1234");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "小明"));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "小明"));
             Assert.False(Shows(Login));
         }
 
@@ -55,7 +55,7 @@ namespace Game.Tests
             Start();
             var phone = NewPhone();
             SmsLogIn(phone);
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "用户" + phone[^4..]));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "用户" + phone[^4..]));
         }
 
         [Fact]
@@ -85,7 +85,7 @@ namespace Game.Tests
             Assert.Equal("本机号码一键登录", Text(Holder + "LoginBtn/Text"));
             Do("click " + Holder + "LoginTncArea/TickButton");
             Do("click " + Holder + "LoginBtn");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "小明"));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "小明"));
         }
 
         [Fact]
@@ -129,7 +129,7 @@ namespace Game.Tests
             Do("click " + panel + "nextButton");
             Assert.True(TestKit.RunUntil(() => Toast() == "登录密码已修改" && Shows(Login)));
             PasswordLogIn(phone, "New12345");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "用户" + phone[^4..]));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "用户" + phone[^4..]));
         }
 
         [Fact]
@@ -137,11 +137,11 @@ namespace Game.Tests
         {
             Start();
             LogIn("13900000002", "Abcd5678");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "小红"));
-            Do("click " + Home);
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "小红"));
+            Do("click " + UserButton);
             Assert.True(TestKit.RunUntil(() => Shows(Personal + "LeftPanel/LogoutBtn")));
             Do("click " + Personal + "LeftPanel/LogoutBtn");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "未登录"));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "未登录"));
             Assert.False(TokenManager.IsLogin());
             OpenLogin();
         }
@@ -151,8 +151,8 @@ namespace Game.Tests
         {
             Start();
             LogIn("13800000001", "Test1234");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "小明"));
-            Do("click " + Home);
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "小明"));
+            Do("click " + UserButton);
             Assert.True(TestKit.RunUntil(() => Text(Data + "genderText") == "性别：男"));
             Assert.Equal("小明", Text(Personal + "LeftPanel/Line/UserName"));
             Assert.Equal("小明", Text(Data + "NameInput/InputField"));
@@ -170,7 +170,7 @@ namespace Game.Tests
             Start();
             var phone = Register();
             SmsLogIn(phone);
-            Do("click " + Home);
+            Do("click " + UserButton);
             Assert.True(TestKit.RunUntil(() => Shows(Data + "editInfoButton")));
             Assert.False(Shows(Data + "editPanels/saveButton") || Shows(Data + "editPanels/female")); // only while editing
             Do("click " + Data + "editInfoButton");
@@ -192,7 +192,7 @@ namespace Game.Tests
             Assert.Equal("性别：女", Text(Data + "genderText"));
             Assert.Equal("avatar/a3.png", TokenManager.GetUserInfo().head_portrait_url);
             Do("key Escape");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "星际旅人"));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "星际旅人"));
             Assert.Equal("星际旅人", UserNameAfterRestart());
         }
 
@@ -218,9 +218,9 @@ namespace Game.Tests
             Do("type " + modify + "Password1InputField/Group/InputField Secret789");
             Do("type " + modify + "Password2InputField/Group/InputField Secret789");
             Do("click " + modify + "NextBtn");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "未登录"));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "未登录"));
             LogIn(phone, "Secret789");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "用户" + phone[^4..]));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "用户" + phone[^4..]));
         }
 
         [Fact]
@@ -233,7 +233,7 @@ namespace Game.Tests
             Do("type " + modify + "PhoneInputField/Group/InputField " + newPhone);
             Do("type " + modify + "CodeInputField/Group/InputField " + Code(newPhone, () => Do("click " + modify + "RequireBtn")));
             Do("click " + modify + "NextBtn");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "未登录"));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "未登录"));
             OpenLogin();
             SmsLogIn(newPhone);
             Assert.Equal(newPhone, TokenManager.GetUserInfo().phone);
@@ -247,7 +247,7 @@ namespace Game.Tests
             Assert.True(TestKit.RunUntil(() => Shows(dialog + "NextBtn")));
             Assert.EndsWith("确定注销账号吗？", Text(dialog + "Message"));
             Do("click " + dialog + "NextBtn");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "未登录"));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "未登录"));
             Assert.Null(Find(dialog));
             int? state = null;
             UiRun(Account.AccountDataSource.RequestSms(phone, "find_password", (s, e) => state = s));
@@ -333,7 +333,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("firstTimeLaunchPrefKey", 1);
             Host.MainScenes.Register();
             EngineHost.LoadFirstScene("MainScene");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") == "未登录" && Find("MainScene/Canvas/Loading") == null)); // the phone answered the SIM check
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") == "未登录" && Find("MainScene/Canvas/Loading") == null)); // the phone answered the SIM check
         }
 
         // The name the home page shows when the program starts anew: the host in its own process, same data folder and server.
@@ -346,13 +346,13 @@ namespace Game.Tests
             var name = "";
             host.OutputDataReceived += (_, e) =>
             {
-                var shown = Regex.Match(e.Data ?? "", Regex.Escape(Home + "/UserName") + "  \"(.*)\"");
+                var shown = Regex.Match(e.Data ?? "", Regex.Escape(UserButton + "/UserName") + "  \"(.*)\"");
                 if (shown.Success) name = shown.Groups[1].Value;
             };
             host.BeginOutputReadLine();
             for (var i = 0; i < 40 && name is "" or "未登录"; i++)
             {
-                host.StandardInput.WriteLine($"show {Home}/UserName");
+                host.StandardInput.WriteLine($"show {UserButton}/UserName");
                 Thread.Sleep(500);
             }
             host.StandardInput.WriteLine("quit");
@@ -378,7 +378,7 @@ namespace Game.Tests
 
         static void OpenSecurity()
         {
-            Do("click " + Home);
+            Do("click " + UserButton);
             Assert.True(TestKit.RunUntil(() => Shows(Personal + "AccountPage/TitleArea/SecurityTab")));
             Do("click " + Personal + "AccountPage/TitleArea/SecurityTab");
             Assert.True(TestKit.RunUntil(() => Shows(Security + "AccountSecurityIndexPage/PasswordTab")));
@@ -394,12 +394,12 @@ namespace Game.Tests
             Do("type " + Login + "SmsLogin/PhoneInputField " + phone);
             Do("type " + Login + "SmsLogin/CodeInputField " + Code(phone, () => Do("click " + Login + "SmsLogin/RequireBtn")));
             Do("click " + Holder + "LoginBtn");
-            Assert.True(TestKit.RunUntil(() => Text(Home + "/UserName") != "未登录"));
+            Assert.True(TestKit.RunUntil(() => Text(UserButton + "/UserName") != "未登录"));
         }
 
         static void OpenLogin()
         {
-            Do("click " + Home);
+            Do("click " + UserButton);
             Assert.True(TestKit.RunUntil(() => Shows(Holder + "LoginTncArea/TickButton")));
         }
 

@@ -56,8 +56,8 @@ namespace Game.Tests
             ? Enumerable.Range(0, go.transform.childCount).Select(go.transform.GetChild).Where(c => c.gameObject.activeSelf).ToArray()
             : new Transform[0];
 
-        static string[] Texts(string listPath, string itemText) =>
-            Children(listPath).Select(c => TextOf(Under(c, itemText))).Where(s => s != null).ToArray();
+        static string[] Texts(string listPath, string textPath) =>
+            Children(listPath).Select(c => TextOf(Under(c, textPath))).Where(s => s != null).ToArray();
 
         static string[] Titles() => Texts(Items, "Mask/Mask/Title");
 

@@ -128,8 +128,7 @@ namespace Game.Tests
             var get = typeof(EVDELIAGameObjectManager).GetMethod("getGameObject", BindingFlags.NonPublic | BindingFlags.Instance);
             GameObject Get(string id) => (GameObject)get.Invoke(registry, new object[] { int.Parse(id) });
             Assert.All(listed, x => Assert.Equal((string)x.item["name"], Get((string)x.item["instanceID"]).name));
-            var go = At(icon.path);
-            UnityEngine.Object.Destroy(go);
+            UnityEngine.Object.Destroy(At(icon.path));
             EngineHost.Frame();
             Assert.True(Get((string)icon.item["instanceID"]) == null);
         }

@@ -19,7 +19,7 @@ namespace Game.Tests
         // The programs' statics (MAIN: token and user, device SDK, play records, saved pages, network state, player
         // state...; OLD: Global's user and play state, report flow numbers, HttpInterface/VSPInterface callbacks...)
         // with the values a new process gives them, taken before the tests run them; collections empty then are emptied again.
-        static readonly List<(FieldInfo field, object value, bool empty)> MainStatics = typeof(DatabaseService).Assembly.GetTypes()
+        static readonly List<(FieldInfo field, object value, bool empty)> ProgramStatics = typeof(DatabaseService).Assembly.GetTypes()
             .Where(t => !t.ContainsGenericParameters)
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             .Where(f => !f.IsLiteral && !f.Name.Contains('<'))
@@ -48,7 +48,7 @@ namespace Game.Tests
             server?.StopAsync().GetAwaiter().GetResult();
             server?.DisposeAsync().AsTask().GetAwaiter().GetResult();
             server = null;
-            foreach (var (field, value, empty) in MainStatics)
+            foreach (var (field, value, empty) in ProgramStatics)
             {
                 if (!field.IsInitOnly) field.SetValue(null, value);
                 if (empty && value is IList list) list.Clear();
