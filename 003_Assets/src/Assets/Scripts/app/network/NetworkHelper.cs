@@ -251,10 +251,6 @@ namespace Network
                         TokenManager.ClearToken(false);
                         TokenManager.RefreshToken();
                     }
-
-                    yield return TokenManager.CheckGuestToken();
-                    yield return SendHttpRequest(retry, url, callback, handler, errorHint,
-                        errorCallBack, showLoadingFlag, false, needTokenFlag);
                 }
                 else
                 {
@@ -262,11 +258,11 @@ namespace Network
                     {
                         TokenManager.ClearToken();
                     }
-
-                    yield return TokenManager.CheckGuestToken();
-                    yield return SendHttpRequest(retry, url, callback, handler, errorHint,
-                        errorCallBack, showLoadingFlag, false, needTokenFlag);
                 }
+
+                yield return TokenManager.CheckGuestToken();
+                yield return SendHttpRequest(retry, url, callback, handler, errorHint,
+                    errorCallBack, showLoadingFlag, false, needTokenFlag);
             }
             else
             {

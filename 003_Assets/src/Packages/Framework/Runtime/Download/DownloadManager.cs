@@ -78,7 +78,7 @@ namespace Download
             if (Status != TaskStatus.Downloading) yield break; // removed meanwhile
             if (ok)
             {
-                if (File.Exists(_savePath)) File.Delete(_savePath);
+                FileTool.DeleteFile(_savePath);
                 File.Move(tempPath, _savePath);
                 if (_fileData != null)
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using System.Web;
 using System.Text;
 using System.Reflection;
@@ -217,13 +218,13 @@ namespace UI.Main.Home
             IEnumerator enumerator = AppListDataSource.GetAppDetail(PageState.appId, new CallBack<GetAppInfoResponse>(
                                               (detail =>
                                               {
-                                                  if (detail?.body == null || detail.body.Count == 0 || detail.body[0] == null)
+                                                  PageState.appDetail = detail?.body?.FirstOrDefault();
+                                                  if (PageState.appDetail == null)
                                                   {
                                                       BaseScene.BackEvent();
                                                       UiElementManager.StopLoading();
                                                       return;
                                                   }
-                                                  PageState.appDetail = detail.body[0];
                                                   PageState.downloadPath = InitPath();
                                                   PageState.downloadUrl = "https://gd.vrportal.example/" + 
                                                       "customer-consumer/v1/m/apps/download?id="+ PageState.appId +
@@ -239,14 +240,14 @@ namespace UI.Main.Home
                                                   StartCoroutine(NetworkHelper.SendHttpGetRequest<GetTopicContentsRcmdListResponse>(url, 
                                                                                  new CallBack<GetTopicContentsRcmdListResponse>((response =>
                                                           {
-                                                              var first = response?.body != null && response.body.Count > 0 ? response.body[0] : null;
+                                                              var first = response?.body?.FirstOrDefault();
                                                               if (PageState.FromVertical == -1)
                                                               {
-                                                                  if (first != null && first.display_type == 2)
+                                                                  if (first?.display_type == 2)
                                                                   {//垂直
                                                                       PageState.FromVertical = 1;
                                                                   }
-                                                                  if (first != null && first.display_type == -1)
+                                                                  if (first?.display_type == -1)
                                                                   {//未指定
                                                                       if (string.IsNullOrEmpty(PageState.appDetail?.cover_picture_url) &&
                                                                           !String.IsNullOrEmpty(PageState.appDetail.vertical_cover_id))
@@ -257,7 +258,7 @@ namespace UI.Main.Home
                                                               }
                                                               if (first?.contents?.Count>0)
                                                               {
-                                                                  List<GetTopicContentsListResponse.TopicItem> resList = response.body[0].contents;
+                                                                  List<GetTopicContentsListResponse.TopicItem> resList = first.contents;
                                                                   PageState.RcmdList = resList;
                                                               }
                                                               InitPage();
