@@ -268,6 +268,7 @@ namespace Game.Tests
             var home = Start();
             var reports = global::Server.MainApi.Current.Reports;
             var before = reports.Count;
+            var played = System.Diagnostics.Stopwatch.StartNew();
             Play(home, "v1");
             Assert.True(TestKit.RunUntil(() => reports.Count == before + 1));
             TestKit.Run(0.3f);
@@ -275,7 +276,7 @@ namespace Game.Tests
             Assert.True(TestKit.RunUntil(() => reports.Count == before + 2));
             Assert.Equal(new[] { "v1", "v1" }, reports.Skip(before).Select(r => (string)r["content_id"]));
             Assert.Equal(0, (long)reports[before]["watch_duration"]);
-            Assert.True((long)reports[before + 1]["watch_duration"] > 0);
+            Assert.InRange((long)reports[before + 1]["watch_duration"], 1, played.ElapsedMilliseconds); // in milliseconds
             Assert.Equal((string)reports[before]["session_id"], (string)reports[before + 1]["session_id"]);
         }
 

@@ -62,7 +62,7 @@ namespace UI.Player
             }
 
             //如果则计算播放时
-            var totalTime = (System.DateTime.Now.ToFileTimeUtc() - _beginTime) / 1000;    //计算播放时长
+            var totalTime = (System.DateTime.Now.ToFileTimeUtc() - _beginTime) / 10000;    //计算播放时长（毫秒）
             
 
             //上传播放信息【将正在统计的 资源id 保存下来】
