@@ -87,8 +87,8 @@ namespace UI.Player.New.SettingPersistent
                 {
                     settingPersistentInfo = JsonConvert.DeserializeObject<SettingPersistentInfo>(value);
                     LightControl.OnLightValueChange(settingPersistentInfo.ScreenLight / 10f);
-                    playerCameraControl.SwitchCameraPosition(settingPersistentInfo.SPosition);
-                    var scale = (settingPersistentInfo.PupilDistance + 12) / 24f;
+                    if (playerType != 3) playerCameraControl.SwitchCameraPosition(settingPersistentInfo.SPosition);
+                    var scale = ((playerType == 3 ? settingPersistentInfo.PupilDistance360 : settingPersistentInfo.PupilDistance) + 12) / 24f;
                     playerCameraControl.ChangePupilDistance(scale);
                 }
                 catch (System.Exception e)
