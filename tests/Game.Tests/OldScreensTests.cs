@@ -460,6 +460,10 @@ namespace Game.Tests
             Assert.True(TestKit.RunUntil(() => !At("UserCenter").activeSelf));
             Assert.Equal("3", Global.s_currentCvrUserType);
             Assert.False(At("m_additionalMenuCanvasObj/login/m_userNameTxt").activeSelf);
+            Click("m_additionalMenuCanvasObj/login/m_userCenterBtn"); // the login page again: the last password is not kept
+            Host.Program.Execute("type " + Main + Login + "m_loginObj/UserName 13800000001");
+            Click(Login + "m_loginObj/m_loginSureBtn");
+            Assert.Equal("请填写密码", Text(Login + "m_loginObj/Tips1"));
         }
 
         // O13: the golden VIP page lists the packages; ordering one is answered unpaid and the page says so.

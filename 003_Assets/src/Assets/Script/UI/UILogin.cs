@@ -183,6 +183,8 @@ public class UILogin : MonoBehaviour
         {
         }
         m_currentInputField = null;
+        m_inputPwd = string.Empty;
+        m_inputConfirmPwd = string.Empty;
 
         m_loginObj.SetActive(false);
         m_registerObj.SetActive(false);
