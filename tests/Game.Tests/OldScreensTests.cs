@@ -106,7 +106,10 @@ namespace Game.Tests
         public void LoginShowsTheUserCentreName()
         {
             Start();
+            int Logins() => OldStartTests.Reports("api/biUserLoginout")["reports"].AsArray().Count(r => (string)r["body"]["type"] == "login");
+            var logins = Logins();
             LogIn();
+            Assert.True(TestKit.RunUntil(() => Logins() == logins + 1)); // the login is reported
             Click("m_additionalMenuCanvasObj/login/m_userCenterBtn");
             Assert.True(TestKit.RunUntil(() => At("UserCenter/m_uiPersonalCenter").activeInHierarchy));
             Assert.Equal("小明", Text("UserCenter/m_uiPersonalCenter/m_userNameTxt"));

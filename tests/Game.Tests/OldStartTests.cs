@@ -31,7 +31,7 @@ namespace Game.Tests
 
         static string Text(string path) => Host.Program.Lookup(path).GetComponents<TMP_Text>().First().text;
 
-        static JsonNode Reports(string type) =>
+        internal static JsonNode Reports(string type) =>
             JsonNode.Parse(new HttpClient().GetStringAsync(TestKit.ServerUrl + "/biClient/reports?type=" + type).Result)["data"];
 
         [Fact]

@@ -2145,6 +2145,7 @@ namespace PriteTo.StanderMobile.Interface
                         Debug.Log("user login success!");
                         m_tryTimes = 0;
                         Global.CurrentUserToken = data.data.token;
+                        CurrentEPGStatus = EPGStatus.Waiting;
 
                         if (UserLoginDlgt != null)
                         {
@@ -2167,7 +2168,6 @@ namespace PriteTo.StanderMobile.Interface
                         }
 
                         m_isAutoLogin = false;
-                        CurrentEPGStatus = EPGStatus.Waiting;
                     }
                     else
                     {
